@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonClickSoundS : Reaction 
+{
+	public override void react()
+	{
+		PlayerProfile.m_buttonClickSound.click();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class CloudActivity {
+	public static bool bIsActive() {
+		return GPGSAcitvityManager.bActive();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GrowPoint : MonoBehaviour {
+
+	public GameObject m_gobjGrowPoint;
+}

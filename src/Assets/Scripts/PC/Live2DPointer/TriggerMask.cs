@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class TriggerMask : MonoBehaviour {
+    public int m_iMask = 0;
+}

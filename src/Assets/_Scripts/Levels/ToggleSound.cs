@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ToggleSound : MonoBehaviour {
+ 
+	public void toggle()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AreaColors : MiSingletonMortal<AreaColors> {
+	
+	public Color[] m_arColors;
+	
+}

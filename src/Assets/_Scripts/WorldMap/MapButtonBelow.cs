@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class MapButtonBelow : MonoBehaviour {
+	
+	public GameObject target;
+	
+	public void OnMouseDown()
+	{
+		target.SendMessage("OnMouseDown");
+	}
+	
+	public void OnClick()
+	{
+		target.SendMessage("OnClick");
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ReactionEnableLevelGoal : Reaction
+{
+	public LevelGoalNode m_levelGoalNode;
+	
+	public override void  react()
+	{
+		m_levelGoalNode.bActive = true;
+	}
+	
+}

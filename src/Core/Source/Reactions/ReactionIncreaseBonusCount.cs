@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ReactionIncreaseBonusCount : Reaction
+{
+	public override void react()
+	{
+		InGameStats.increseCollectedBonusCount();
+	}
+	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ReactionLevelEnd : Reaction
+{
+	public override void  react()
+	{
+		PlayerProfile.m_loadingHandler.load("LevelStatsMenu", false);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ReactionPlayCollectableSound : Reaction
+{
+	public override void  react()
+	{
+		StarsManager.instance.playCollectableSound();
+	}
+}

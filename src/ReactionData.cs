@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ReactionData
+{
+    public float m_fValue;
+    public bool m_bValue = true;
+}

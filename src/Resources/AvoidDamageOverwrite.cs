@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AvoidDamageOverwrite : MonoBehaviour {
+	public float m_fValue;
+}

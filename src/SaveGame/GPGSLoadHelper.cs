@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GPGSLoadHelper : MonoBehaviour {
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

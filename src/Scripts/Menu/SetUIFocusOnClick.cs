@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SetUIFocusOnClick : MonoBehaviour
+{
+	public GameObject						m_goFocusOn;
+
+	void OnClick ()
+	{
+
+	}
+}

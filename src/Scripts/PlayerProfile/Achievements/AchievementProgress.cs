@@ -1,0 +1,2 @@
+public class AchievementProgress : AchievementBrabeTia {
+}

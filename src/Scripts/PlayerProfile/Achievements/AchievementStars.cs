@@ -1,0 +1,2 @@
+public class AchievementStars : AchievementBrabeTia {
+}

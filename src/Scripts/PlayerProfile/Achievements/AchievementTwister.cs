@@ -1,0 +1,2 @@
+public class AchievementTwister : AchievementBrabeTia {
+}

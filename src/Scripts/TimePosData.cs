@@ -1,0 +1,4 @@
+public class TimePosData {
+	public float timePosNormal;
+	public float timePosRegulated;
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ReactOnDamage : ReactOn
+{
+    public override void Awake()
+    {
+        base.Awake();
+        enabled = false;
+    }
+
+    void OnTriggerEnter(Collider _colliderEnter)
+    {
+        if (_colliderEnter.gameObject.layer == 24)
+        {
+            execute();
+        }
+    }
+}

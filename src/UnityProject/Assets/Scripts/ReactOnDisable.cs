@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ReactOnDisable : MonoBehaviour
+{
+    public Reaction m_reaction;
+
+    void OnDisable()
+    {
+        m_reaction.react();
+    }
+}

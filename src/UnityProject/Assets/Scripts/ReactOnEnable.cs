@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ReactOnEnable : MonoBehaviour
+{
+    public Reaction m_reaction;
+
+    void OnEnable()
+    {
+        m_reaction.react();
+    }
+}

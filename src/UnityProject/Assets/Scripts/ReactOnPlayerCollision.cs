@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class ReactOnPlayerCollision : ReactOn
+{
+    public override void Awake()
+    {
+        base.Awake();
+        enabled = false;
+    }
+
+    void OnCollisionEnter(Collision _collision)
+    {
+        if (m_bIsValue == true)
+        {
+            if (_collision.gameObject.layer == 16)
+            {
+                execute();
+            }
+        }
+    }
+
+    void OnCollisionExit(Collision _collision)
+    {
+        if (m_bIsValue == false)
+        {
+            if (_collision.gameObject.layer == 16)
+            {
+                execute();
+            }
+        }
+    }
+}
