@@ -29,6 +29,7 @@ public class PreserveMusic : MonoBehaviour
         if ( !StaticMusic.m_bMusicLoaded )
         {
             DontDestroyOnLoad( gameObject );
+            StaticMusic.m_bMusicLoaded = true;
             initMusic();
         }
         else

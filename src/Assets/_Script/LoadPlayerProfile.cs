@@ -56,7 +56,7 @@ public class LoadPlayerProfile : MonoBehaviour
         bool b2014 = false;
         SaveDataPlayer mergedSaveData = MergeHelper.getMergedSaveDataPlayer(saveDataDevice, _saveDataCloud, ref b2014);
 
-		GPGSSaveLoad.Save<SaveDataPlayer>(mergedSaveData, "PlayerProfile", reportProgress:true);
+		GPGSSaveLoad.Save<SaveDataPlayer>(mergedSaveData, "PlayerProfile", _bNoMerge:true);
 		PlayerProfile.pasteData(mergedSaveData);
 	}
 

@@ -242,7 +242,7 @@ public static class PlayerProfile
 
 	public static void saveToDisc()
 	{
-		GPGSSaveLoad.MergeAndSave<SaveDataPlayer>(PlayerProfile.copyData(), "PlayerProfile",reportProgress:true);
+		GPGSSaveLoad.MergeAndSave<SaveDataPlayer>(PlayerProfile.copyData(), "PlayerProfile",_bUpdate:true);
 	}
 
 	public static void saveToLocal()

@@ -153,7 +153,7 @@ public static class GameCircleSaveLoad {
                 if (mergedataOnBack != null)
                 {
                     bool bDoesNothing = false;
-                    mergedProfile = mergedataOnBack.mergeData(cloudProfile, out bDoesNothing);
+                    mergedProfile = mergedataOnBack.mergeData(cloudProfile, ref bDoesNothing);
                 }
                 
             }
@@ -221,7 +221,7 @@ public static class GameCircleSaveLoad {
             bool bDoReload = false;
 
             if(mergedataOnBack != null){
-                foreback = mergedataOnBack.mergeData(_cloudData, out bDoReload);
+                foreback = mergedataOnBack.mergeData(_cloudData, ref bDoReload);
             }
             else
             {

@@ -252,7 +252,7 @@ public class Twister : GameMonoBehaviour {
                     default:
                         if (!m_bFadeOut) {
                             switch (m_rayHitGround.transform.gameObject.layer) {
-                                case enumLayer.environment:
+                                case (int)enumLayer.environment:
                                     if (m_particleSystemGround) {
                                         m_particleSystemGround.Stop();
                                     }
@@ -267,7 +267,7 @@ public class Twister : GameMonoBehaviour {
                                     }
                                     break;
 
-                                case enumLayer.water:
+                                case (int)enumLayer.water:
                                     if (m_particleSystemGround) {
                                         m_particleSystemGround.Stop();
                                     }
@@ -282,7 +282,7 @@ public class Twister : GameMonoBehaviour {
                                     }
                                     break;
 
-                                case enumLayer.plant:
+                                case (int)enumLayer.plant:
                                     if (m_particleSystemGround) {
                                         m_particleSystemGround.Stop();
                                     }
@@ -319,13 +319,13 @@ public class Twister : GameMonoBehaviour {
                     m_liftableObjectHit.hitByWindCylinder(m_v3Direction * m_fForceFactor, (int)m_fRotationDirection, m_transThis.position);
                 }
             }
-        } else if (_collider.gameObject.layer == enumLayer.twister) { // faster destroy for each other
+        } else if (_collider.gameObject.layer == (int)enumLayer.twister) { // faster destroy for each other
 
             Twister scriptTwister = _collider.GetComponent<Twister>();
             if (scriptTwister.fCurrentTime < m_fCurrentTime) {
                 m_fCurrentTime = m_fFadeOutBlowTime;
             }
-        } else if (_collider.gameObject.layer == enumLayer.water) {
+        } else if (_collider.gameObject.layer == (int)enumLayer.water) {
             m_miAudioSource.PlayOneShot(m_audioClipWaterHit);
         }
     }

@@ -248,7 +248,7 @@ public class WindBlowDraw : GameMonoBehaviour {
                         }
                     } else {
                         // normal rigidbody
-                        if(iLayerHit != enumLayer.kite) {
+                        if(iLayerHit != (int)enumLayer.kite) {
                             if(rb.velocity.magnitude < s_fMaxWindSpeed) {
                                 rb.AddForce(m_v3Direction * m_fStrength * m_fForceFactor, ForceMode.Force);
 
@@ -296,7 +296,7 @@ public class WindBlowDraw : GameMonoBehaviour {
                         }
                     } else {
                         // normal rigidbody
-                        if(iLayerHit != enumLayer.kite) {
+                        if(iLayerHit != (int)enumLayer.kite) {
                             rb.velocity *= m_fKeepVelocityMul;
 
                             rb.AddForce(m_v3Direction * (m_fStrength) * m_fForceFactor * m_fFirstHitStrenghMul, ForceMode.Force);

@@ -1,0 +1,9 @@
+public enum ConditionOperator
+{
+	Smaller,
+	SmallerEqual,
+	Equal,
+	GreaterEqual,
+	Greater,
+	NotEqual
+}

@@ -1,0 +1,9 @@
+public class PlatformSwitch
+{
+	[System.Flags]
+	public enum Platform
+	{
+		Android = 1,
+		IPhone = 2
+	}
+}

@@ -1,0 +1,6 @@
+// the map a LevelOrder belongs to
+public enum World
+{
+	WorldMap,
+	BonusMap
+}

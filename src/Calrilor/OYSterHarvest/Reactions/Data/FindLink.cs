@@ -1,0 +1,17 @@
+using System;
+
+// marks a field that links to something to be found; the text tells what
+[AttributeUsage(AttributeTargets.Field)]
+public class FindLink : Attribute
+{
+	public string m_strDescription;
+
+	public FindLink()
+	{
+	}
+
+	public FindLink(string _strDescription)
+	{
+		m_strDescription = _strDescription;
+	}
+}

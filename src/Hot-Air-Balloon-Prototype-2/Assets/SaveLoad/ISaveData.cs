@@ -1,0 +1,4 @@
+// marks data that is saved
+public interface ISaveData
+{
+}

@@ -1,0 +1,4 @@
+// a cloud-save activity under way (GPGSAcitvityManager keeps them)
+public interface IGPGSActivity
+{
+}

@@ -1,0 +1,12 @@
+// Replacement for NGUI's UIDrawCall (UI package): only its Clipping modes are used.
+using UnityEngine;
+
+public class UIDrawCall : MonoBehaviour
+{
+	public enum Clipping
+	{
+		None,
+		SoftClip,
+		ConstrainButDontClip,
+	}
+}

@@ -1,0 +1,6 @@
+// Replacement for NGUI's UISprite (UI package): a widget showing one sprite of an atlas, by name.
+public class UISprite : UIBasicSprite
+{
+	public UIAtlas atlas;
+	public string spriteName;
+}

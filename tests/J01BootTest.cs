@@ -1,0 +1,46 @@
+// J1: boot to the start menu through the StartScreen scene, as the example starts the game.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class J01BootTest : GameTest
+{
+	[Fact]
+	public void bootLoadsTheChainAndKeepsTheProfileAndMusic()
+	{
+		Engine.SceneLoader = Scenes.create;
+		Application.LoadLevel("StartScreen");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		Assert.Empty(Engine.Exceptions);
+		Assert.Equal(new[] { "StartScreen", "AtlasSwitch", "Music", "StartMenu" }, Engine.LoadedScenes.ToArray());
+		Assert.True(File.Exists(Path.Combine(m_strData, "PlayerProfile.sav")));
+		Assert.True(PlayerPrefs.HasKey("playTime") && PlayerPrefs.HasKey("lastTimePoint") && PlayerPrefs.HasKey("firstStartTime"));
+		Assert.True(PlayerProfile.m_bLoaded);
+		Assert.Equal("Achievements", MenuStrings.strAchievements);
+		PreserveMusic music = (PreserveMusic)Object.FindObjectsOfType(typeof(PreserveMusic))[0];
+		Assert.True(music.m_audioSource.isPlaying);
+		Assert.True(Engine.Log.Contains("create new Player Profile"));
+	}
+
+	[Fact]
+	public void secondStartLoadsTheSavedProfileAndKeepsFirstStartTime()
+	{
+		Engine.SceneLoader = Scenes.create;
+		Application.LoadLevel("StartScreen");
+		Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600);
+		string strFirstStart = PlayerPrefs.GetString("firstStartTime");
+		PlayerProfile.m_iStars = 7;
+		PlayerProfile.saveToLocal();
+
+		Engine.Reset();
+		StaticMusic.m_bMusicLoaded = false;
+		PlayerProfile.m_iStars = 0;
+		Engine.SceneLoader = Scenes.create;
+		Application.LoadLevel("StartScreen");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+
+		Assert.False(Engine.Log.Contains("create new Player Profile"));
+		Assert.Equal(7, PlayerProfile.m_iStars);
+		Assert.Equal(strFirstStart, PlayerPrefs.GetString("firstStartTime"));
+	}
+}
