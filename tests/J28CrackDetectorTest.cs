@@ -1,0 +1,38 @@
+// J28: the anti-crack check freezes the game while PlayerPrefs "opt" is "true"; only this test's own call sets it.
+using UnityEngine;
+using Xunit;
+
+public class J28CrackDetectorTest : GameTest
+{
+	private void startScene()
+	{
+		PlayerProfile.m_loadingHandler = make<LoadingHandler>("LoadingHandler");
+		make<CrackDetector>("CrackDetector");
+		Engine.Frames(3);
+	}
+
+	[Fact]
+	public void crackedGameStaysFrozenAcrossLoadsAndTheAlertButtonLoadsStartMenu()
+	{
+		PlayerPrefs.SetString("opt", "true");
+		startScene();
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(MenuStrings.strCrackDetected, EtceteraAndroid.lastAlertTitle);
+
+		EtceteraAndroid.pressAlertButton(MenuStrings.strOkay);
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 10));
+		Time.timeScale = 1f;
+		Engine.Frames(2);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void withoutTheFlagNothingIsFrozen()
+	{
+		startScene();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Null(EtceteraAndroid.lastAlertTitle);
+		Assert.False(Object.FindObjectsOfType(typeof(CrackDetector))[0] is CrackDetector detector && detector.enabled);
+	}
+}
