@@ -44,7 +44,7 @@ public class Bezier
 		}
 		
 		if (regulatedPoints) {
-			int t = NearestTimePosData(0, timePosDataEntries.Length, timePos);
+			int t = NearestTimePosData(0, timePosDataEntries.Length - 1, timePos);
 			
 			float t0 = timePosDataEntries[t-1].timePosRegulated;
 			float t1 = timePosDataEntries[t].timePosRegulated;

@@ -1,0 +1,134 @@
+// J19: a ReactionBolt makes LightningX strike between its points and fire the ReactOnBolt in its way.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// the host's physics: each fixed step, colliders whose boxes overlap (none on layer 31) get OnTriggerEnter, then OnTriggerStay
+public class TriggerHost : MonoBehaviour
+{
+	private HashSet<KeyValuePair<Collider, Collider>> m_setPairs = new HashSet<KeyValuePair<Collider, Collider>>();
+
+	private static Bounds box(Collider _col)
+	{
+		BoxCollider box = _col as BoxCollider;
+		SphereCollider sphere = _col as SphereCollider;
+		Vector3 v3Center = box != null ? box.center : sphere.center, v3Size = box != null ? box.size : Vector3.one * sphere.radius * 2f;
+		Bounds b = new Bounds(_col.transform.TransformPoint(v3Center), Vector3.zero);
+		for (int i = 0; i < 8; i++)
+			b.Encapsulate(_col.transform.TransformPoint(v3Center + Vector3.Scale(new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f), v3Size)));
+		return b;
+	}
+
+	private void FixedUpdate()
+	{
+		Collider[] arCols = FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy && c.gameObject.layer != 31).ToArray();
+		HashSet<KeyValuePair<Collider, Collider>> setNow = new HashSet<KeyValuePair<Collider, Collider>>();
+		for (int i = 0; i < arCols.Length; i++)
+			for (int j = i + 1; j < arCols.Length; j++)
+				if (arCols[i].gameObject != arCols[j].gameObject && box(arCols[i]).Intersects(box(arCols[j])))
+				{
+					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(arCols[i], arCols[j]);
+					setNow.Add(pair);
+					string strMessage = m_setPairs.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter";
+					arCols[i].gameObject.SendMessage(strMessage, arCols[j], SendMessageOptions.DontRequireReceiver);
+					arCols[j].gameObject.SendMessage(strMessage, arCols[i], SendMessageOptions.DontRequireReceiver);
+				}
+		m_setPairs = setNow;
+	}
+}
+
+// a reaction that counts how often it was fired
+public class ProbeReaction : Reaction
+{
+	public int m_iCount;
+
+	public override void react()
+	{
+		m_iCount++;
+	}
+}
+
+public class J19LightningTest : GameTest
+{
+	// the host's physics, made after the scene so that it steps after every FixedUpdate (as Unity's physics)
+	public static void physics()
+	{
+		new GameObject("TriggerHost").AddComponent<TriggerHost>();
+	}
+
+	// a camera at y = 0 looking down on the level
+	public static Camera topCamera()
+	{
+		Camera cam = new GameObject("Camera").AddComponent<Camera>();
+		cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		return cam;
+	}
+
+	public static T boxAt<T>(string _strName, Vector3 _v3Pos, Vector3 _v3Size, int _iLayer, System.Action<T> _setup = null) where T : Component
+	{
+		return make<T>(_strName, c =>
+		{
+			c.transform.position = _v3Pos;
+			c.gameObject.layer = _iLayer;
+			c.gameObject.AddComponent<BoxCollider>().size = _v3Size;
+			if (_setup != null)
+				_setup(c);
+		});
+	}
+
+	private LightningX lightning()
+	{
+		GameObject goPlane = Engine.Prefab(new GameObject("XPlane"));
+		goPlane.AddComponent<MeshRenderer>();
+		return make<LightningX>("LightningX", l =>
+		{
+			l.m_matBolt = new Material((Shader)null);
+			l.m_transXPlanes = goPlane.transform;
+			l.m_audioSource = l.gameObject.AddComponent<AudioSource>();
+			l.m_arraySfxThunder = new AudioClip[] { new AudioClip() };
+			l.gameObject.AddComponent<BoxCollider>().center = new Vector3(0f, 65f, 0f);
+			l.GetComponent<BoxCollider>().size = new Vector3(10f, 130f, 10f);
+			l.enabled = false;
+		});
+	}
+
+	[Fact]
+	public void boltStrikesBetweenItsPointsAndFiresTheReactOnBoltInItsWay()
+	{
+		topCamera();
+		LightningX lightningX = lightning();
+		ProbeReaction probeHit = make<ProbeReaction>("Hit"), probeMiss = make<ProbeReaction>("Miss");
+		boxAt<ReactOnBolt>("InTheWay", new Vector3(3f, -120f, 0f), Vector3.one * 4f, 0, r => r.m_arrayReactions = new Reaction[] { probeHit });
+		boxAt<ReactOnBolt>("Aside", new Vector3(60f, -120f, 0f), Vector3.one * 4f, 0, r => r.m_arrayReactions = new Reaction[] { probeMiss });
+		boxAt<BoltTarget>("Target", new Vector3(2f, -150f, 0f), Vector3.one * 4f, (int)GameLayer.BoltTarget);
+		ReactionBolt bolt = make<ReactionBolt>("Cloud", r => r.transform.position = new Vector3(0f, -50f, 0f));
+		physics();
+		Engine.Frame();
+
+		bolt.react();
+		Assert.True(lightningX.bLocked);
+		Assert.Equal(1, lightningX.m_audioSource.oneShotCount);
+		Engine.Frames(10);
+		Assert.Equal(1, probeHit.m_iCount);
+		Assert.Equal(0, probeMiss.m_iCount);
+		Assert.Equal(31, lightningX.gameObject.layer);
+		List<Transform> listPieces = Object.FindObjectsOfType(typeof(MeshRenderer)).Select(r => ((MeshRenderer)r).transform).ToList();
+		Assert.True(listPieces.Count > 30);
+		Assert.Contains(listPieces, t => t.position.y < -170f);
+		Assert.Contains(listPieces, t => t.position.y > -50f && t.position.y < -10f);
+		// a branch reaches down to the bolt target beside the main line
+		Assert.Contains(listPieces, t => Vector3.Distance(t.position - t.forward * t.localScale.z / 2f, new Vector3(2f, -150f, 0f)) < 0.01f);
+
+		// a second strike while the bolt lives waits, then strikes once the lightning is free
+		bolt.react();
+		Assert.True(bolt.enabled);
+		Assert.True(Engine.RunUntil(() => !lightningX.bLocked, 200));
+		Engine.Frames(2);
+		Assert.True(lightningX.bLocked);
+		Assert.False(bolt.enabled);
+		Assert.Equal(2, lightningX.m_audioSource.oneShotCount);
+		Assert.Equal(2, probeHit.m_iCount);
+		Assert.Empty(Engine.Exceptions);
+	}
+}

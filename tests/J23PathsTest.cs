@@ -1,0 +1,83 @@
+// J23: objects moving on MiPaths, driven by AutoMove, reactions and the nearest time position.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class J23PathsTest : GameTest
+{
+	private static readonly Vector3[] s_arPoints = { new Vector3(0f, -100f, 0f), new Vector3(20f, -100f, 10f), new Vector3(40f, -100f, 0f), new Vector3(60f, -100f, 10f) };
+
+	// a path whose WayPoints are its children, named in their order (made here out of order)
+	public static MiPath path(string _strName, System.Action<GameObject> _setup = null)
+	{
+		return make<MiPath>(_strName, p =>
+		{
+			foreach (int i in new[] { 2, 0, 3, 1 })
+			{
+				WayPoint wp = new GameObject("WP" + i).AddComponent<WayPoint>();
+				wp.transform.position = s_arPoints[i];
+				wp.transform.parent = p.transform;
+			}
+			if (_setup != null)
+				_setup(p.gameObject);
+		});
+	}
+
+	[Fact]
+	public void movingObjectDrivenByAutoMoveGoesThroughItsWayPointsInOrder()
+	{
+		MiPath miPath = path("Path", go => go.AddComponent<AutoMove>().StartMode = AutoMove.startMode.Auto);
+		AutoMove autoMove = miPath.GetComponent<AutoMove>();
+		autoMove.speed = 0.5f;
+		MovingOnPathObject mover = make<MovingOnPathObject>("Gondola", m =>
+		{
+			m.sourcePath = miPath;
+			m.interpolateMovement = false;
+			m.actDependencies.Add(autoMove);
+		});
+		Engine.Frame();
+		Assert.Equal(new[] { "WP0", "WP1", "WP2", "WP3" }, System.Array.ConvertAll(miPath.WayPoints, wp => wp.name));
+
+		List<int> listReached = new List<int>();
+		for (int iFrame = 0; iFrame < 150; iFrame++)
+		{
+			Engine.Frame();
+			for (int i = 0; i < s_arPoints.Length; i++)
+				if (!listReached.Contains(i) && Vector3.Distance(mover.transform.position, s_arPoints[i]) < 1f)
+					listReached.Add(i);
+		}
+		Assert.Equal(new[] { 0, 1, 2, 3 }, listReached.ToArray());
+		Assert.Equal(s_arPoints[3], mover.transform.position);
+		Assert.Equal(1f, miPath.ActualTimePos);
+		Assert.False(autoMove.Playing);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void reactionSetsTheTimePosAndTheNearestTimePosFollowsAnObject()
+	{
+		MiPath miPath = path("Path");
+		MiPath miPathMirror = path("Mirror");
+		miPath.gameObject.AddComponent<SynchTimePos>().targetPath = miPathMirror;
+		MovingOnPathObject mover = make<MovingOnPathObject>("Gondola", m => { m.sourcePath = miPathMirror; m.interpolateSpeed = 0.2f; });
+		ReactionSetPathTimePos reaction = make<ReactionSetPathTimePos>("SetTime", r => r.m_pathToMove = miPath);
+		Engine.Frame();
+
+		// a reaction moves the path's time: the mirror follows, the gondola glides there
+		reaction.m_reactionData.m_fValue = 1f;
+		reaction.react();
+		Engine.Frame();
+		Assert.Equal(1f, miPathMirror.ActualTimePos);
+		Assert.True(mover.m_fInterpolatedTimePos > 0f && mover.m_fInterpolatedTimePos < 0.5f);
+		Engine.Frames(100);
+		Assert.True(Vector3.Distance(mover.transform.position, s_arPoints[3]) < 0.1f);
+
+		// an object beside the path sets the path to the nearest point
+		SetPathToNearestTimePos nearest = make<SetPathToNearestTimePos>("Seeker", s => { s.sourcePath = miPath; s.transform.position = new Vector3(40f, -100f, -5f); });
+		Engine.Frames(2);
+		Assert.InRange(miPath.ActualTimePos, 0.6f, 0.73f);
+		Assert.True(Vector3.Distance(miPath.BezierObject.CreateBezierForTimePos(miPath.ActualTimePos), s_arPoints[2]) < 0.5f);
+		Assert.InRange(nearest.DistanceToNearestTimePos, 4.5f, 5.01f);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
