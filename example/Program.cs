@@ -71,25 +71,25 @@ public static class Scenes
 			}
 			p.m_arrayAchievements = new AchievementBrabeTia[]
 			{
-				achievement<AchievementDistance>(p, MenuStrings.enumAchieve.strAchieveEdgeOfTheWorld, 100000),
-				achievement<AchievementProgress>(p, MenuStrings.enumAchieve.strAchieveTraveler, 10),
-				achievement<AchievementProgress>(p, MenuStrings.enumAchieve.strAchieveExplorer, 25),
-				achievement<AchievementProgress>(p, MenuStrings.enumAchieve.strAchieveDiscoverer, 49),
-				achievement<AchievementStars>(p, MenuStrings.enumAchieve.strAchieveStargazer, 30),
-				achievement<AchievementStars>(p, MenuStrings.enumAchieve.strAchieveAstronomer, 70),
-				achievement<AchievementStars>(p, MenuStrings.enumAchieve.strAchieveAstronaut, 135),
-				achievement<AchievementTime>(p, MenuStrings.enumAchieve.strAchieveNovicePilot, 600),
-				achievement<AchievementTime>(p, MenuStrings.enumAchieve.strAchieveExperiencedPilot, 3600),
-				achievement<AchievementTime>(p, MenuStrings.enumAchieve.strAchieveVeteranPilot, 36000),
-				achievement<AchievementWind>(p, MenuStrings.enumAchieve.strAchieveTradeWind, 1000),
-				achievement<AchievementTwister>(p, MenuStrings.enumAchieve.strAchieveWhirlwind, 100),
+				achievement<AchievementDistance>(MenuStrings.enumAchieve.strAchieveEdgeOfTheWorld, 100000),
+				achievement<AchievementProgress>(MenuStrings.enumAchieve.strAchieveTraveler, 10),
+				achievement<AchievementProgress>(MenuStrings.enumAchieve.strAchieveExplorer, 25),
+				achievement<AchievementProgress>(MenuStrings.enumAchieve.strAchieveDiscoverer, 49),
+				achievement<AchievementStars>(MenuStrings.enumAchieve.strAchieveStargazer, 30),
+				achievement<AchievementStars>(MenuStrings.enumAchieve.strAchieveAstronomer, 70),
+				achievement<AchievementStars>(MenuStrings.enumAchieve.strAchieveAstronaut, 135),
+				achievement<AchievementTime>(MenuStrings.enumAchieve.strAchieveNovicePilot, 600),
+				achievement<AchievementTime>(MenuStrings.enumAchieve.strAchieveExperiencedPilot, 3600),
+				achievement<AchievementTime>(MenuStrings.enumAchieve.strAchieveVeteranPilot, 36000),
+				achievement<AchievementWind>(MenuStrings.enumAchieve.strAchieveTradeWind, 1000),
+				achievement<AchievementTwister>(MenuStrings.enumAchieve.strAchieveWhirlwind, 100),
 			};
 		});
 	}
 
-	private static AchievementBrabeTia achievement<T>(LoadPlayerProfile _profile, MenuStrings.enumAchieve _enumTitle, int _iCondition) where T : AchievementBrabeTia
+	private static AchievementBrabeTia achievement<T>(MenuStrings.enumAchieve _enumTitle, int _iCondition) where T : AchievementBrabeTia
 	{
-		T achievement = _profile.gameObject.AddComponent<T>();
+		T achievement = Engine.Prefab(new GameObject(_enumTitle.ToString())).AddComponent<T>();
 		achievement.m_enumStringTitle = _enumTitle;
 		achievement.m_enumStringDesc = _enumTitle + 1;
 		achievement.m_iCondition = _iCondition;
@@ -161,8 +161,27 @@ public static class Scenes
 		}, _transParent);
 	}
 
+	// the NGUI start menu: its buttons call StartMenuManager, the delete window opens by a reaction
 	public static void startMenu()
 	{
+		Transform transRoot = new GameObject("UI Root").transform;
+		GameObject goDeleteWindow = new GameObject("DeleteWindow");
+		goDeleteWindow.transform.parent = transRoot;
+		goDeleteWindow.SetActive(false);
+		StartMenuManager manager = make<StartMenuManager>("StartMenuManager", m =>
+		{
+			m.m_goUIRoot = transRoot.gameObject;
+			m.m_reactionTryDeleteWindow = make<ReactionEnableGameObject>("TryDeleteWindow", r => r.m_gameObject = goDeleteWindow, m.transform);
+			m.soundButton = make<ToggleButton>("Sound", b => { b.strButtonStateA = "sound_on"; b.strButtonStateB = "sound_off"; }, transRoot);
+		});
+		Action<string, Transform, EventDelegate> button = (strName, transParent, eventDelegate) =>
+			make<UIButton>(strName, b => b.onClick.Add(eventDelegate), transParent).gameObject.AddComponent<ButtonSound>();
+		manager.soundButton.GetComponent<UIButton>().onClick.Add(new EventDelegate(manager, "toggleSound"));
+		manager.soundButton.gameObject.AddComponent<ButtonSound>();
+		foreach (string strMethod in new[] { "loadWebsite", "loadFacebook", "tryRate", "tryDeleteWindow" })
+			button(strMethod, transRoot, new EventDelegate(manager, strMethod));
+		button("Yes", goDeleteWindow.transform, new EventDelegate(manager, "deleteSaves"));
+		button("No", goDeleteWindow.transform, new EventDelegate(() => goDeleteWindow.SetActive(false)));
 	}
 }
 

@@ -29,8 +29,9 @@ public class J01BootTest : GameTest
 		Application.LoadLevel("StartScreen");
 		Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600);
 		string strFirstStart = PlayerPrefs.GetString("firstStartTime");
-		PlayerProfile.m_iStars = 7;
-		PlayerProfile.saveToLocal();
+		PlayerProfile.m_arraySaveDataLevel[0].m_iHighscore = 3;
+		PlayerProfile.m_iStars = 3;
+		PlayerProfile.saveToDisc();
 
 		Engine.Reset();
 		StaticMusic.m_bMusicLoaded = false;
@@ -40,7 +41,7 @@ public class J01BootTest : GameTest
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
 
 		Assert.False(Engine.Log.Contains("create new Player Profile"));
-		Assert.Equal(7, PlayerProfile.m_iStars);
+		Assert.Equal(3, PlayerProfile.m_iStars);
 		Assert.Equal(strFirstStart, PlayerPrefs.GetString("firstStartTime"));
 	}
 }

@@ -379,6 +379,7 @@ public class StartMenu : MonoBehaviour
 				if (!((GameObject)gobjAll[i]).GetComponent<LoadingHandler>())
 					Destroy(gobjAll[i]);
 			}
+			StaticMusic.m_bMusicLoaded = false;
 		}
 		if (GUI.Button(m_rectBtnNo, m_tex2DBtnNo, m_guiStyleEmpty))
 		{
@@ -388,8 +389,7 @@ public class StartMenu : MonoBehaviour
 
 	public static void deleteFile(string _strFileName)
 	{
-		PlayerPrefs.DeleteAll();
-		string strPath = Application.dataPath + "/../" + _strFileName;
+		string strPath = Application.persistentDataPath + "/" + _strFileName;
 		if (System.IO.File.Exists(strPath))
 		{
 			System.IO.File.Delete(strPath);

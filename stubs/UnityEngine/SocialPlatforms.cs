@@ -78,10 +78,23 @@ namespace UnityEngine.SocialPlatforms.Impl
 
 		public bool authenticated { get { return m_bAuthenticated; } }
 
+		// the answer comes on the next frame, as a device's sign-in does
 		public void Authenticate(Action<bool> callback)
 		{
-			m_bAuthenticated = true;
-			if (callback != null) callback(true);
+			GameObject go = new GameObject("SignIn");
+			Object.DontDestroyOnLoad(go);
+			go.AddComponent<SignIn>().m_callback = () => { m_bAuthenticated = true; if (callback != null) callback(true); };
+		}
+	}
+
+	internal class SignIn : MonoBehaviour
+	{
+		internal Action m_callback;
+
+		void Update()
+		{
+			Object.Destroy(gameObject);
+			m_callback();
 		}
 	}
 

@@ -226,7 +226,7 @@ public static class GameCircleSaveLoad {
             else
             {
                 Debug.Log("???????????LOCAL DATA IS NULL???????????");
-                mergedataOnBack = (default(T) as IMergeable<T>);
+                mergedataOnBack = (Activator.CreateInstance<T>() as IMergeable<T>);
                 foreback = mergedataOnBack.getDefaultData();
                 //RESTORE DEFAULT PLAYER PROFILE
             }

@@ -110,7 +110,7 @@ public static class MenuStrings {
 	public static string strSaving = "Saving...";
 	public static string strStars = "Stars";
 	public static string strCurrentLanguage;
-	public static string[] arStrLanguages = new string[] {"English", "German", "Spanish", "French", "Italian", "Portugese", "Russian", "Japanese" };
+	public static string[] arStrLanguages = new string[] {"English", "German", "Spanish", "French", "Italian", "Portuguese", "Russian", "Japanese" };
 	
 	private static int m_iLanguageColumn = 0;
 	private static int m_iCurrentRow = 1;
@@ -139,7 +139,7 @@ public static class MenuStrings {
 		case "Spanish"   : strCurrentLanguage = "es"; break;
 		case "French"    : strCurrentLanguage = "fr"; break;
 		case "Italian"   : strCurrentLanguage = "it"; break;
-		case "Portugese" : strCurrentLanguage = "pt"; break;
+		case "Portuguese" : strCurrentLanguage = "pt"; break;
 		case "Russian"   : strCurrentLanguage = "ru"; break;
 		case "Japanese"  : strCurrentLanguage = "disable"; break;
 		default          : strCurrentLanguage = "en"; break;
@@ -342,7 +342,7 @@ public static class MenuStrings {
 																	 "YOUR_ACHIEVEMENT_ID_09",
 																	 "YOUR_ACHIEVEMENT_ID_10",
 																	 "YOUR_ACHIEVEMENT_ID_11",
-																	 "YOUR_ACHIEVEMENT_ID_12"};
+																	 "YOUR_ACHIEVEMENT_ID_12", "YOUR_ACHIEVEMENT_ID_13", "YOUR_ACHIEVEMENT_ID_14"};
 	public static string strAchieveToAndroidID(enumAchieve _enumArchieve) {
 		string str = string.Empty;
 		int index = (int) _enumArchieve / 2;

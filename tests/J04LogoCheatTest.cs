@@ -1,0 +1,106 @@
+// J4: the cheat codes of the Logo (OnGUI) and of the CheatMenu (NGUI), only while the shop material is red.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class J04LogoCheatTest : GameTest
+{
+	const string c_strGod = "BBSSTWTW", c_strLevels = "BWBWTTTT", c_strStars = "BSTWBSTW", c_strArea = "TTTTTTTT";
+
+	static AudioSource sound()
+	{
+		return PlayerProfile.m_buttonClickSound.m_audioSource;
+	}
+
+	// presses the Logo's parts (B big, S small cog wheel, W wind wheel, T trees), then the balloon
+	static void pressLogo(string _strSequence)
+	{
+		foreach (char c in _strSequence)
+			J03StartMenuTest.click(new Vector2("SBWT".IndexOf(c) * 150f - 300f, 200f));
+		J03StartMenuTest.click(new Vector2(-152f, 0f));
+	}
+
+	[Fact]
+	public void logoSequencesCheatOnlyWhileTheShopMaterialIsRed()
+	{
+		J02StartMenuManagerTest.boot();
+		Texture2D tex = new Texture2D(100, 50);
+		Texture2D[] arTex = new[] { tex, tex };
+		Logo logo = Scenes.make<Logo>("Logo", l =>
+		{
+			l.gameObject.AddComponent<AudioSource>();
+			l.m_tex2DLogo = tex;
+			l.m_arrayCogWheelSmall = l.m_arrayCogWheelBig = l.m_arrayWindWheel = l.m_arrayTrees = l.m_arrayBalloon = arTex;
+			l.m_v2CogWheelSmall = new Vector2(-300, 200);
+			l.m_v2CogWheelBig = new Vector2(-150, 200);
+			l.m_v2WindWheel = new Vector2(0, 200);
+			l.m_v2Trees = new Vector2(150, 200);
+			l.m_v2BalloonTargetPos = new Vector2(300, 0);
+			l.m_fBalloonSpeed = 0f;
+			l.m_audioClipJingle = Scenes.clip("jingle", 3f);
+			l.m_matShop = new Material((Shader)null) { color = Color.white };
+		});
+		Engine.Frame();
+		Assert.Equal("jingle", logo.GetComponent<AudioSource>().lastOneShotClip.name);
+
+		pressLogo(c_strGod);
+		Assert.False(PlayerProfile.m_bGodMode);
+		Assert.Equal("click", sound().lastOneShotClip.name);
+
+		logo.m_matShop.color = Color.red;
+		pressLogo(c_strGod);
+		Assert.True(PlayerProfile.m_bGodMode);
+		Assert.Equal("cheat", sound().lastOneShotClip.name);
+		pressLogo("SSSSSSSS");
+		Assert.Equal("error", sound().lastOneShotClip.name);
+		pressLogo(c_strLevels);
+		Assert.All(PlayerProfile.m_arrayIntLevelProgress, i => Assert.Equal(PlayerProfile.m_arraySaveDataLevel.Length, i));
+		Assert.Equal(50, PlayerProfile.m_iSkinsUnlocked);
+		pressLogo(c_strStars);
+		Assert.Equal(PlayerProfile.m_arraySaveDataLevel.Length * 3, PlayerProfile.m_iStars);
+		Assert.Equal("cheat", sound().lastOneShotClip.name);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// a CheatMenu with its five NGUI buttons; its input is never cleared, so every try takes a new one
+	static void tryCheatMenu(string _strSequence, Color _color)
+	{
+		CheatMenu cheatMenu = Scenes.make<CheatMenu>("CheatMenu", c => c.m_matShop = new Material((Shader)null) { color = _color });
+		foreach (string strMethod in new[] { "pressBig", "pressSmall", "pressWindWheel", "pressTrees", "checkForCheats" })
+			Scenes.make<UIButton>(strMethod, b => b.onClick.Add(new EventDelegate(cheatMenu, strMethod)), cheatMenu.transform);
+		foreach (char c in _strSequence + "C")
+			UICamera.Notify(cheatMenu.transform.GetChild("BSWTC".IndexOf(c)).gameObject, "OnClick", null);
+	}
+
+	[Fact]
+	public void cheatMenuSequencesAndTheirGate()
+	{
+		J02StartMenuManagerTest.boot();
+		int iSounds = sound().oneShotCount;
+		tryCheatMenu(c_strGod, Color.white);
+		tryCheatMenu(c_strGod.Substring(1), Color.white);
+		Assert.False(PlayerProfile.m_bGodMode);
+		Assert.Equal(iSounds, sound().oneShotCount);
+
+		tryCheatMenu(c_strGod.Substring(1), Color.red);
+		Assert.Equal("error", sound().lastOneShotClip.name);
+		tryCheatMenu(c_strGod.Replace('B', 'S'), Color.red);
+		Assert.Equal("error", sound().lastOneShotClip.name);
+		tryCheatMenu(c_strGod, Color.red);
+		Assert.True(PlayerProfile.m_bGodMode);
+		Assert.Equal("cheat", sound().lastOneShotClip.name);
+
+		PlayerProfile.m_arraySaveDataLevel[20].m_iUnlockValue = 40;
+		tryCheatMenu(c_strLevels, Color.red);
+		Assert.Equal(0, PlayerProfile.m_arraySaveDataLevel[20].m_iUnlockValue);
+		Assert.Equal(50, PlayerProfile.m_iSkinsUnlocked);
+		tryCheatMenu(c_strStars, Color.red);
+		Assert.All(PlayerProfile.m_arraySaveDataLevel, l => Assert.Equal(3, l.m_iHighscore));
+
+		PlayerProfile.m_arrayIntLevelProgress[0] = 13;
+		tryCheatMenu(c_strArea, Color.red);
+		Assert.Equal(20, PlayerProfile.m_arrayIntLevelProgress[0]);
+		Assert.Equal("level_00_19", PlayerProfile.m_strLastLevelWorldMap);
+		Assert.Empty(Engine.Exceptions);
+	}
+}

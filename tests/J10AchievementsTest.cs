@@ -1,0 +1,158 @@
+// J10: achievements: UpdateAchievements moves the flight totals into the profile, marks, reports, saves and pops them up; the screens list them.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+
+// the scene's show / hide reaction of the pop-up (a tween in the game), counting its calls
+public class ReactionCounter : Reaction
+{
+	public int m_iCount;
+
+	public override void react()
+	{
+		++m_iCount;
+	}
+}
+
+public class J10AchievementsTest : GameTest
+{
+	ReactionCounter m_reactionShow, m_reactionHide;
+	UILabel m_uiLabelTitle;
+
+	UpdateAchievements makeUpdateAchievements()
+	{
+		m_reactionShow = make<ReactionCounter>("Show");
+		m_reactionHide = make<ReactionCounter>("Hide");
+		m_uiLabelTitle = make<UILabel>("Title");
+		return make<UpdateAchievements>("UpdateAchievements", u =>
+		{
+			u.m_fUpdateTime = 1f;
+			u.m_reactionShowAchievement = m_reactionShow;
+			u.m_reactionHideAchievement = m_reactionHide;
+			u.m_uiLabelAchievementTitle = m_uiLabelTitle;
+			u.m_uiLabelAchievementDescription = make<UILabel>("Description");
+			u.m_uiSpriteAchievementIcon = make<UISprite>("Icon");
+		});
+	}
+
+	static IAchievement[] reported()
+	{
+		IAchievement[] arAchievements = null;
+		Social.LoadAchievements(a => arAchievements = a);
+		return arAchievements;
+	}
+
+	[Fact]
+	public void distanceFlownMarksReportsAndSavesTheAchievement()
+	{
+		ProfileHost.start();
+		makeUpdateAchievements();
+		InGameStats.m_fTotalDistance = 100000f;
+		Engine.Frames(45);
+		Assert.False(PlayerProfile.m_arrayAchievements[0].bAchieved);
+
+		Engine.Frames(10);
+		Assert.Equal(100000f, PlayerProfile.m_fTotalDistance);
+		Assert.Equal(0f, InGameStats.m_fTotalDistance);
+		AchievementBrabeTia achievement = PlayerProfile.m_arrayAchievements[0];
+		Assert.True(achievement.bAchieved);
+		Assert.True((DateTime.Now - achievement.m_dateTime).TotalMinutes < 1);
+		IAchievement[] arReported = reported();
+		Assert.Single(arReported);
+		Assert.Equal("YOUR_ACHIEVEMENT_ID_01", arReported[0].id);
+		Assert.True(arReported[0].completed);
+		SaveDataPlayer saveLocal = SaveLoad.Load<SaveDataPlayer>("PlayerProfile");
+		Assert.True(saveLocal.m_arraySaveDataAchievements[0].m_bAchieved);
+		Assert.Equal(PlayerProfile.m_arraySaveDataAchievements[0].m_dateTime, saveLocal.m_arraySaveDataAchievements[0].m_dateTime);
+		Assert.True(ProfileHost.data(System.IO.File.ReadAllBytes(GooglePlayGames.PlayGamesPlatform.SlotPath(0))).m_arraySaveDataAchievements[0].m_bAchieved);
+
+		// the pop-up shows the title, then hides
+		Assert.Equal(MenuStrings.strAchieveEdgeOfTheWorld, m_uiLabelTitle.text);
+		Assert.Equal(1, m_reactionShow.m_iCount);
+		Engine.Frames(200);
+		Assert.Equal(1, m_reactionHide.m_iCount);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void reachedAndNotYetReached()
+	{
+		ProfileHost.start();
+		makeUpdateAchievements();
+		InGameStats.m_fTotalWind = 1000;
+		InGameStats.m_fTotalTornados = 99;
+		Engine.Frames(55);
+		Assert.True(PlayerProfile.m_arrayAchievements[10].bAchieved);
+		Assert.False(PlayerProfile.m_arrayAchievements[11].bAchieved);
+		Assert.False(PlayerProfile.m_arraySaveDataAchievements[11].m_bAchieved);
+		Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_13" }, reported().Select(a => a.id).ToArray());
+
+		// one more twister reaches the next; the one reached before is not reported again
+		InGameStats.m_fTotalTornados = 1;
+		Engine.Frames(50);
+		Assert.True(PlayerProfile.m_arrayAchievements[11].bAchieved);
+		Assert.Equal(1, Engine.Log.Count(s => s == "Report Achievment YOUR_ACHIEVEMENT_ID_13"));
+		Assert.Equal(1, Engine.Log.Count(s => s == "Report Achievment YOUR_ACHIEVEMENT_ID_14"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void screensListTheAchievements()
+	{
+		ProfileHost.start();
+		PlayerProfile.setAchievement((int)MenuStrings.enumAchieve.strAchieveTraveler, new DateTime(2014, 3, 1));
+
+		// NGUI list: one entry per achievement, those not reached grayed
+		AchievementUI prefab = make<AchievementUI>("AchievementUI", a =>
+		{
+			a.m_uispriteIcon = make<UISprite>("Icon", null);
+			a.m_uispriteIcon.transform.parent = a.transform;
+			a.m_uilabelTitle = make<UILabel>("Title");
+			a.m_uilabelTitle.transform.parent = a.transform;
+			a.m_uilabelDescription = make<UILabel>("Description");
+			a.m_uilabelDescription.transform.parent = a.transform;
+			a.m_uilabelPoints = make<UILabel>("Points");
+			a.m_uilabelPoints.transform.parent = a.transform;
+		});
+		Engine.Prefab(prefab.gameObject);
+		UIGrid uiGrid = make<UIGrid>("Grid");
+		make<AchievementMenuNGUI>("AchievementMenu", m => { m.m_uigrid = uiGrid; m.m_achievementuiPrefab = prefab; });
+		Engine.Frame();
+		Assert.Equal(12, uiGrid.transform.childCount);
+		AchievementUI uiTraveler = uiGrid.transform.GetChild(1).GetComponent<AchievementUI>();
+		Assert.Equal(MenuStrings.strAchieveTraveler, uiTraveler.m_uilabelTitle.text);
+		Assert.Equal(1f, uiTraveler.m_uispriteIcon.color.a);
+		Assert.Equal(0.5f, uiGrid.transform.GetChild(0).GetComponent<AchievementUI>().m_uispriteIcon.color.a);
+
+		// OnGUI menu: continue to the highscores and back
+		Texture2D tex = new Texture2D(100, 50);
+		AchievementsMenu menu = make<AchievementsMenu>("AchievementsMenu", m =>
+		{
+			m.m_tex2DBlackboard = m.m_tex2DBlackboardFadeLow = m.m_tex2DBlackboardFadeHigh = tex;
+			m.m_tex2DContinue = m.m_tex2DBack = m.m_tex2DGameCenter = m.m_tex2DIconMap = tex;
+			m.m_v2Continue = m.m_v2Back = new Vector2(0, 600);
+		});
+		Engine.Frame();
+		Engine.SetMouse(new Vector3(Screen.width / 2f, Screen.height - 620, 0), true);
+		Engine.Frame();
+		Assert.Equal(AchievementsMenu.DisplayState.Leaderboards, menu.m_displayState);
+		Engine.SetMouse(new Vector3(Screen.width / 2f, Screen.height - 620, 0), false);
+		Engine.Frame();
+		Engine.SetMouse(new Vector3(Screen.width / 2f, Screen.height - 620, 0), true);
+		Engine.Frame();
+		Assert.Equal(AchievementsMenu.DisplayState.Achievements, menu.m_displayState);
+
+		// the platform's own screen, from the NGUI button and the debug button
+		make<GPGSButton>("GPGSButton").gameObject.SendMessage("OnClick");
+		UnityEngine.Object.Destroy(menu.gameObject);
+		make<ShowAchievementScreen>("ShowAchievementScreen");
+		Engine.SetMouse(new Vector3(5, Screen.height - 5, 0), false);
+		Engine.Frame();
+		Engine.SetMouse(new Vector3(5, Screen.height - 5, 0), true);
+		Engine.Frame();
+		Assert.Equal(2, Engine.Log.Count(s => s.StartsWith("Social: ShowAchievementsUI")));
+		Assert.Empty(Engine.Exceptions);
+	}
+}
