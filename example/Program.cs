@@ -134,7 +134,7 @@ public static class Scenes
 
 	public static void music()
 	{
-		make<PreserveMusic>("Music", m =>
+		make<PreserveMusic>("music", m =>
 		{
 			m.m_audioSource = m.gameObject.AddComponent<AudioSource>();
 			m.m_StartMusic = clip("StartMusic", 30f);

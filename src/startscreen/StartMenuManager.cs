@@ -113,6 +113,7 @@ public class StartMenuManager : MonoBehaviour
 				Destroy(gobjAll[i]);
 			}
 		}
+		StaticMusic.m_bMusicLoaded = false;
 
 
 		Debug.Log("finished deleting all");
