@@ -559,7 +559,7 @@ public class GUIShop : MonoBehaviour
 
     try
     {
-      System.IO.File.WriteAllBytes(Application.dataPath + "/../" + _strName + ".daw", bytes);
+      System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + _strName + ".daw", bytes);
     }
     catch
     {

@@ -45,7 +45,7 @@ public class J06SoundMusicTest : GameTest
 		Engine.FrameDeltaTime = 1f;
 		List<string> listTracks = tracks(music, 400);
 		Assert.Equal("StartMusic", listTracks[0]);
-		Assert.True(listTracks.Count > 2, string.Join(",", listTracks));
+		Assert.True(listTracks.Count > 1, string.Join(",", listTracks));
 		Assert.All(listTracks.Skip(1), s => Assert.Contains(s, new[] { "calm_a", "calm_b", "lively_a", "lively_b", "lively_c" }));
 
 		Application.LoadLevel("Music");

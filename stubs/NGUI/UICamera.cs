@@ -1,4 +1,4 @@
-// Replacement for NGUI's UICamera (UI package): keeps the selected object and notifies it, forwards key presses to it as OnKey.
+// Replacement for NGUI's UICamera (UI package): keeps the selected object and notifies it, forwards key presses to it as OnKey; a mouse click on a collider sends it OnClick.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -56,6 +56,15 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
+	GameObject m_goPressed;
+
+	GameObject goHovered()
+	{
+		Camera cam = GetComponent<Camera>();
+		RaycastHit hit;
+		return cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cam.cullingMask) ? hit.collider.gameObject : null;
+	}
+
 	void OnEnable()
 	{
 		if (!s_listCameras.Contains(this)) s_listCameras.Add(this);
@@ -66,9 +75,17 @@ public class UICamera : MonoBehaviour
 		s_listCameras.Remove(this);
 	}
 
+	// a mouse press and release over the same collider is a click on its object
 	void Update()
 	{
-		if (firstCamera != this || s_goSelected == null) return;
+		if (firstCamera != this) return;
+		if (Input.GetMouseButtonDown(0)) m_goPressed = goHovered();
+		if (Input.GetMouseButtonUp(0))
+		{
+			if (m_goPressed != null && m_goPressed == goHovered()) Notify(m_goPressed, "OnClick", null);
+			m_goPressed = null;
+		}
+		if (s_goSelected == null) return;
 		for (int i = 0; i < c_arKeys.Length; ++i)
 		{
 			if (Input.GetKeyDown(c_arKeys[i])) Notify(s_goSelected, "OnKey", c_arKeys[i]);

@@ -129,6 +129,8 @@ public class StatsMenuManager : MonoBehaviour {
 		}
 		
 		m_saveDataLevel.m_bStarBonus = true;
+		PlayerProfile.m_iLastLevel = InGameStats.m_levelID.iLevelNumber;
+		PlayerProfile.m_strLastLevelWorldMap = m_strCurrentLevel;
 		updatePlayerProfileStars();
 		updatePlayerProfileAchievements();
 		updateGameCenterScore();

@@ -6,7 +6,7 @@ public class MapButtonBelow : MonoBehaviour {
 	
 	public void OnMouseDown()
 	{
-		target.SendMessage("OnMouseDown");
+		target.SendMessage("OnClick");
 	}
 	
 	public void OnClick()

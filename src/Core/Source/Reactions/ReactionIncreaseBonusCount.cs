@@ -5,6 +5,7 @@ public class ReactionIncreaseBonusCount : Reaction
 	public override void react()
 	{
 		InGameStats.increseCollectedBonusCount();
+		StarsManager.instance.updateStarsCollectedInterface();
 	}
 	
 }

@@ -180,8 +180,8 @@ public class ShopManager : MonoBehaviour
 			return;
 		}
 		m_selectedPureColor = _pureColor;
-		m_fBrightness = _fBrightness;
-		m_selectedMixedColor = _fBrightness < 0.5f ? Color.Lerp(Color.black, _pureColor, _fBrightness * 2f) : Color.Lerp(_pureColor, Color.white, (_fBrightness - 0.5f) * 2f);
+		m_fBrightness = _fBrightness < 0f ? 0.5f : _fBrightness;	// -1: none chosen yet (ShopCapsuleSaveLoadTemp)
+		m_selectedMixedColor = m_fBrightness < 0.5f ? Color.Lerp(Color.black, _pureColor, m_fBrightness * 2f) : Color.Lerp(_pureColor, Color.white, (m_fBrightness - 0.5f) * 2f);
 		m_selectedMixedColor.a = _pureColor.a;
 
 		Material[] arMaterials = m_ePaintMode == PaintMode.Balloon ? m_arMatBalloon : m_arMatBasket;
@@ -214,23 +214,17 @@ public class ShopManager : MonoBehaviour
 		}
 	}
 
-	// buys the skin shown, for its price in stars
+	// the buy button: the skin shown costs its price in stars
 	public void buy()
 	{
 		int iIndex = m_shopCapsuleManager.iCurrentSkinIndex;
-		ShopSelectBalloonSkin skin = m_arSkins[iIndex];
-		if(skin.eBuyStatus == ShopSelectBalloonSkin.LockStatus.Unlock && m_iPlayerCash >= m_arIntPrice[iIndex])
+		if(m_arSkins[iIndex].eBuyStatus == ShopSelectBalloonSkin.LockStatus.Unlock && m_iPlayerCash >= m_arIntPrice[iIndex])
 		{
 			setPlayerCash(m_iPlayerCash - m_arIntPrice[iIndex]);
 			PlayerProfile.m_iStars -= m_arIntPrice[iIndex];
 			m_arIntPrice[iIndex] = 0;
-			if(PlayerProfile.m_arrayIntPrice != null)
-			{
-				PlayerProfile.m_arrayIntPrice[iIndex] = 0;
-			}
 			PlayerProfile.saveToDisc();
-			skin.buy();
-			m_shopSaveLoad.bBalloonNotApplied = true;
+			m_arSkins[iIndex].buy();
 			adaptSaveAndBuyButton();
 			PlayerProfile.m_buttonClickSound.click();
 		}

@@ -1,0 +1,363 @@
+// J26: the NGUI shop: choose a skin, buy it with stars, colour the capsules of balloon and basket, save the baked textures, load them back, leave.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class J26ShopNGUITest : GameTest
+{
+	// what the shop scene holds that a player clicks or a test looks at
+	private class Shop
+	{
+		public ShopSelectBalloonSkin[] m_arSkins;
+		public UIButtonColorless[] m_arCapsules;
+		public ShopPredefinedColors m_presets;
+		public ShopBalloonBasketToggle m_toggle;
+		public UIButton m_btnSave, m_btnBuy, m_btnExit, m_btnSaveAndLeave;
+		public Renderer m_rendBalloon, m_rendBasket;
+		public UILabel m_lblCash;
+	}
+
+	private Shop m_shop;
+	private ButtonClickSound m_sound;
+
+	internal static Texture2D tex(int _iSize, Func<int, int, Color> _fnPixel)
+	{
+		Texture2D texNew = new Texture2D(_iSize, _iSize);
+		Color[] arPixels = new Color[_iSize * _iSize];
+		for (int i = 0; i < arPixels.Length; i++)
+			arPixels[i] = _fnPixel(i % _iSize, i / _iSize);
+		texNew.SetPixels(arPixels);
+		return texNew;
+	}
+
+	// a skin's bake texture: left half capsule R's mask, right half capsule G's; row 254 (wrapped: 14) holds the default colours at x 2, 5, 7, 10
+	private static Texture2D bake(params Color[] _arDefaults)
+	{
+		return tex(16, (x, y) => y == 14 && new[] { 2, 5, 7, 10 }.Contains(x) ? _arDefaults[Array.IndexOf(new[] { 2, 5, 7, 10 }, x)] : (x < 8 ? Color.red : Color.green));
+	}
+
+	internal static Renderer renderer(string _strName, int _iMaterials, Texture _texLast)
+	{
+		MeshRenderer rend = new GameObject(_strName).AddComponent<MeshRenderer>();
+		Material[] arMat = Enumerable.Range(0, _iMaterials).Select(i => new Material((Shader)null)).ToArray();
+		arMat[_iMaterials - 1].mainTexture = _texLast;
+		rend.sharedMaterials = arMat;
+		return rend;
+	}
+
+	private static UIButton button(string _strName, MonoBehaviour _target, string _strMethod)
+	{
+		UIButton btn = Scenes.make<UIButton>(_strName, b => b.gameObject.AddComponent<UISprite>());
+		btn.onClick.Add(new EventDelegate(_target, _strMethod));
+		return btn;
+	}
+
+	private static void click(Component _comp)
+	{
+		_comp.gameObject.SendMessage("OnClick");
+		Engine.Frame();
+	}
+
+	// the art of three skins in Resources/Skins: white models; skin 0 two colours, skin 1 four, skin 2 one
+	internal static void skinArt()
+	{
+		Color[][] arDefaults =
+		{
+			new[] { new Color(1f, 0.5f, 0f), Color.cyan, Color.magenta, Color.magenta },
+			new[] { Color.red, Color.green, Color.blue, Color.gray },
+			new[] { Color.white, Color.white, Color.magenta, Color.magenta },
+		};
+		for (int i = 0; i < 3; i++)
+		{
+			Engine.AddResource("Skins/model" + i, tex(4, (x, y) => Color.white));
+			Engine.AddResource("Skins/bake" + i, bake(arDefaults[i]));
+		}
+	}
+
+	// the Shop scene as its inspector values would build it: three skins (price 0, 5, 10; the third needs two skins unlocked and has one colour)
+	private void shopScene()
+	{
+		m_shop = new Shop();
+		skinArt();
+		m_shop.m_arSkins = new ShopSelectBalloonSkin[3];
+		for (int i = 0; i < 3; i++)
+		{
+			int iSkin = i;
+			m_shop.m_arSkins[i] = Scenes.make<ShopSelectBalloonSkin>("0" + i + "_skin", s =>
+			{
+				s.m_psUnlock = s.gameObject.AddComponent<ParticleSystem>();
+				s.m_uiLblCondition = Scenes.make<UILabel>("Condition", null, s.transform);
+				s.m_uiLockSprite = Scenes.make<UISprite>("Lock", null, s.transform);
+				s.m_strTextureModel = "model" + iSkin;
+				s.m_strTextureBake = "bake" + iSkin;
+				s.m_bUseSingleColor = iSkin == 2;
+			});
+		}
+		ShopCapsuleSaveLoadTemp temp = Scenes.make<ShopCapsuleSaveLoadTemp>("SaveLoadTemp", t => t.m_arBalloonSkins = m_shop.m_arSkins);
+		UISlider slider = Scenes.make<UISlider>("Brightness");
+		ShopColorPicker picker = Scenes.make<ShopColorPicker>("Palette", p =>
+		{
+			p.m_transPicker = new GameObject("Picker").transform;
+			p.m_uiSliderBrightness = slider;
+			p.m_texPalette = new Texture2D(6, 1);	// the presets' colours side by side
+			p.m_texPalette.SetPixels(new[] { Color.white, Color.white, Color.red, Color.yellow, Color.blue, Color.green });
+		});
+		ShopCapsuleManager.ShopCapsule[] arCapsules = new ShopCapsuleManager.ShopCapsule[4];
+		m_shop.m_arCapsules = new UIButtonColorless[4];
+		for (int i = 0; i < 4; i++)
+		{
+			ShopCapsuleManager.ShopCapsule capsule = arCapsules[i] = new ShopCapsuleManager.ShopCapsule { m_strCapsuleOn = "capsule_on", m_strCapsuleOff = "capsule_off" };
+			m_shop.m_arCapsules[i] = Scenes.make<UIButtonColorless>("Capsule" + "RGBA"[i], b =>
+			{
+				capsule.m_uiSprite = b.gameObject.AddComponent<UISprite>();
+				capsule.m_shopBlinking = b.gameObject.AddComponent<ShopBlinking>();
+				capsule.m_shopBlinking.m_uiSprite = capsule.m_uiSprite;
+				capsule.m_shopBlinking.m_acAnimationCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+			});
+			capsule.m_uiButtonColorless = m_shop.m_arCapsules[i];
+		}
+		ShopCapsuleManager capsules = Scenes.make<ShopCapsuleManager>("Capsules", c =>
+		{
+			c.m_shopCapsuleR = arCapsules[0];
+			c.m_shopCapsuleG = arCapsules[1];
+			c.m_shopCapsuleB = arCapsules[2];
+			c.m_shopCapsuleA = arCapsules[3];
+			c.m_shopColorPicker = picker;
+			c.m_transColorPicker = picker.m_transPicker;
+			c.m_shopCapsuleSaveLoadTemp = temp;
+		});
+		for (int i = 0; i < 4; i++)
+			m_shop.m_arCapsules[i].onClick.Add(new EventDelegate(capsules, "setSelectedCapsule" + "RGBA"[i]));
+		ShopSaveLoad saveLoad = Scenes.make<ShopSaveLoad>("ShopSaveLoad", s =>
+		{
+			s.m_uiSpriteSaveButton = Scenes.make<UIButton>("SaveButtonLook");
+			s.m_uiSpriteSaveSymbol = Scenes.make<UISprite>("SaveSymbol");
+			s.m_strSaveSymbol = "save";
+			s.m_strAlreadySavedSymbol = "saved";
+			s.m_shopCapsuleSaveLoadTemp = temp;
+			s.m_texBalloonLight = tex(4, (x, y) => Color.clear);
+			s.m_texBalloonDamageOverlay = tex(4, (x, y) => Color.clear);
+			s.m_texBasketMask = tex(128, (x, y) => Color.red);
+		});
+		m_shop.m_btnSave = button("SaveButton", saveLoad, "save");
+		m_shop.m_btnSaveAndLeave = button("SaveAndLeaveButton", saveLoad, "saveAndLeave");
+		m_shop.m_rendBalloon = renderer("Balloon", 4, null);
+		m_shop.m_rendBasket = renderer("Basket", 5, tex(128, (x, y) => Color.clear));
+		m_shop.m_lblCash = Scenes.make<UILabel>("Cash");
+		ShopManager manager = Scenes.make<ShopManager>("ShopManager", m =>
+		{
+			m.m_shopCapsuleManager = capsules;
+			m.m_colorPicker = picker;
+			m.m_sliderBrightness = slider;
+			m.m_shopSaveLoad = saveLoad;
+			m.m_rendererBalloon = m_shop.m_rendBalloon;
+			m.m_rendererBasket = m_shop.m_rendBasket;
+			m.m_uiLblPlayerCash = m_shop.m_lblCash;
+			m.m_goSaveButton = m_shop.m_btnSave.gameObject;
+			m.m_arIntSkinProgress = new[] { 0, 0, 2 };
+		});
+		m_shop.m_btnBuy = button("BuyButton", manager, "buy");
+		manager.m_goBuyButton = m_shop.m_btnBuy.gameObject;
+		m_shop.m_btnExit = button("ExitButton", manager, "leaveShop");
+		m_shop.m_presets = Scenes.make<ShopPredefinedColors>("Presets", p =>
+		{
+			p.m_uiSpriteBrightness = Scenes.make<UISprite>("BrightnessSprite");
+			p.m_shopCapsuleManager = capsules;
+			for (int i = 0; i < p.m_arColors.Length; i++)
+			{
+				p.m_arColors[i].m_uiSprite = Scenes.make<UISprite>("Preset");
+				p.m_arColors[i].m_transPickerPosition = new GameObject("PresetPos").transform;
+				p.m_arColors[i].m_transPickerPosition.position = new Vector3((i / 5f - 0.5f) * 256f, 0f, 0f);
+				p.m_arColors[i].m_fBrightness = 0.5f;
+			}
+		});
+		m_shop.m_toggle = Scenes.make<ShopBalloonBasketToggle>("Toggle", t =>
+		{
+			t.m_uiSpriteBalloon = Scenes.make<UISprite>("ToggleSprite");
+			t.m_uiSpriteArrows = Scenes.make<UISprite>("Arrows");
+			t.m_strBalloonSelectedSprite = "balloon";
+			t.m_strBasketSelectedSprite = "basket";
+			t.m_transToggle = t.transform;
+		});
+		m_shop.m_toggle.toggleBalloonPartSelection();	// the toggle reports its start state once
+	}
+
+	private void sceneLoader(string _strScene)
+	{
+		if (_strScene == "Shop")
+			shopScene();
+		else
+			Scenes.create(_strScene);
+	}
+
+	// the start without the boot chain: the profile as LoadPlayerProfile leaves it, the click sound and the loading handler
+	private void profile(int _iStars, int _iSkinsUnlocked)
+	{
+		m_sound = Scenes.make<ButtonClickSound>("ButtonClickSound", s =>
+		{
+			s.gameObject.AddComponent<AudioSource>();
+			s.m_audioClick = Scenes.clip("click", 0.2f);
+			s.m_audioError = Scenes.clip("error", 0.4f);
+		});
+		PlayerProfile.m_buttonClickSound = m_sound;
+		PlayerProfile.m_loadingHandler = Scenes.make<LoadingHandler>("LoadingHandler");
+		PlayerProfile.m_bLoaded = true;
+		PlayerProfile.m_iStars = _iStars;
+		PlayerProfile.m_iSkinsUnlocked = _iSkinsUnlocked;
+		PlayerProfile.m_arrayIntPrice = new[] { 0, 5, 10 };
+		Engine.SceneLoader = sceneLoader;
+	}
+
+	private void openShop()
+	{
+		Engine.Frames(2);
+		PlayerProfile.m_loadingHandler.load("Shop", false);
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Shop", 20), string.Join("\n", Engine.Exceptions) + string.Join("\n", Engine.Log.Skip(Engine.Log.Count - 10)));
+		Engine.Frames(2);
+		Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+	}
+
+	private string lastSound()
+	{
+		return m_sound.m_audioSource.lastOneShotClip.name;
+	}
+
+	private Color balloonColor(int _iCapsule)
+	{
+		return m_shop.m_rendBalloon.materials[_iCapsule].color;
+	}
+
+	// a level's Player reads the two .daw files in Awake: its basket and balloon wear them
+	internal static void assertPlayerWears(byte[] _arBalloonPng, Color _colorBasket, Color _colorBalloon)
+	{
+		Player player = Scenes.make<Player>("Player", p =>
+		{
+			p.gameObject.AddComponent<Rigidbody>();
+			p.m_rendererBasket = renderer("Basket", 1, null);
+			p.m_renderDamage = renderer("Balloon", 1, null);
+			p.m_audioSourceSteam = p.gameObject.AddComponent<AudioSource>();
+		});
+		Texture2D texBasket = (Texture2D)player.m_rendererBasket.material.mainTexture;
+		Texture2D texBalloon = (Texture2D)player.m_renderDamage.material.mainTexture;
+		Assert.Equal(128, texBasket.width);
+		Assert.True(texBasket.GetPixels().All(c => c == _colorBasket));
+		Assert.Contains(_colorBalloon, texBalloon.GetPixels());
+		Assert.Equal(_arBalloonPng, texBalloon.EncodeToPNG());
+	}
+
+	[Fact]
+	public void shopChoosesBuysColoursSavesAndTheBalloonWearsIt()
+	{
+		Engine.SceneLoader = sceneLoader;
+		Application.LoadLevel("StartScreen");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		m_sound = PlayerProfile.m_buttonClickSound;
+		PlayerProfile.m_arraySaveDataLevel[0].m_iHighscore = 3;	// the stars are the levels' highscores
+		PlayerProfile.m_arraySaveDataLevel[1].m_iHighscore = 5;
+		PlayerProfile.m_iStars = 8;
+		openShop();
+		Assert.True(File.Exists(Path.Combine(m_strData, "SaveDataShop.sav")));
+		Assert.Equal("8", m_shop.m_lblCash.text);
+
+		click(m_shop.m_arSkins[1]);
+		Assert.True(m_shop.m_btnBuy.gameObject.activeSelf && !m_shop.m_btnSave.gameObject.activeSelf);
+		click(m_shop.m_btnBuy);
+		Assert.Equal("3", m_shop.m_lblCash.text);
+		Assert.Equal(0, PlayerProfile.m_arrayIntPrice[1]);
+		Assert.Equal(ShopSelectBalloonSkin.LockStatus.Unlocked, m_shop.m_arSkins[1].eBuyStatus);
+		Assert.True(m_shop.m_btnSave.gameObject.activeSelf);
+
+		click(m_shop.m_arCapsules[1]);
+		m_shop.m_presets.setColor5();	// blue
+		Assert.Equal(Color.blue, balloonColor(1));
+		m_shop.m_toggle.toggleBalloonPartSelection();
+		click(m_shop.m_arCapsules[0]);
+		m_shop.m_presets.setColor4();	// yellow
+		Assert.Equal(Color.yellow, m_shop.m_rendBasket.materials[0].color);
+		click(m_shop.m_btnSave);
+		Engine.Frames(3);
+		Assert.Contains("EtceteraAndroid.hideProgressDialog()", Engine.Log);
+		byte[] arBalloon = File.ReadAllBytes(Path.Combine(m_strData, "Ballon.daw"));
+		Assert.True(File.Exists(Path.Combine(m_strData, "Basket.daw")));
+		click(m_shop.m_btnExit);
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 20));
+
+		openShop();
+		Assert.Equal(1, ShopManager.instance.m_shopCapsuleManager.iCurrentSkinIndex);
+		Assert.Equal(Color.blue, balloonColor(1));
+		Assert.Equal(Color.red, balloonColor(0));
+		Assert.Equal(Color.yellow, m_shop.m_rendBasket.materials[0].color);
+		Assert.Equal(ShopSelectBalloonSkin.LockStatus.Unlocked, m_shop.m_arSkins[1].eBuyStatus);
+
+		assertPlayerWears(arBalloon, Color.yellow, Color.blue);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void skinLockedByProgressOrTooDearIsRefused()
+	{
+		profile(3, 1);
+		openShop();
+		Assert.Equal("2", m_shop.m_arSkins[2].m_uiLblCondition.text);
+		click(m_shop.m_arSkins[2]);	// nothing happens
+		Assert.Equal(0, m_sound.m_audioSource.oneShotCount);
+		Assert.Equal(0, ShopManager.instance.m_shopCapsuleManager.iCurrentSkinIndex);
+
+		click(m_shop.m_arSkins[1]);
+		Assert.Equal(1, ShopManager.instance.m_shopCapsuleManager.iCurrentSkinIndex);
+		click(m_shop.m_btnBuy);
+		Assert.Equal("error", lastSound());
+		Assert.Equal(new[] { 0, 5, 10 }, PlayerProfile.m_arrayIntPrice);
+		Assert.Equal("3", m_shop.m_lblCash.text);
+		Assert.Equal(ShopSelectBalloonSkin.LockStatus.Unlock, m_shop.m_arSkins[1].eBuyStatus);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void capsulesAreColouredAndClearedWithTheSkin()
+	{
+		profile(0, 2);
+		openShop();
+		ShopCapsuleManager capsules = ShopManager.instance.m_shopCapsuleManager;
+		Assert.Equal(2, capsules.iActiveCapsulesCount);	// skin 0: capsules B and A unused (magenta)
+		Assert.False(m_shop.m_arCapsules[2].isEnabled || m_shop.m_arCapsules[3].isEnabled);
+		click(m_shop.m_arCapsules[1]);
+		m_shop.m_presets.setColor6();	// green
+		Assert.Equal(Color.green, balloonColor(1));
+		Assert.Equal(Color.green, capsules.arCapsules[1].m_uiSprite.color);
+
+		click(m_shop.m_arSkins[2]);	// one colour: only capsule R
+		Assert.Equal(1, capsules.iActiveCapsulesCount);
+		Assert.False(m_shop.m_arCapsules[1].isEnabled);
+		click(m_shop.m_arSkins[0]);	// back: the skin keeps its colours
+		Assert.True(m_shop.m_arCapsules[1].isEnabled);
+		Assert.Equal(Color.green, balloonColor(1));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void saveNeedsAChangeAndSaveAndLeaveGoesBackToTheLevelStats()
+	{
+		profile(0, 1);
+		openShop();
+		click(m_shop.m_btnSave);
+		Engine.Frames(2);
+		Assert.Equal("error", lastSound());
+		Assert.False(File.Exists(Path.Combine(m_strData, "Ballon.daw")));
+
+		click(m_shop.m_arCapsules[0]);
+		m_shop.m_presets.setColor3();	// red
+		PlayerProfile.m_bWasInStatsMenu = true;
+		click(m_shop.m_btnSaveAndLeave);
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "LevelStatsMenu", 20));
+		Assert.True(File.Exists(Path.Combine(m_strData, "Ballon.daw")));
+		Assert.False(File.Exists(Path.Combine(m_strData, "Basket.daw")));	// the basket was not changed
+		SaveDataShop saveData = SaveLoad.Load<SaveDataShop>("SaveDataShop");
+		Assert.Equal(0, saveData.m_iPattern);
+		Assert.Equal(Color.red, (Color)saveData.m_savedColorsBallon[0]);
+		Assert.Equal(0.5f, saveData.m_savedColorsBallon[0].brightness);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
