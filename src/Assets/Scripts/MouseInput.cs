@@ -298,6 +298,10 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
             m_bMouseButtonLeftUp[0] = Input.GetMouseButtonUp(0);
             m_bMouseButtonLeft[0] = Input.GetMouseButton(0);
             m_bMouseButtonLeftDown[0] = Input.GetMouseButtonDown(0);
+            if (Input.touches.Length == 0)
+            {
+                m_v3MouseScreenPos[0] = Input.mousePosition;
+            }
 
             // 1. paint
             for (int i = 0; i < m_bMouseButtonLeft.Length; i++)
@@ -390,7 +394,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
             {
                 if (m_bMouseButtonLeftUp[i] && !m_bWasPause)
                 {
-                    if (Input.touches.Length > i && m_iBrakeFingerID == Input.touches[i].fingerId)
+                    if ((Input.touches.Length > i && m_iBrakeFingerID == Input.touches[i].fingerId) || Input.touches.Length == 0)
                     {
                         m_bBrake = false;
                     }
@@ -514,6 +518,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
 		// create cuboid-wind object dynamically in context of the mouse positions in world space
         Transform transWindHelpVar = (Transform)Instantiate(m_transWind, (_v3LastMouseWorldPos + _v3CurrentMouseWorldPos) / 2, Quaternion.identity);
 		WindBlowDraw windBlowDraw = transWindHelpVar.GetComponent<WindBlowDraw>();
+		windBlowDraw.reset();
         ObjectManager.WindQueue.Enqueue(windBlowDraw);
 
         // calculate speed

@@ -236,6 +236,7 @@ public class Player : GameMonoBehaviour
         base.Awake();
         m_bAllwaysGodMode = PlayerProfile.m_bGodMode;
         m_transPlayer = m_transThis;
+        m_v3OldPos = m_transThis.position;
         s_Player = this;
 
         //rigidbody

@@ -1,0 +1,165 @@
+// J15: the balloon takes damage from hits and hazards, god mode spares it, death reloads the level, skins come from the .daw files.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// the host's part of a level for the flight jobs (J15 to J18, J21): the camera looking down from y = 0, the balloon, the ground
+public static class Flight
+{
+	public static T obj<T>(string _strName, Action<T> _setup = null, int _iLayer = 0) where T : Component
+	{
+		GameObject go = new GameObject(_strName);
+		go.SetActive(false);
+		go.layer = _iLayer;
+		T component = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+		if (_setup != null)
+			_setup(component);
+		go.SetActive(true);
+		return component;
+	}
+
+	public static T prefab<T>(string _strName, Action<T> _setup = null, int _iLayer = 0) where T : Component
+	{
+		GameObject go = Engine.Prefab(new GameObject(_strName));
+		go.layer = _iLayer;
+		T component = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+		if (_setup != null)
+			_setup(component);
+		return component;
+	}
+
+	public static Renderer rend(GameObject _go)
+	{
+		MeshRenderer renderer = _go.AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = new Material((Shader)null);
+		return renderer;
+	}
+
+	public static AudioSource audio(GameObject _go)
+	{
+		return _go.AddComponent<AudioSource>();
+	}
+
+	public static Camera camera()
+	{
+		Camera cam = obj<Camera>("Main Camera", c => c.transform.rotation = Quaternion.Euler(90f, 0f, 0f));
+		obj<ActivateCorrectMainCamera>("CameraSwitch", a => a.camGamepadCamera = cam);
+		return cam;
+	}
+
+	public static BoxCollider ground()
+	{
+		return obj<BoxCollider>("Ground", b => { b.transform.position = new Vector3(0f, -205f, 0f); b.transform.localScale = new Vector3(2000f, 10f, 2000f); }, (int)GameLayer.Ground);
+	}
+
+	public static Player player(Vector3 _v3Pos)
+	{
+		PlayerProfile.m_loadingHandler = obj<LoadingHandler>("LoadingHandler");
+		return obj<Player>("Player", p =>
+		{
+			GameObject go = p.gameObject;
+			go.transform.position = _v3Pos;
+			go.AddComponent<Rigidbody>().useGravity = false;
+			go.AddComponent<SphereCollider>().radius = 3f;
+			p.m_transBasket = new GameObject("Basket").transform;
+			p.m_transBasket.parent = go.transform;
+			p.m_rendererBasket = rend(p.m_transBasket.gameObject);
+			p.m_renderDamage = rend(go);
+			p.m_particleSystem = go.AddComponent<ParticleSystem>();
+			p.m_transParticleSystem = p.m_transBasket;
+			p.m_transCriticalDamage = new GameObject("Critical").transform;
+			p.m_transCriticalDamage.gameObject.active = false;
+			p.m_arrayTransBones = new Transform[0];
+			p.m_audioSourceSteam = audio(go);
+			p.m_arraySfx = new[] { Scenes.clip("hit", 1f) };
+			p.m_acDmgVisFadeBack = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+			p.m_v3HitDamageVisualPercentage = new Vector3(0.75f, 0.5f, 0.25f);
+		}, (int)GameLayer.Player);
+	}
+
+	// the host's trigger messages: _strMessage goes to every collider's object that _col overlaps
+	public static void trigger(string _strMessage, Collider _col)
+	{
+		foreach (Collider col in Physics.OverlapSphere(_col.transform.position, 0.1f))
+		{
+			if (col.gameObject != _col.gameObject)
+				col.gameObject.SendMessage(_strMessage, _col, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	public static Collision hit(Collider _col, float _fSpeed)
+	{
+		return new Collision(_col, Vector3.forward * _fSpeed, new ContactPoint(_col.transform.position, -Vector3.forward));
+	}
+}
+
+public class J15PlayerTest : GameTest
+{
+	[Fact]
+	public void hitsLowerHealthAndDeathReloadsTheLevel()
+	{
+		Engine.SceneLoader = s => Engine.Log.Add("scene " + s);
+		Application.LoadLevel("Level_1");
+		Engine.Frames(1);
+		Flight.camera();
+		Player player = Flight.player(new Vector3(0f, -100f, 0f));
+		BoxCollider colRock = Flight.obj<BoxCollider>("Rock", null, (int)GameLayer.Damage);
+		player.m_fGodModeTime = 0.1f;
+		player.m_fDieTime = 0.5f;
+		player.m_fHealth = 60f;
+		Engine.Frames(2);
+
+		player.gameObject.SendMessage("OnCollisionEnter", Flight.hit(colRock, 5f));
+		Assert.Equal(30f, player.m_fHealth);
+		Assert.True(player.m_particleSystem.isPlaying);
+		player.gameObject.SendMessage("OnCollisionEnter", Flight.hit(colRock, 5f));
+		Assert.Equal(30f, player.m_fHealth);	// god mode after a hit
+		Engine.Frames(10);
+		player.gameObject.SendMessage("OnCollisionEnter", Flight.hit(colRock, 5f));
+		Assert.Equal(0f, player.m_fHealth);
+		Assert.Equal(3, InGameStats.iDamage);
+		Assert.True(player.rigidbody.useGravity);
+
+		Assert.True(Engine.RunUntil(() => Engine.LoadedScenes.Count == 2, 100));
+		Assert.Equal("Level_1", Engine.LoadedScenes[1]);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void smallHitsAndGodModeSpareTheBalloonWindHurtsPlantsAndTheSkinsAreWorn()
+	{
+		Texture2D tex = new Texture2D(2, 2);
+		tex.SetPixels(new[] { Color.red, Color.red, Color.blue, Color.blue });
+		Directory.CreateDirectory(m_strData);
+		File.WriteAllBytes(Path.Combine(m_strData, "Ballon.daw"), tex.EncodeToPNG());
+		Flight.camera();
+		Player player = Flight.player(new Vector3(0f, -100f, 0f));
+		Assert.Equal(Color.blue, ((Texture2D)player.m_renderDamage.material.mainTexture).GetPixel(0, 1));
+		Assert.Contains(Engine.Log, s => s.Contains("Basket.daw not found"));
+		BoxCollider colTree = Flight.obj<BoxCollider>("Tree", null, (int)GameLayer.Environment);
+		Engine.Frames(2);
+
+		player.gameObject.SendMessage("OnCollisionEnter", Flight.hit(colTree, 3f));	// below m_fIgnoreDamage
+		Assert.Equal(500f, player.m_fHealth);
+		TouchDamage spikes = Flight.obj<TouchDamage>("Spikes", t => t.m_fDamage = 20f);
+		spikes.gameObject.SendMessage("OnCollisionEnter", Flight.hit(player.GetComponent<Collider>(), 1f));
+		Assert.Equal(480f, player.m_fHealth);
+
+		J21HookTest.Counter counter = Flight.obj<J21HookTest.Counter>("Burnt");
+		DamageOnWind plant = Flight.obj<DamageOnWind>("Plant", d => { d.m_fLife = 1f; d.m_fDamagePerSecond = 10f; d.m_reactionOnDeath = counter; });
+		Collider colWind = Flight.obj<BoxCollider>("Wind", null, (int)GameLayer.Wind);
+		for (int i = 0; i < 8; i++)
+		{
+			plant.gameObject.SendMessage("OnTriggerStay", colWind);
+			Engine.Frames(1);
+		}
+		Assert.Equal(1, counter.m_iCount);	// its life blown away after 0.1 s of wind
+
+		player.m_bAllwaysGodMode = true;
+		Engine.Frames(60);
+		player.addDamage(30f, Vector3.zero, Vector3.up);
+		Assert.Equal(480f, player.m_fHealth);
+		Assert.Empty(Engine.Exceptions);
+	}
+}

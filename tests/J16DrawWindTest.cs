@@ -1,0 +1,241 @@
+// J16: strokes make winds that push blowable bodies and fade, circles make twisters that lift, a hold on the balloon brakes.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class J16DrawWindTest : GameTest
+{
+	// the level's drawn-wind parts as their prefabs hold them
+	static Transform windPrefab()
+	{
+		return Flight.prefab<Transform>("Wind", t => { t.gameObject.AddComponent<BoxCollider>(); t.gameObject.AddComponent<WindBlowDraw>(); t.localScale = Vector3.one * 10f; }, (int)GameLayer.Wind);
+	}
+
+	static Transform twisterPrefab()
+	{
+		return Flight.prefab<Transform>("Twister", t =>
+		{
+			BoxCollider box = t.gameObject.AddComponent<BoxCollider>();
+			box.center = new Vector3(0f, 100f, 0f);
+			box.size = new Vector3(1f, 200f, 1f);
+			t.localScale = new Vector3(20f, 1f, 20f);
+			Twister twister = t.gameObject.AddComponent<Twister>();
+			twister.m_rendererTwister1 = Flight.rend(new GameObject("Blow1"));
+			twister.m_rendererTwister2 = Flight.rend(new GameObject("Blow2"));
+			twister.m_audioSource = Flight.audio(t.gameObject);
+			twister.m_arraySfxTwister = new[] { Scenes.clip("twister", 2f) };
+			twister.m_arCmdTurnAroundAxis = new CmdTurnAroundAxis[0];
+			twister.m_fForceFactor = 2f;
+		}, (int)GameLayer.Twister);
+	}
+
+	// black, with a red disc in the middle: a drawn circle must go round it
+	static Texture2D circleTexture()
+	{
+		Texture2D tex = new Texture2D(128, 128);
+		Color[] arColors = new Color[128 * 128];
+		for (int i = 0; i < arColors.Length; i++)
+			arColors[i] = new Vector2(i % 128 - 64, i / 128 - 64).magnitude < 40f ? Color.red : Color.black;
+		tex.SetPixels(arColors);
+		return tex;
+	}
+
+	static List<Vector2> line(Vector2 _v2From, Vector2 _v2To, int _iSteps)
+	{
+		List<Vector2> list = new List<Vector2>();
+		for (int i = 0; i <= _iSteps; i++)
+			list.Add(Vector2.Lerp(_v2From, _v2To, (float)i / _iSteps));
+		return list;
+	}
+
+	static List<Vector2> circle(Vector2 _v2Center, float _fRadius, int _iSteps)
+	{
+		List<Vector2> list = new List<Vector2>();
+		for (int i = 0; i <= _iSteps; i++)
+		{
+			float fAngle = Mathf.PI * (0.25f + 2.5f * i / _iSteps);
+			list.Add(_v2Center + new Vector2(Mathf.Cos(fAngle), Mathf.Sin(fAngle)) * _fRadius);
+		}
+		return list;
+	}
+
+	static void mouse(List<Vector2> _listPoints)
+	{
+		for (int i = 0; i < _listPoints.Count; i++)
+		{
+			Engine.SetMouse(_listPoints[i], i < _listPoints.Count - 1);
+			Engine.Frames(1);
+		}
+	}
+
+	// a finger; on a device the first finger also drives the mouse
+	static void touch(List<Vector2> _listPoints, bool _bMouseToo)
+	{
+		for (int i = 0; i < _listPoints.Count; i++)
+		{
+			TouchPhase phase = i == 0 ? TouchPhase.Began : i == _listPoints.Count - 1 ? TouchPhase.Ended : TouchPhase.Moved;
+			Engine.SetTouches(new Touch(0, _listPoints[i], phase));
+			if (_bMouseToo)
+				Engine.SetMouse(_listPoints[i], phase != TouchPhase.Ended);
+			Engine.Frames(1);
+		}
+	}
+
+	static Rigidbody crate(Vector3 _v3Pos, int _iLayer)
+	{
+		return Flight.obj<Rigidbody>("Crate", r => { r.useGravity = false; r.transform.position = _v3Pos; r.gameObject.AddComponent<BoxCollider>(); }, _iLayer);
+	}
+
+	static WindBlowDraw[] activeWinds()
+	{
+		List<WindBlowDraw> list = new List<WindBlowDraw>();
+		foreach (Object obj in Object.FindObjectsOfType(typeof(WindBlowDraw)))
+			if (((WindBlowDraw)obj).enabled)
+				list.Add((WindBlowDraw)obj);
+		return list.ToArray();
+	}
+
+	MouseInput mouseInput()
+	{
+		Flight.camera();
+		Flight.ground();
+		Flight.player(new Vector3(-50f, -100f, -40f));
+		Transform transWind = windPrefab(), transTwister = twisterPrefab();
+		return make<MouseInput>("Input", m => { m.m_transWind = transWind; m.m_transTwister = transTwister; m.m_tex2DCircle = circleTexture(); });
+	}
+
+	[Fact]
+	public void strokesBlowAndFadeAndACircleLiftsWithMouseInput()
+	{
+		mouseInput();
+		Engine.Frames(2);
+		mouse(line(new Vector2(400f, 400f), new Vector2(600f, 400f), 10));
+		WindBlowDraw[] arWinds = activeWinds();
+		Assert.Single(arWinds);
+		Assert.True(arWinds[0].m_v3Direction.x > 0.99f);
+		Assert.Equal(-100f, arWinds[0].transform.position.y, 2);
+		Rigidbody rigidCrate = crate(arWinds[0].transform.position, (int)GameLayer.Liftable);
+		Flight.trigger("OnTriggerEnter", rigidCrate.GetComponent<Collider>());
+		for (int i = 0; i < 5; i++)
+		{
+			Flight.trigger("OnTriggerStay", rigidCrate.GetComponent<Collider>());
+			Engine.Frames(1);
+		}
+		Assert.True(rigidCrate.velocity.x > 0f && Mathf.Abs(rigidCrate.velocity.z) < 1e-4f);
+		Engine.Frames(300);
+		Assert.Empty(activeWinds());
+
+		touch(line(new Vector2(500f, 500f), new Vector2(500f, 300f), 10), true);	// down the screen: towards -z
+		arWinds = activeWinds();
+		Assert.Single(arWinds);
+		Assert.True(arWinds[0].m_v3Direction.z < -0.99f);
+
+		mouse(circle(new Vector2(700f, 400f), 120f, 60));
+		Twister[] arTwisters = (Twister[])Object.FindObjectsOfType(typeof(Twister));
+		Assert.Single(arTwisters);
+		Assert.Equal(-195f, arTwisters[0].transform.position.y, 1);
+		Vector3 v3Center = Camera.main.ScreenToWorldPoint(new Vector3(700f, 400f, 200f));	// the ground under the circle
+		Assert.True(Vector2.Distance(new Vector2(v3Center.x, v3Center.z), new Vector2(arTwisters[0].transform.position.x, arTwisters[0].transform.position.z)) < 3f);
+		Assert.Single(activeWinds());	// the circle made no new wind
+		Assert.Equal(2, InGameStats.m_fTotalWind);
+		Assert.Equal(1, InGameStats.m_fTotalTornados);
+
+		LiftableObject liftable = Flight.obj<LiftableObject>("Sheep", l => { l.gameObject.AddComponent<Rigidbody>(); l.gameObject.AddComponent<BoxCollider>(); l.transform.position = arTwisters[0].transform.position + Vector3.up * 10f; l.m_arrayReactionsOnLift = new Reaction[0]; }, (int)GameLayer.Liftable);
+		Flight.trigger("OnTriggerEnter", liftable.GetComponent<Collider>());
+		Assert.Equal(LiftableObject.enumState.Lift, liftable.m_iState);
+		Assert.True(Engine.RunUntil(() => liftable.m_iState == LiftableObject.enumState.InAir, 100));
+		Assert.True(liftable.transform.position.y > -100f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void holdingTheBalloonBrakesUntilReleasedAndATapClicks()
+	{
+		mouseInput();
+		Rigidbody rigidPlayer = GameMonoBehaviour.s_Player.rigidbody;
+		Vector2 v2Balloon = Camera.main.WorldToScreenPoint(rigidPlayer.position);
+		Engine.Frames(2);
+		rigidPlayer.velocity = new Vector3(3f, 0f, 0f);
+		Engine.SetMouse(v2Balloon, true);
+		Engine.Frames(10);
+		Assert.True(rigidPlayer.velocity.x < 3f);
+		Engine.SetMouse(v2Balloon, false);
+		Engine.Frames(1);
+		rigidPlayer.velocity = new Vector3(3f, 0f, 0f);
+		Engine.Frames(10);
+		Assert.Equal(3f, rigidPlayer.velocity.x, 3);	// the mouse let go: no more braking
+
+		J21HookTest.Counter counter = make<J21HookTest.Counter>("Counter");
+		make<ReactOnClick>("Button", r => { r.gameObject.layer = (int)GameLayer.Clickable; r.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 10f; r.transform.position = new Vector3(0f, -150f, 0f); r.m_arrayReactions = new Reaction[] { counter }; });
+		Engine.SetMouse(new Vector2(512f, 384f), true);
+		Engine.Frames(2);
+		Engine.SetMouse(new Vector2(512f, 384f), false);
+		Engine.Frames(2);
+		Assert.Equal(1, counter.m_iCount);	// a tap on a clickable object
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void touchesOnSphericalInputMakeWindTwistersAndBrake()
+	{
+		Flight.camera();
+		Flight.ground();
+		Player player = Flight.player(new Vector3(-50f, -100f, -40f));
+		Transform transWind = windPrefab(), transTwister = twisterPrefab();
+		Transform transVisualizer = Flight.prefab<Transform>("WindVisualizer", t => { t.gameObject.AddComponent<MeshFilter>(); SphericalWindVisualizerEx v = t.gameObject.AddComponent<SphericalWindVisualizerEx>(); v.m_audioSource = Flight.audio(t.gameObject); v.m_arraySfxWind = new[] { Scenes.clip("wind", 1f) }; });
+		make<SphericalMouseInputEx>("Input", m => { m.m_transSphericalWind = transWind; m.m_transTwister = transTwister; m.m_transSphericalWindVisualizer = transVisualizer; m.m_transOnPressFeedback = Flight.prefab<Transform>("Feedback"); m.m_tex2DCircle = circleTexture(); m.m_fSphericalWindSpawnDistance = 5f; m.m_fSphericalWindMinDistance = 2f; });
+		Engine.Frames(2);
+
+		touch(line(new Vector2(300f, 600f), new Vector2(300f, 300f), 15), false);	// a stroke no circle: winds along it
+		WindBlowDraw[] arWinds = activeWinds();
+		Assert.NotEmpty(arWinds);
+		Assert.All(arWinds, w => Assert.True(w.m_v3Direction.z < -0.99f && w.fStrength > 0f));
+		Assert.Empty(Object.FindObjectsOfType(typeof(Twister)));
+		touch(line(new Vector2(600f, 300f), new Vector2(800f, 500f), 15), false);	// a diagonal goes through the circle's middle
+		Assert.Empty(Object.FindObjectsOfType(typeof(Twister)));
+
+		touch(circle(new Vector2(700f, 400f), 120f, 60), false);
+		Assert.Single(Object.FindObjectsOfType(typeof(Twister)));
+		Engine.Frames(300);
+		Assert.Empty(activeWinds());
+
+		Vector2 v2Balloon = Camera.main.WorldToScreenPoint(player.transform.position);
+		player.rigidbody.velocity = new Vector3(3f, 0f, 0f);
+		List<Vector2> listHold = new List<Vector2>();
+		for (int i = 0; i < 20; i++)
+			listHold.Add(v2Balloon);
+		touch(listHold, false);
+		Assert.True(player.rigidbody.velocity.x < 3f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void aFingerOnThePortraitInputDrawsVisualizedWind()
+	{
+		Flight.camera();
+		Flight.ground();
+		Flight.player(new Vector3(-50f, -100f, -40f));
+		Transform transWind = windPrefab(), transTwister = twisterPrefab();
+		Transform transVisualizer = Flight.prefab<Transform>("WindVisualizer", t =>
+		{
+			t.gameObject.AddComponent<MeshRenderer>();
+			t.gameObject.AddComponent<MeshFilter>();
+			SphericalWindVisualizer v = t.gameObject.AddComponent<SphericalWindVisualizer>();
+			v.m_audioSource = Flight.audio(t.gameObject);
+			v.m_arraySfxWind = new[] { Scenes.clip("wind", 1f) };
+			v.m_particleSystemAnchor = new GameObject("Anchor").AddComponent<ParticleSystem>();
+			v.m_particleSystemAnchor.gameObject.AddComponent<ParticleSystemRenderer>().sharedMaterial = new Material((Shader)null);
+			v.m_transFirstObject = new GameObject("Head").transform;
+		});
+		make<SphericalMouseInput>("Input", m => { m.m_transSphericalWind = transWind; m.m_transTwister = transTwister; m.m_transSphericalWindVisualizer = transVisualizer; m.m_tex2DCircle = circleTexture(); m.m_fSphericalSpawnDistanceMinMax = new Vector2(2f, 10f); });
+		Engine.Frames(2);
+
+		touch(line(new Vector2(300f, 400f), new Vector2(600f, 400f), 15), true);
+		WindBlowDraw[] arWinds = activeWinds();
+		Assert.NotEmpty(arWinds);
+		Assert.All(arWinds, w => Assert.True((w.m_v3Direction.x > 0.99f || w.m_v3Direction == Vector3.zero) && w.sphericalWindVisualizer != null));	// the first one from the touch-down point to itself
+		Engine.Frames(300);
+		Assert.Empty(activeWinds());
+		Assert.Empty(Engine.Exceptions);
+	}
+}

@@ -1,0 +1,64 @@
+// J18: the camera follows the balloon and stays in the rectangle of the level field.
+using UnityEngine;
+using Xunit;
+
+public class J18CameraTest : GameTest
+{
+	[Fact]
+	public void theCameraFollowsTheBalloonWithinItsRectangle()
+	{
+		Camera cam = Flight.camera();
+		Player player = Flight.player(new Vector3(0f, -100f, 0f));
+		Transform transA = Flight.obj<Transform>("CornerA", t => t.position = new Vector3(-300f, -200f, -200f));
+		Transform transB = Flight.obj<Transform>("CornerB", t => t.position = new Vector3(300f, -200f, 200f));
+		CalcCamMoveRect rect = make<CalcCamMoveRect>("CamRect", c => { c.m_transCornerA = transA; c.m_transCornerB = transB; });
+		player.gameObject.SetActive(false);
+		KeepOnScreen keep = player.gameObject.AddComponent<KeepOnScreen>();
+		keep.m_alcCamMoveRect = rect;
+		keep.m_acCamStartZoom = AnimationCurve.Linear(0f, 0f, 1f, 0f);
+		player.gameObject.SetActive(true);
+		Engine.Frames(2);
+
+		player.rigidbody.velocity = new Vector3(2f, 0f, 1f);
+		Engine.Frames(100);
+		Assert.InRange(InGameStats.m_fTotalDistance, 4.3f, 4.7f);	// 2 s at 2.24 a second
+		Vector3 v3Cam = cam.transform.position;
+		Assert.True(v3Cam.x > player.transform.position.x && v3Cam.x < rect.m_rectCam.xMax && v3Cam.z > player.transform.position.z && v3Cam.z < rect.m_rectCam.yMin);	// looking ahead
+		Vector3 v3Screen = cam.WorldToScreenPoint(player.transform.position);
+		Assert.True(new Rect(0f, 0f, Screen.width, Screen.height).Contains(new Vector2(v3Screen.x, v3Screen.y)));
+		Assert.Equal(0f, cam.transform.position.y, 3);
+
+		player.transform.position = new Vector3(1000f, -100f, 1000f);
+		Engine.Frames(100);
+		Assert.Equal(rect.m_rectCam.xMax, cam.transform.position.x, 2);	// the field's edge stops it
+		Assert.Equal(rect.m_rectCam.yMin, cam.transform.position.z, 2);
+		Assert.Equal(200f, cam.ViewportToWorldPoint(new Vector3(1f, 1f, 200f)).z, 2);	// showing no more than the field
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void moveWithPlayerFollowsOffScreenAndACloudStaysInTheField()
+	{
+		Camera cam = Flight.camera();
+		Player player = Flight.player(new Vector3(0f, -100f, 0f));
+		player.gameObject.SetActive(false);
+		player.gameObject.AddComponent<MoveWithPlayer>().m_camToMove = cam;
+		player.gameObject.SetActive(true);
+		Transform transA = Flight.obj<Transform>("CornerA", t => t.position = new Vector3(-300f, -200f, -200f));
+		Transform transB = Flight.obj<Transform>("CornerB", t => t.position = new Vector3(300f, -200f, 200f));
+		CalcCamMoveRect rect = make<CalcCamMoveRect>("CamRect", c => { c.m_transCornerA = transA; c.m_transCornerB = transB; });
+		KeepOnScreenCloud cloud = make<KeepOnScreenCloud>("Cloud", c => { c.gameObject.AddComponent<Rigidbody>().useGravity = false; c.transform.position = new Vector3(0f, -50f, 0f); c.m_calcCamMoveRect = rect; });
+		Engine.Frames(2);
+
+		player.rigidbody.velocity = new Vector3(20f, 0f, 0f);
+		Engine.Frames(50);
+		Assert.Equal(0f, cam.transform.position.x, 3);	// still inside the screen rectangle
+		Engine.Frames(200);
+		Assert.True(cam.transform.position.x > 10f);
+
+		cloud.transform.position = new Vector3(500f, -50f, -900f);
+		Engine.Frames(1);
+		Assert.Equal(new Vector3(300f, -50f, -200f), cloud.transform.position);
+		Assert.Empty(Engine.Exceptions);
+	}
+}

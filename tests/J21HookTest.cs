@@ -1,0 +1,81 @@
+// J21: the magnet hook connects to an eyelet on its reaction and lets go on the next.
+using UnityEngine;
+using Xunit;
+
+public class J21HookTest : GameTest
+{
+	public class Counter : Reaction
+	{
+		public int m_iCount;
+		public override void react() { ++m_iCount; }
+	}
+
+	static Transform segment(string _strName)
+	{
+		return Flight.prefab<Transform>(_strName, t => { t.gameObject.AddComponent<Rigidbody>(); t.gameObject.AddComponent<ConfigurableJoint>(); });
+	}
+
+	[Fact]
+	public void theHookConnectsToTheEyeletAndLetsGo()
+	{
+		Flight.camera();
+		Player player = Flight.player(new Vector3(0f, -100f, 0f));
+		player.m_transBasket.gameObject.AddComponent<Rigidbody>();
+		Transform transSegment = segment("Chain"), transHookSegment = segment("HookSegment");
+		Hook hook = make<Hook>("Hook", h => { h.m_transChainSegment = transSegment; h.m_transChainSegmentHook = transHookSegment; h.m_audioSource = Flight.audio(h.gameObject); h.gameObject.AddComponent<SphereCollider>().radius = 2f; h.transform.position = new Vector3(0f, -110f, 0f); h.enabled = false; });
+		Counter counterOn = make<Counter>("OnConnect"), counterOff = make<Counter>("OnDisconnect");
+		ReactOnHook eyelet = make<ReactOnHook>("Eyelet", r =>
+		{
+			r.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+			r.gameObject.AddComponent<BoxCollider>();
+			r.transform.position = new Vector3(0f, -110f, 0f);
+			r.m_JointConnect = r.gameObject.AddComponent<ConfigurableJoint>();
+			r.m_enumType = Hook.enumTargetType.EYELET;
+			r.m_arrayReactions = new Reaction[0];
+			r.m_arrayReactionsOnConnect = new Reaction[] { counterOn };
+			r.m_arrayReactionsOnDisconnect = new Reaction[] { counterOff };
+		});
+		ReactionHook reactionHook = make<ReactionHook>("UseHook", r => r.m_reactOnHook = eyelet);
+		Engine.Frames(2);
+		Assert.Same(hook, ObjectManager.m_reactionHook);
+
+		reactionHook.react();
+		Assert.Equal((int)GameLayer.Hook, hook.gameObject.layer);
+		Flight.trigger("OnTriggerEnter", hook.GetComponent<Collider>());
+		Engine.Frames(1);
+		Assert.Equal(1, counterOn.m_iCount);
+		Assert.Equal(ConfigurableJointMotion.Locked, eyelet.m_JointConnect.xMotion);
+		Assert.NotNull(eyelet.m_JointConnect.connectedBody);
+		reactionHook.react();	// the same eyelet again: let go
+
+		Assert.Equal(1, counterOff.m_iCount);
+		Assert.Null(eyelet.m_JointConnect.connectedBody);
+		Assert.Equal(ConfigurableJointMotion.Free, eyelet.m_JointConnect.xMotion);
+		Assert.True(Engine.RunUntil(() => !hook.enabled, 50));
+		Assert.Equal(Hook.enumState.FREE, hook.react(null));	// free again: a new throw starts
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void theRangeFiresWhenTheThrownHookPassesAndTheMagnetPulls()
+	{
+		Counter counter = make<Counter>("InRange");
+		ReactOnHookRange range = make<ReactOnHookRange>("Range", r => { r.gameObject.AddComponent<BoxCollider>(); r.m_arrayReactions = new Reaction[0]; r.m_arrayReactionsInRange = new Reaction[] { counter }; });
+		SphereCollider colHook = make<SphereCollider>("Hook", null);
+		Flight.trigger("OnTriggerEnter", colHook);
+		Assert.Equal(0, counter.m_iCount);	// not thrown: not on the hook layer
+		colHook.gameObject.layer = (int)GameLayer.Hook;
+		Flight.trigger("OnTriggerEnter", colHook);
+		Flight.trigger("OnTriggerEnter", colHook);
+		Assert.Equal(1, counter.m_iCount);
+		Flight.trigger("OnTriggerExit", colHook);
+		Assert.Equal(2, counter.m_iCount);
+
+		make<ReactionMagnet>("Magnet", m => { m.gameObject.AddComponent<SphereCollider>().radius = 20f; m.transform.position = new Vector3(10f, 0f, 0f); m.m_fForce = 5f; });
+		Rigidbody rigidItem = make<Rigidbody>("Item", r => { r.useGravity = false; r.gameObject.AddComponent<BoxCollider>(); r.transform.position = new Vector3(0f, 0f, 0f); });
+		Flight.trigger("OnTriggerStay", rigidItem.GetComponent<Collider>());
+		Engine.Frames(1);
+		Assert.True(rigidItem.velocity.x > 0f);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
