@@ -131,4 +131,49 @@ public class J19LightningTest : GameTest
 		Assert.Equal(2, probeHit.m_iCount);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void staticLightningSwitchedOnStartsAfterItsDelayWithItsPiecesFromStartToEnd()
+	{
+		topCamera();
+		GameObject goPlane = Engine.Prefab(new GameObject("XPlane"));
+		goPlane.AddComponent<MeshRenderer>();
+		LightningStatic wall = make<LightningStatic>("Wall", l =>
+		{
+			(l.m_transStart = new GameObject("From").transform).position = new Vector3(-40f, -100f, 0f);
+			(l.m_transEnd = new GameObject("To").transform).position = new Vector3(40f, -100f, 0f);
+			l.m_transXPlanes = goPlane.transform;
+			l.m_renderVis = new GameObject("Vis").AddComponent<MeshRenderer>();
+			l.m_renderVis.transform.parent = l.transform;
+			l.m_capCollFirst = (l.m_goCollFirst = new GameObject("Cap1")).AddComponent<BoxCollider>();
+			l.m_capCollSecond = (l.m_goCollSecond = new GameObject("Cap2")).AddComponent<BoxCollider>();
+			l.m_audioSource = l.gameObject.AddComponent<AudioSource>();
+			l.m_psStartPos = new GameObject("Spark1").AddComponent<ParticleSystem>();
+			l.m_psEndPos = new GameObject("Spark2").AddComponent<ParticleSystem>();
+			l.enabled = false;
+		});
+		ReactionScriptEnable switchOn = make<ReactionScriptEnable>("On", r => { r.m_MonoScript = wall; r.m_bValue = true; });
+		System.Func<MeshRenderer[]> pieces = () => Object.FindObjectsOfType(typeof(MeshRenderer)).Cast<MeshRenderer>().Where(r => r.name.StartsWith("XPlane")).ToArray();
+		Engine.Frame();
+		Assert.Equal(31, wall.m_goCollFirst.layer);
+		Assert.Equal(10, pieces().Count(r => !r.enabled));
+		Assert.Equal(80f, wall.m_capCollSecond.size.z);
+
+		// switched on, it sparks at once and strikes after its delay, a wall of pieces from its start to its end
+		switchOn.react();
+		Engine.Frame();
+		Assert.True(wall.m_psStartPos.isPlaying);
+		Assert.Equal(31, wall.gameObject.layer);
+		Engine.Frames(30);
+		Assert.Equal(15, wall.gameObject.layer);
+		Assert.Equal(24, wall.m_goCollFirst.layer);
+		Assert.True(pieces().All(r => r.enabled && r.transform.position.y == -100f && Mathf.Abs(r.transform.position.x) < 50f));
+
+		// switched off, it is gone from the triggers and from sight
+		switchOn.m_bValue = false;
+		switchOn.react();
+		Assert.Equal(31, wall.m_goCollSecond.layer);
+		Assert.True(pieces().All(r => !r.enabled));
+		Assert.Empty(Engine.Exceptions);
+	}
 }

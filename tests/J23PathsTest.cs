@@ -80,4 +80,72 @@ public class J23PathsTest : GameTest
 		Assert.InRange(nearest.DistanceToNearestTimePos, 4.5f, 5.01f);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void keyFramesTurnAndZoomTheCameraBetweenThem()
+	{
+		// KeyFrames that only turn around y, in uneven steps, each with its own field of view
+		float[] arYaw = { 0f, 10f, 60f, 70f }, arFov = { 40f, 60f, 20f, 80f };
+		MiPath miPath = make<MiPath>("Path", p =>
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				KeyFrame kf = new GameObject("KF" + i).AddComponent<KeyFrame>();
+				kf.transform.position = s_arPoints[i];
+				kf.transform.rotation = Quaternion.Euler(0f, arYaw[i], 0f);
+				kf.fovZoom = arFov[i];
+				kf.transform.parent = p.transform;
+			}
+		});
+		Camera cam = null;
+		KeyFrameInterpolator interpolator = make<KeyFrameInterpolator>("Rig", k =>
+		{
+			k.sourcePath = miPath;
+			MovingOnPathObject mover = k.gameObject.AddComponent<MovingOnPathObject>();
+			mover.sourcePath = miPath;
+			mover.interpolateMovement = false;
+			cam = new GameObject("Cam").AddComponent<Camera>();
+			cam.transform.parent = k.transform;
+		});
+		Engine.Frame();
+
+		// at a KeyFrame the camera has its view, halfway between two the mean zoom and the squad spline's turn (35 degrees here)
+		foreach (float[] arCase in new[] { new[] { 1f / 3f, 60f, 10f }, new[] { 0.5f, 40f, 35f }, new[] { 1f, 80f, 70f } })
+		{
+			miPath.ActualTimePos = arCase[0];
+			Engine.Frame();
+			Assert.Equal(arCase[1], cam.fieldOfView, 3);
+			Assert.True(Vector3.Angle(interpolator.transform.forward, Quaternion.Euler(0f, arCase[2], 0f) * Vector3.forward) < 0.2f);
+			Assert.True(Vector3.Distance(interpolator.transform.position, miPath.BezierObject.CreateBezierForTimePos(arCase[0])) < 0.01f);
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void theObjectMovesOnTheMirrorOfThePathNearestToTheSeeker()
+	{
+		MiPath[] arPaths = new MiPath[4];
+		for (int i = 0; i < 4; i++)
+			arPaths[i] = path("Path" + i, go => go.transform.position = new Vector3(0f, 0f, i % 2 * 50f));
+		arPaths[0].gameObject.AddComponent<SynchTimePos>().targetPath = arPaths[2];
+		arPaths[1].gameObject.AddComponent<SynchTimePos>().targetPath = arPaths[3];
+		MovingOnPathObject mover = make<MovingOnPathObject>("Gondola", m => { m.sourcePath = arPaths[2]; m.interpolateMovement = false; });
+		SetMovingObjectToNearestPath seeker = make<SetMovingObjectToNearestPath>("Seeker", s =>
+		{
+			s.gameObject.AddComponent<SetPathToNearestTimePos>().sourcePath = arPaths[0];
+			s.gameObject.AddComponent<SetPathToNearestTimePos>().sourcePath = arPaths[1];
+			s.movingOnPathObject = mover;
+			s.transform.position = s_arPoints[1] + new Vector3(0f, 0f, 53f);
+		});
+		Engine.Frames(2);
+		Assert.Same(arPaths[1], seeker.NearestPath);
+		Assert.Same(arPaths[3], mover.sourcePath);
+		Assert.True(Vector3.Distance(mover.transform.position, s_arPoints[1] + new Vector3(0f, 0f, 50f)) < 0.5f);
+
+		seeker.transform.position = s_arPoints[2] + new Vector3(0f, 0f, 2f);
+		Engine.Frames(2);
+		Assert.Same(arPaths[2], mover.sourcePath);
+		Assert.True(Vector3.Distance(mover.transform.position, s_arPoints[2]) < 0.5f);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

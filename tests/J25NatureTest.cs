@@ -32,6 +32,7 @@ public class J25NatureTest : GameTest
 			p.m_arrayPlantCylinders = new[] { piece("Branch", 2f) };
 			p.m_arrayLeafCaps = new[] { piece("Leaf", 0f) };
 			p.m_audioSource = p.gameObject.AddComponent<AudioSource>();
+			p.m_fHeight = 6f;
 		});
 		ReactionPlant grow = make<ReactionPlant>("Grow", r => r.m_plantGrow = plant);
 		J19LightningTest.boxAt<ReactOnRain>("Soil", Vector3.zero, Vector3.one * 4f, 0, r => { r.m_arrayReactions = new Reaction[] { grow }; r.m_arrayReactionsOnTrue = new Reaction[0]; });
@@ -53,6 +54,65 @@ public class J25NatureTest : GameTest
 		Engine.Frames(250);
 		Assert.Contains(Object.FindObjectsOfType(typeof(GrowPoint)).Cast<GrowPoint>(), g => g.name.StartsWith("Leaf") && g.transform.localScale.x >= 2f);
 		Assert.False(plant.m_rigidbodyCollider.isKinematic);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void shadowsLieOnTheGroundTurnedOnlyAroundY()
+	{
+		J19LightningTest.boxAt<BoxCollider>("Ground", new Vector3(0f, -195f, 0f), new Vector3(1000f, 10f, 1000f), (int)GameLayer.Ground);
+		J19LightningTest.boxAt<BoxCollider>("Rock", new Vector3(100f, -170f, 0f), Vector3.one * 20f, (int)GameLayer.Environment);
+		ShadowPositionSetter once = make<ShadowPositionSetter>("Once", s => { s.m_bStartOnly = true; s.transform.position = new Vector3(100f, -100f, 0f); s.transform.rotation = Quaternion.Euler(20f, 30f, 10f); });
+		Transform transShadow = new GameObject("Shadow").transform;
+		ShadowPositionSetter item = make<ShadowPositionSetter>("Item", s =>
+		{
+			s.m_transShadow = transShadow;
+			s.gameObject.AddComponent<Rigidbody>().useGravity = false;
+			s.transform.rotation = Quaternion.Euler(40f, 60f, 0f);
+		});
+		item.rigidbody.velocity = new Vector3(50f, 0f, 0f);
+		Engine.Frames(5);
+		Assert.Equal(new Vector3(100f, -160f, 0f), once.transform.position);
+		Assert.False(once.enabled);
+		Assert.Equal(item.transform.position.x, transShadow.position.x);
+		Assert.Equal(-190f, transShadow.position.y);
+		Assert.True(Vector3.Distance(once.transform.forward, Quaternion.Euler(0f, 30f, 0f) * Vector3.forward) < 0.001f);
+		Assert.True(Vector3.Distance(transShadow.forward, Quaternion.Euler(0f, 60f, 0f) * Vector3.forward) < 0.001f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void rainCloudGrowsInThenSinksAwayAndStopsAtOnceWhileSinking()
+	{
+		ReactionRainAnim rain = make<ReactionRainAnim>("RainCloud", r =>
+		{
+			r.m_renderAnim = r.gameObject.AddComponent<MeshRenderer>();
+			r.m_renderAnim.sharedMaterial = new Material((Shader)null);
+			r.m_transToScale = r.transform;
+			r.transform.position = new Vector3(0f, -20f, 0f);
+			r.m_v3Scale = Vector3.one * 3f;
+		});
+		ReactionStopRain stop = make<ReactionStopRain>("Stop", r => r.m_reactionRainAnim = rain);
+		rain.react();
+		Engine.Frames(60);
+		Assert.Equal(Vector3.one * 3f, rain.transform.localScale);
+		Assert.Equal(1f, rain.m_matAnim.color.a, 3);
+
+		// stopped while raining, it sinks to its target height and fades, then it is off
+		stop.react();
+		Engine.Frames(30);
+		Assert.InRange(rain.transform.position.y, -60f, -50f);
+		Engine.Frames(30);
+		Assert.Equal(-80f, rain.transform.position.y);
+		Assert.False(rain.enabled || rain.m_renderAnim.enabled);
+
+		// started again it is back at its height; stopped while it sinks away, it goes off at once
+		rain.react();
+		Assert.Equal(-20f, rain.transform.position.y);
+		rain.react();
+		Engine.Frame();
+		stop.react();
+		Assert.False(rain.enabled || rain.m_renderAnim.enabled);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

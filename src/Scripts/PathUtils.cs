@@ -28,7 +28,7 @@ public static class PathUtils
         //bereich zwischen startdaten als array
         //1. regulären wert in timeposdaten finden
         //2. bereich offset-günstigere arraypositionen finden
-        float raw = timePos * floats.Length; 
+        float raw = timePos * (floats.Length - 1); 
         int floorArrayId = Mathf.Clamp(Mathf.FloorToInt(raw), 0, floats.Length - 1);
         int ceilArrayId = Mathf.Clamp(Mathf.CeilToInt(raw), 0, floats.Length - 1);
 
@@ -110,7 +110,7 @@ public static class PathUtils
 		kf1 = prevWp;
 		kf2 = nextWp;
 		
-		kf0 = GetClampedArrayElement(keyFrames, prevWpId + 1);
+		kf0 = GetClampedArrayElement(keyFrames, prevWpId - 1);
 		kf3 = GetClampedArrayElement(keyFrames, nextWpId + 1);
 
 		Quaternion newWpTarget;

@@ -99,10 +99,10 @@ public static class QuaternionUtils {
 			theta = acos / sin;
 		}
 		
-		return new Quaternion(0,
-	                    q1.x * theta,
+		return new Quaternion(q1.x * theta,
 	                    q1.y * theta,
-	                    q1.z * theta);
+	                    q1.z * theta,
+	                    0);
 	}
 	
 	public static Quaternion Exp(Quaternion q1) {

@@ -29,7 +29,14 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return m_transParent == null ? m_quatRot : m_transParent.rotation * m_quatRot; }
-			set { m_quatRot = m_transParent == null ? value : Inverse(m_transParent.rotation) * value; }
+			set
+			{
+				// as Unity, a rotation set from a quaternion of another length (e.g. only its y and w) is normalised
+				float fLen = Mathf.Sqrt(Quaternion.Dot(value, value));
+				if (fLen > 1E-6f)
+					value = new Quaternion(value.x / fLen, value.y / fLen, value.z / fLen, value.w / fLen);
+				m_quatRot = m_transParent == null ? value : Inverse(m_transParent.rotation) * value;
+			}
 		}
 
 		public Vector3 eulerAngles
