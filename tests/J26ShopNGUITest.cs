@@ -360,4 +360,183 @@ public class J26ShopNGUITest : GameTest
 		Assert.Equal(0.5f, saveData.m_savedColorsBallon[0].brightness);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// key navigation as the Shop scene wires it: a UI camera; the skins in a scroll view that centres the one chosen; keys on skins,
+	// capsules, the exit and photo buttons (each of these two with one keys component for the shop and one for photo mode)
+	private ShopPhotoModeManager m_photo;
+	private UIPanel m_panelSkins;
+
+	private static T keys<T>(Component _comp) where T : UIButtonKeys { return _comp.gameObject.AddComponent<T>(); }
+
+	private void keysSceneLoader(string _strScene)
+	{
+		sceneLoader(_strScene);
+		if (_strScene != "Shop")
+			return;
+		Scenes.make<Camera>("UICamera").gameObject.AddComponent<UICamera>();
+		m_panelSkins = Scenes.make<UIPanel>("SkinsPanel", p => { p.clipping = UIDrawCall.Clipping.SoftClip; p.gameObject.AddComponent<UIScrollView>(); });
+		Transform transGrid = Scenes.make<UICenterOnChild>("Grid", null, m_panelSkins.transform).transform;
+		UIButtonKeys[] arSkins = new UIButtonKeys[3];
+		for (int i = 0; i < 3; i++)
+		{
+			m_shop.m_arSkins[i].transform.parent = transGrid;
+			m_shop.m_arSkins[i].transform.localPosition = new Vector3(i * 100f, 0f, 0f);
+			m_shop.m_arSkins[i].gameObject.AddComponent<UICenterOnClick>();
+			arSkins[i] = keys<UIButtonKeysBalloonSkins>(m_shop.m_arSkins[i]);
+		}
+		UIButton btnPhoto = Scenes.make<UIButton>("PhotoButton", b => b.gameObject.AddComponent<UISprite>());
+		UIButtonKeysToMostRightActiveCapsuleOrSaveOrBuyButton keysExit = keys<UIButtonKeysToMostRightActiveCapsuleOrSaveOrBuyButton>(m_shop.m_btnExit);
+		UIButtonKeysToMostRightActiveCapsuleOrSaveOrBuyButton keysPhoto = keys<UIButtonKeysToMostRightActiveCapsuleOrSaveOrBuyButton>(btnPhoto);
+		UIButtonKeys keysExitPhoto = keys<UIButtonKeys>(m_shop.m_btnExit), keysPhotoPhoto = keys<UIButtonKeys>(btnPhoto);
+		keysExitPhoto.enabled = keysPhotoPhoto.enabled = false;
+		UIButtonKeys keysSave = keys<UIButtonKeys>(m_shop.m_btnSave);
+		foreach (UIButtonKeysToMostRightActiveCapsuleOrSaveOrBuyButton k in new[] { keysExit, keysPhoto })
+		{
+			k.m_goSaveButton = m_shop.m_btnSave.gameObject;
+			k.m_goBuyButton = m_shop.m_btnBuy.gameObject;
+			k.m_eSwitchToSaveOrBuyButtonKey = UIButtonKeys.Direction.Down;
+			k.m_uiButtonR = m_shop.m_arCapsules[0];
+			k.m_uiButtonG = m_shop.m_arCapsules[1];
+			k.m_uiButtonB = m_shop.m_arCapsules[2];
+			k.m_uiButtonA = m_shop.m_arCapsules[3];
+			k.selectOnDown = keysSave;
+		}
+		keysPhotoPhoto.selectOnDown = keysExitPhoto;
+		keysExitPhoto.selectOnUp = keysPhotoPhoto;
+		UIButtonKeysCapsules[] arCapsules = new UIButtonKeysCapsules[4];
+		for (int i = 0; i < 4; i++)
+		{
+			m_shop.m_arCapsules[i].gameObject.SetActive(false);	// their Awake looks at their neighbours
+			arCapsules[i] = keys<UIButtonKeysCapsules>(m_shop.m_arCapsules[i]);
+			arCapsules[i].m_bIsLastCapsule = i == 3;
+			arCapsules[i].m_goPhotoButton = btnPhoto.gameObject;
+			arCapsules[i].m_goExitButton = m_shop.m_btnExit.gameObject;
+			arCapsules[i].selectOnDown = i < 3 ? arSkins[0] : keysPhoto;
+			arCapsules[i].selectOnLeft = i > 0 ? arCapsules[i - 1] : arSkins[2];
+		}
+		for (int i = 0; i < 4; i++)
+		{
+			arCapsules[i].selectOnRight = i < 3 ? arCapsules[i + 1] : keysExit;
+			m_shop.m_arCapsules[i].gameObject.SetActive(true);
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			arSkins[i].selectOnLeft = i > 0 ? arSkins[i - 1] : null;
+			arSkins[i].selectOnRight = i < 2 ? arSkins[i + 1] : arCapsules[0];
+		}
+		keysExit.selectOnLeft = keysPhoto.selectOnLeft = arCapsules[3];
+		Transform transPhotoPos = new GameObject("PhotoPos").transform;
+		transPhotoPos.position = new Vector3(0f, 2f, -5f);
+		m_photo = btnPhoto.gameObject.AddComponent<ShopPhotoModeManager>();
+		m_photo.m_uiButton = btnPhoto;
+		m_photo.m_uiSprite = btnPhoto.GetComponent<UISprite>();
+		m_photo.m_strToPhoto = "camera";
+		m_photo.m_strFromPhotoBack = "back";
+		m_photo.m_touchBalloon = m_shop.m_rendBalloon.gameObject.AddComponent<TouchBalloon>();
+		m_photo.m_shopPhotoModeCamera = Scenes.make<ShopPhotoModeCamera>("ShopCamera", c => c.m_transPhotoPos = transPhotoPos);
+		m_photo.m_exitUIButtonKeysShopMode = keysExit;
+		m_photo.m_exitUIButtonKeysPhotoMode = keysExitPhoto;
+		m_photo.m_photoUIButtonKeysShopMode = keysPhoto;
+		m_photo.m_photoUIButtonKeysPhotoMode = keysPhotoPhoto;
+		btnPhoto.onClick.Add(new EventDelegate(m_photo, "togglePhotoMode"));
+	}
+
+	private static void key(KeyCode _key)
+	{
+		Engine.SetKey(_key, true);
+		Engine.Frame();
+		Engine.SetKey(_key, false);
+		Engine.Frame();
+	}
+
+	private static string selected() { return UICamera.selectedObject.name; }
+
+	[Fact]
+	public void keysMoveThroughSkinsCapsulesAndButtons()
+	{
+		profile(8, 2);
+		Engine.SceneLoader = keysSceneLoader;
+		openShop();
+		ShopCapsuleManager capsules = ShopManager.instance.m_shopCapsuleManager;
+		UICamera.selectedObject = m_shop.m_arSkins[0].gameObject;
+		key(KeyCode.RightArrow);
+		Engine.Frames(50);
+		Assert.Equal("01_skin", selected());
+		Assert.Equal(-100f, m_panelSkins.transform.localPosition.x, 0);	// centred on skin 1
+		key(KeyCode.Return);
+		Assert.Equal(1, capsules.iCurrentSkinIndex);	// four colours, not owned
+		UICamera.selectedObject = m_shop.m_btnExit.gameObject;
+		key(KeyCode.DownArrow);
+		Assert.Equal("BuyButton", selected());
+		UICamera.selectedObject = m_shop.m_arSkins[0].gameObject;
+		key(KeyCode.Return);	// two colours, owned
+		key(KeyCode.RightArrow);
+		key(KeyCode.RightArrow);
+		key(KeyCode.RightArrow);	// from the last skin to the capsules
+		Assert.Equal("CapsuleR", selected());
+		Assert.Same(capsules.arCapsules[0], capsules.shopCapsuleSelected);
+		key(KeyCode.RightArrow);
+		Assert.Equal(1, capsules.iSelectedCapsuleIndex);
+		key(KeyCode.RightArrow);	// past the last active capsule: the exit
+		Assert.Equal("ExitButton", selected());
+		Assert.Null(capsules.shopCapsuleSelected);
+		key(KeyCode.LeftArrow);	// back to the rightmost active capsule
+		Assert.Equal("CapsuleG", selected());
+		Assert.Same(capsules.arCapsules[1], capsules.shopCapsuleSelected);
+		key(KeyCode.DownArrow);	// the capsule below is off: the photo button
+		Assert.Equal("PhotoButton", selected());
+		key(KeyCode.DownArrow);
+		Assert.Equal("SaveButton", selected());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void photoModeByKeyMovesTheCameraTurnsTheBalloonAndGivesTheCapsuleBack()
+	{
+		profile(8, 2);
+		Engine.SceneLoader = keysSceneLoader;
+		openShop();
+		ShopCapsuleManager capsules = ShopManager.instance.m_shopCapsuleManager;
+		capsules.setSelectedCapsuleG();
+		UICamera.selectedObject = m_photo.m_uiButton.gameObject;
+		key(KeyCode.Return);	// one click, though the button has two keys components
+		Engine.Frames(30);
+		Assert.True(m_photo.bPhotoMode);
+		Assert.Equal("back", m_photo.m_uiSprite.spriteName);
+		Assert.True(m_photo.m_shopPhotoModeCamera.transform.position == new Vector3(0f, 2f, -5f));
+		Assert.Null(capsules.shopCapsuleSelected);
+		Transform transBalloon = m_shop.m_rendBalloon.transform;
+		float fYaw = transBalloon.eulerAngles.y;
+		Engine.SetMouse(new Vector3(100f, 100f, 0f), true);
+		Engine.Frame();
+		Engine.SetMouse(new Vector3(140f, 100f, 0f), true);
+		Engine.Frame();
+		Assert.Equal(fYaw - 20f, transBalloon.eulerAngles.y - 360f, 2);	// half a degree a pixel
+		key(KeyCode.DownArrow);	// the photo mode's keys
+		Assert.Equal("ExitButton", selected());
+		key(KeyCode.UpArrow);
+		key(KeyCode.Return);
+		Engine.Frames(30);
+		Assert.False(m_photo.bPhotoMode);
+		Assert.True(m_photo.m_shopPhotoModeCamera.transform.position == Vector3.zero);
+		Assert.Same(capsules.arCapsules[1], capsules.shopCapsuleSelected);
+		Assert.True(capsules.arCapsules[1].m_shopBlinking.enabled);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void aSkinUnlockedAfterALevelPlaysItsEffect()
+	{
+		profile(8, 2);
+		PlayerProfile.m_arrayIntPrice = new[] { 0, 0, 10 };
+		PlayerProfile.m_lUnlockedSkins.Add(1);	// as the level stats leave it
+		openShop();
+		ShopSelectBalloonSkin skin = m_shop.m_arSkins[1];
+		Assert.True(skin.m_psUnlock.isPlaying);
+		Assert.Equal(ShopSelectBalloonSkin.LockStatus.Unlocked, skin.eBuyStatus);
+		Engine.Frames(20);
+		Assert.False(skin.m_uiLockSprite.enabled);
+		Assert.Empty(PlayerProfile.m_lUnlockedSkins);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -37,11 +37,6 @@ public class UIButtonKeys : MonoBehaviour
 			case KeyCode.DownArrow: select(Direction.Down, selectOnDown); break;
 			case KeyCode.LeftArrow: select(Direction.Left, selectOnLeft); break;
 			case KeyCode.RightArrow: select(Direction.Right, selectOnRight); break;
-			case KeyCode.Return:
-			case KeyCode.KeypadEnter:
-			case KeyCode.JoystickButton0:
-				gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-				break;
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Replacement for NGUI's UICamera (UI package): keeps the selected object and notifies it, forwards key presses to it as OnKey; a mouse click on a collider sends it OnClick.
+// Replacement for NGUI's UICamera (UI package): keeps the selected object and notifies it, forwards arrow keys to it as OnKey and the submit keys as OnClick; a mouse click on a collider sends it OnClick.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -88,7 +88,9 @@ public class UICamera : MonoBehaviour
 		if (s_goSelected == null) return;
 		for (int i = 0; i < c_arKeys.Length; ++i)
 		{
-			if (Input.GetKeyDown(c_arKeys[i])) Notify(s_goSelected, "OnKey", c_arKeys[i]);
+			if (!Input.GetKeyDown(c_arKeys[i])) continue;
+			if (i < 4) Notify(s_goSelected, "OnKey", c_arKeys[i]);
+			else Notify(s_goSelected, "OnClick", null);	// as in NGUI the camera clicks, once, whatever keys components the object has
 		}
 	}
 }
