@@ -242,4 +242,98 @@ public class J11WorldMapTest : GameTest
 		Assert.InRange(transCam.position.x - v3Cam.x, 2f, 2.4f);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	private static void key(KeyCode _key)
+	{
+		Engine.SetKey(_key, true);
+		Engine.Frame();
+		Engine.SetKey(_key, false);
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void arrowKeysMoveTheBalloonOnlyToReachableButtonsItHoversAndTwoFingersZoomWithinTheMaximum()
+	{
+		bootWithLevelsPlayed(4, 6);
+		PlayerProfile.setLastLevel(2);
+		Application.LoadLevel("WorldMap");
+		Engine.Frames(3);
+		UICamera.selectedObject = button(2).gameObject;
+		key(KeyCode.RightArrow);
+		key(KeyCode.RightArrow);
+		Assert.Same(button(4).gameObject, UICamera.selectedObject);
+		Assert.True(button(4).m_gobjBalloon.activeSelf && !button(2).m_gobjBalloon.activeSelf && !button(3).m_gobjBalloon.activeSelf);
+		key(KeyCode.RightArrow);
+		Assert.Equal("error", lastSound());
+		Assert.True(button(4).m_gobjBalloon.activeSelf);
+		Assert.False(button(5).m_gobjBalloon.activeSelf);
+
+		// the balloon bobs 0.85 up and down around its place
+		Transform transBalloon = button(4).m_gobjBalloon.transform;
+		float fMax = 0f;
+		for (int i = 0; i < 100; ++i, Engine.Frame())
+			fMax = Mathf.Max(fMax, transBalloon.localPosition.y);
+		Assert.InRange(fMax, 2.8f, 2.85f);
+
+		// two fingers moving apart lower the camera; moving together raise it up to the whole map's height, no further
+		MapCamController cam = MapCamController.s_instance;
+		float fZoom = cam.fRelativeZoom();
+		Engine.SetTouches(new Touch(0, new Vector2(400f, 400f), TouchPhase.Began), new Touch(1, new Vector2(600f, 400f), TouchPhase.Began));
+		Engine.Frame();
+		Engine.SetTouches(new Touch(0, new Vector2(300f, 400f), TouchPhase.Moved), new Touch(1, new Vector2(700f, 400f), TouchPhase.Moved));
+		Engine.Frames(30);
+		Assert.True(cam.fRelativeZoom() > fZoom + 0.1f);
+		Engine.SetTouches(new Touch(0, new Vector2(450f, 400f), TouchPhase.Moved), new Touch(1, new Vector2(550f, 400f), TouchPhase.Moved));
+		Engine.Frames(150);
+		Assert.Equal(0f, cam.fRelativeZoom(), 3);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// the map of two areas: 20 buttons in place of the 12
+	private static void twoAreaMap()
+	{
+		GameObject goMap = GameObject.Find("Map");
+		goMap.SetActive(false);
+		Object.Destroy(goMap);
+		Scenes.make<DrawMapButtonLines>("Map", d =>
+		{
+			d.m_transLineBetweenButtons = goMap.GetComponent<DrawMapButtonLines>().m_transLineBetweenButtons;
+			for (int i = 0; i < 20; ++i)
+				mapButton(i, d.transform);
+		});
+	}
+
+	[Fact]
+	public void reachingANewAreaZoomsOutOverItsButtonsAndFadesItsCloudsAwayTheButtonsWearTheirAreasColour()
+	{
+		bootWithLevelsPlayed(9, 30);
+		Engine.SceneLoader = s => { createScene(s); if (s == "WorldMap") twoAreaMap(); };
+		Application.LoadLevel("WorldMap");
+		Engine.Frames(2);
+		Assert.True(CloudManager.instance.bZoomReady);
+		Assert.Equal(Color.green, button(9).GetComponent<UISprite>().color);
+		Assert.Equal(Color.yellow, button(10).GetComponent<UISprite>().color);
+
+		// level 10 played: the first visit since opens area 1
+		PlayerProfile.m_arrayIntLevelProgress[0] = 10;
+		PlayerProfile.setLastLevel(9);
+		Application.LoadLevel("WorldMap");
+		Engine.Frames(2);
+		MapCamController cam = MapCamController.s_instance;
+		Vector3 v3Start = cam.transform.position;
+		Cloud cloud = CloudManager.instance.m_arGoCloudGroups[0].GetComponentInChildren<Cloud>();
+		Assert.Equal(MiCamController.enumMode.stop, cam.eCamMode);
+		Assert.True(Engine.RunUntil(() => cam.eCamMode == MiCamController.enumMode.userControlls, 200));
+		Assert.True(cam.transform.position.x > v3Start.x + 10f && cam.transform.position.y > v3Start.y + 5f);
+		Assert.False(CloudManager.instance.bZoomReady);
+		Assert.True(Engine.RunUntil(() => CloudManager.instance.bZoomReady, 100));
+		Assert.False(CloudManager.instance.m_arGoCloudGroups[0].activeSelf);
+		Assert.True(CloudManager.instance.m_arGoCloudGroups[1].activeSelf);
+		Assert.InRange(cloud.GetComponent<MeshRenderer>().material.color.a, 0f, 0.05f);
+
+		// then the path opens to the area's first button
+		Engine.Frames(150);
+		Assert.Equal(button(10).transform.position.x, cam.transform.position.x, 1);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -159,4 +159,94 @@ public class J13InGameMenuTest : GameTest
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "WorldMap", 10));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	private static void clickScreen(float _fX, float _fY)
+	{
+		Engine.SetMouse(new Vector3(_fX, _fY, 0f), true);
+		Engine.Frame();
+		Engine.SetMouse(new Vector3(_fX, _fY, 0f), false);
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void theOnGuiPaperEdgePausesWithItsWindowWhichResumesOrGoesToTheMapAndTheBonusBarSoundsEachStar()
+	{
+		playCanyon();
+		Texture2D tex = new Texture2D(100, 50);
+		Scenes.make<PaperEdgeButton>("PaperEdge", p =>
+		{
+			p.m_tex2D = p.m_tex2DHover = p.m_tex2DShadow = p.m_tex2DBackToMap = p.m_tex2DClose = p.m_tex2DSoundOn = p.m_tex2DSoundOff = p.m_tex2DRestart = tex;
+			p.m_tex2DWindow = new Texture2D(600, 400);
+			p.m_bOpenMenuInsteadOfLoad = true;
+			p.m_v2BackToMap = new Vector2(120f, 0f);
+			p.m_v2Restart = new Vector2(240f, 0f);
+			p.m_v2Sound = new Vector2(360f, 0f);
+		});
+		BonusItemDisplay bonus = Scenes.make<BonusItemDisplay>("BonusItems", b =>
+		{
+			b.gameObject.AddComponent<AudioSource>();
+			b.m_tex2DPencil = b.m_tex2DCompass = b.m_tex2DTriangle = tex;
+			b.m_fYOffset = -60f;
+			b.m_audioClipOneItem = Scenes.clip("one", 0.2f);
+			b.m_audioClipTwoItems = Scenes.clip("two", 0.2f);
+		});
+		GameObject goBalloon = new GameObject("Balloon");
+		goBalloon.layer = (int)GameLayer.Player;
+		Collider colBalloon = goBalloon.AddComponent<SphereCollider>();
+		s_triggerStar.gameObject.SendMessage("OnTriggerEnter", colBalloon);
+		Engine.Frame();
+		Assert.Equal("one", bonus.GetComponent<AudioSource>().lastOneShotClip.name);
+		s_triggerStar.gameObject.SendMessage("OnTriggerExit", colBalloon);
+		Engine.Frame();
+		s_triggerStar.gameObject.SendMessage("OnTriggerEnter", colBalloon);
+		Engine.Frame();
+		Assert.Equal("two", bonus.GetComponent<AudioSource>().lastOneShotClip.name);
+
+		// the paper edge at the top right pauses and slides the bonus bar down; the window's close button (top left of the centred window) resumes
+		clickScreen(1000f, 750f);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(BonusItemDisplay.DisplayState.GoingDown, BonusItemDisplay.m_displayState);
+		clickScreen(230f, 570f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Engine.RunUntil(() => BonusItemDisplay.m_displayState == BonusItemDisplay.DisplayState.Closed, 400));
+		clickScreen(1000f, 750f);
+		clickScreen(350f, 570f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "WorldMap", 10));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void theSkipButtonLivesOnlyInDebugBuildsAndBackFromAchievementsLeadsToTheResultOnlyWhenComingFromIt()
+	{
+		playCanyon();
+		Assert.False(hudButton<ButtonSkipLevel>("Skip", 6f, null, null).gameObject.activeSelf);
+		Debug.isDebugBuild = true;
+		hudButton<ButtonSkipLevel>("Skip", 6f, null, null);
+		click("Skip");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "LevelStatsMenu", 10));
+
+		Scenes.make<UICamera>("UICamera", c => c.gameObject.AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f));
+		hudButton<LoadLevelSoonOnClick>("Achievements", 0f, null, null, l => { l.levelName = "AchievementsMenu"; l.m_bWasInStatsMenu = true; });
+		click("Achievements");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "AchievementsMenu", 10));
+		Assert.True(PlayerProfile.m_bWasInStatsMenu);
+		Scenes.make<UICamera>("UICamera", c => c.gameObject.AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f));
+		hudButton<ButtonBack>("Back", 0f, null, null, b => b.m_strSceneToLoad = "StartMenu");
+		click("Back");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "LevelStatsMenu", 10));
+		Assert.False(PlayerProfile.m_bWasInStatsMenu);
+
+		// the OnGUI back button: from the result, then without it
+		PlayerProfile.m_bWasInStatsMenu = true;
+		for (int i = 0; i < 2; ++i)
+		{
+			Application.LoadLevel("AchievementsMenu");
+			Engine.Frame();
+			Scenes.make<PaperEdgeButton>("PaperEdge", p => p.m_tex2D = p.m_tex2DHover = new Texture2D(100, 50));
+			clickScreen(1000f, 750f);
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == (i == 0 ? "LevelStatsMenu" : "StartMenu"), 10));
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
 }
