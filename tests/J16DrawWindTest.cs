@@ -238,4 +238,50 @@ public class J16DrawWindTest : GameTest
 		Assert.Empty(activeWinds());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void theExVisualizerDrawsARibbonThatGoesAndOnlySoManyWindsBlow()
+	{
+		Flight.camera();
+		Flight.ground();
+		Flight.player(new Vector3(-50f, -100f, -40f));
+		PlayerProfile.m_iMaxWinds = 3;
+		Material matDebug = new Material((Shader)null);
+		SphericalWindVisualizerExMaster master = make<SphericalWindVisualizerExMaster>("VisualizerMaster", m => { m.m_material = matDebug; m.m_materialWind = new Material((Shader)null); });
+		master.overrideMaterial();	// the debug look on: a new visualizer wears it
+		Transform transWind = windPrefab(), transTwister = twisterPrefab();
+		Transform transVisualizer = Flight.prefab<Transform>("WindVisualizer", t =>
+		{
+			SphericalWindVisualizerEx v = t.gameObject.AddComponent<SphericalWindVisualizerEx>();
+			v.m_meshRenderer = t.GetComponent<MeshRenderer>();
+			v.m_audioSource = Flight.audio(t.gameObject);
+			v.m_arraySfxWind = new[] { Scenes.clip("wind", 1f) };
+			t.gameObject.AddComponent<SphericalWindVisualizerExController>();
+		});
+		make<SphericalMouseInputEx>("Input", m => { m.m_transSphericalWind = transWind; m.m_transTwister = transTwister; m.m_transSphericalWindVisualizer = transVisualizer; m.m_transOnPressFeedback = Flight.prefab<Transform>("Feedback"); m.m_tex2DCircle = circleTexture(); m.m_fSphericalWindSpawnDistance = 5f; m.m_fSphericalWindMinDistance = 2f; });
+		Engine.Frames(2);
+
+		touch(line(new Vector2(300f, 600f), new Vector2(300f, 300f), 15), false);
+		Object[] arVisualizers = Object.FindObjectsOfType(typeof(SphericalWindVisualizerEx));
+		Assert.Single(arVisualizers);
+		SphericalWindVisualizerEx visualizer = (SphericalWindVisualizerEx)arVisualizers[0];
+		Assert.Same(matDebug, visualizer.m_meshRenderer.sharedMaterial);
+		Vector3[] arVertices = visualizer.GetComponent<MeshFilter>().sharedMesh.vertices;
+		Assert.True(arVertices.Length > 10);
+		for (int i = 0; i < arVertices.Length; i += 2)	// a ribbon along the stroke (towards -z), m_fRadius to either side
+		{
+			Assert.Equal(2f * visualizer.m_fRadius, arVertices[i].x - arVertices[i + 1].x, 3);
+			Assert.Equal(arVertices[i].z, arVertices[i + 1].z, 3);
+			Assert.True(i == 0 || arVertices[i].z < arVertices[i - 2].z);
+		}
+
+		Assert.True(InGameStats.m_fTotalWind > 4);
+		Assert.Equal(4, ObjectManager.WindQueue.Count);	// no more than m_iMaxWinds + 1 queued
+		Engine.Frames(20);
+		Assert.Equal(4, activeWinds().Length);	// the oldest faded fast
+		Engine.Frames(300);
+		Assert.Empty(Object.FindObjectsOfType(typeof(SphericalWindVisualizerEx)));
+		Assert.Empty(activeWinds());
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -61,4 +61,28 @@ public class J18CameraTest : GameTest
 		Assert.Equal(new Vector3(300f, -50f, -200f), cloud.transform.position);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void theSwitchTakesTheTaggedMainCameraAndAViewportFramesItsCorners()
+	{
+		Camera camMinimap = Flight.obj<Camera>("MinimapCamera", c => c.orthographic = true);
+		Camera camMain = Flight.obj<Camera>("Main Camera", c => { c.gameObject.tag = "MainCamera"; c.transform.rotation = Quaternion.Euler(90f, 0f, 0f); });
+		Flight.obj<ActivateCorrectMainCamera>("CameraSwitch", a => a.camMinimapCamera = camMinimap);
+		Assert.Same(camMain, ActivateCorrectMainCamera.cameraMain);
+		Assert.Same(camMain.transform, ActivateCorrectMainCamera.transCamMain);
+
+		Transform transTopLeft = Flight.obj<Transform>("TopLeft", t => t.position = new Vector3(-50f, -100f, 50f));
+		Transform transBottomRight = Flight.obj<Transform>("BottomRight", t => t.position = new Vector3(50f, -100f, -50f));
+		UIViewport viewport = Flight.obj<UIViewport>("Viewport", v => { v.gameObject.AddComponent<Camera>().orthographic = true; v.topLeft = transTopLeft; v.bottomRight = transBottomRight; v.fullSize = 2f; });
+		Engine.Frames(1);
+		Vector3 v3TopLeft = camMain.WorldToScreenPoint(transTopLeft.position), v3BottomRight = camMain.WorldToScreenPoint(transBottomRight.position);
+		Rect rect = viewport.camera.rect;
+		Assert.Equal(v3TopLeft.x / Screen.width, rect.xMin, 4);
+		Assert.Equal(v3BottomRight.x / Screen.width, rect.xMax, 4);
+		Assert.Equal(v3BottomRight.y / Screen.height, rect.yMin, 4);
+		Assert.Equal(v3TopLeft.y / Screen.height, rect.yMax, 4);
+		Assert.True(rect.width > 0.5f && rect.width < 1f);
+		Assert.Equal(2f * rect.height, viewport.camera.orthographicSize, 4);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
