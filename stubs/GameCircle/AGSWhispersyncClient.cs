@@ -14,12 +14,6 @@ public static class AGSWhispersyncClient
 		return new AGSGameDataMap();
 	}
 
-	// the stored values count as uploaded
-	public static void Synchronize()
-	{
-		if (OnDataUploadedToCloudEvent != null) OnDataUploadedToCloudEvent();
-	}
-
 	// host: another device put this value into the cloud; a string set here too is now in conflict, an unset one takes it
 	public static void SimulateCloudValue(string key, string value)
 	{
@@ -28,18 +22,5 @@ public static class AGSWhispersyncClient
 		if (!store.local.ContainsKey(key)) store.local[key] = value;
 		store.Write();
 		if (OnNewCloudDataEvent != null) OnNewCloudDataEvent();
-	}
-
-	// host: the first synchronisation of the session finished
-	public static void SimulateFirstSynchronize()
-	{
-		if (OnFirstSynchronizeEvent != null) OnFirstSynchronizeEvent();
-	}
-
-	// host: a synchronisation failed for this reason
-	public static void SimulateSyncFailed(string reason)
-	{
-		failReason = reason;
-		if (OnSyncFailedEvent != null) OnSyncFailedEvent();
 	}
 }

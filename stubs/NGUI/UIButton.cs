@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class UIButton : UIButtonColor
 {
-	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	string mNormalSprite;
 
@@ -48,9 +47,6 @@ public class UIButton : UIButtonColor
 	protected virtual void OnClick()
 	{
 		if (!isEnabled) return;
-		UIButton previous = current;
-		current = this;
 		EventDelegate.Execute(onClick);
-		current = previous;
 	}
 }

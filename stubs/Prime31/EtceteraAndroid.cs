@@ -6,27 +6,20 @@ public static class EtceteraAndroid
 {
 	public static List<string> calls = new List<string>();
 	public static string lastAlertTitle;
-	public static string lastAlertMessage;
-	public static string lastAlertButton;
-	public static bool progressDialogShown = false;
 
 	public static void showAlert(string title, string message, string positiveButton)
 	{
 		lastAlertTitle = title;
-		lastAlertMessage = message;
-		lastAlertButton = positiveButton;
 		record("showAlert(" + title + ", " + message + ", " + positiveButton + ")");
 	}
 
 	public static void showProgressDialog(string title, string message)
 	{
-		progressDialogShown = true;
 		record("showProgressDialog(" + title + ", " + message + ")");
 	}
 
 	public static void hideProgressDialog()
 	{
-		progressDialogShown = false;
 		record("hideProgressDialog()");
 	}
 

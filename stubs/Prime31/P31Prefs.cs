@@ -16,16 +16,6 @@ public static class P31Prefs
 		return 0f;
 	}
 
-	public static void setFloat(string key, float value)
-	{
-		Dictionary<string, string> dict = read();
-		dict[key] = value.ToString("R", CultureInfo.InvariantCulture);
-		Directory.CreateDirectory(Path.GetDirectoryName(filePath));
-		List<string> listLines = new List<string>();
-		foreach (KeyValuePair<string, string> pair in dict) listLines.Add(pair.Key + "\t" + pair.Value);
-		File.WriteAllLines(filePath, listLines);
-	}
-
 	static Dictionary<string, string> read()
 	{
 		Dictionary<string, string> dict = new Dictionary<string, string>();

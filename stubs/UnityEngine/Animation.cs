@@ -8,11 +8,7 @@ namespace UnityEngine
 		public float length;
 	}
 
-	public class TrackedReference
-	{
-	}
-
-	public class AnimationState : TrackedReference
+	public class AnimationState
 	{
 		public AnimationClip clip;
 		public string name;

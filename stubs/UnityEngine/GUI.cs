@@ -131,7 +131,6 @@ namespace UnityEngine
 					s_skin = new GUISkin();
 				return s_skin;
 			}
-			set { s_skin = value; }
 		}
 
 		private static Vector2 offset { get { return s_stackOffset.Count > 0 ? s_stackOffset.Peek() : Vector2.zero; } }

@@ -13,10 +13,6 @@ namespace UnityEngine
 		internal bool m_bPrefab;
 		readonly Transform m_trans;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			m_strName = name;
@@ -181,11 +177,6 @@ namespace UnityEngine
 			if (bChildren)
 				foreach (Transform t in m_trans.m_listChildren)
 					t.m_go.Collect(type, bInactive, true, list);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)

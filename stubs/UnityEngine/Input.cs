@@ -94,11 +94,6 @@ namespace UnityEngine
 			return s_arrTouches[index];
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return s_setKeys.Contains(key);
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return s_setKeysDown.Contains(key);

@@ -91,10 +91,6 @@ namespace UnityEngine
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts = new ContactPoint[0];
 
-		public Collision()
-		{
-		}
-
 		public Collision(Collider collider, Vector3 relativeVelocity, params ContactPoint[] contacts)
 		{
 			this.collider = collider;

@@ -10,13 +10,11 @@ public enum GameLayer
 	Plant = 12,
 	Kite = 13,
 	Rain = 14,
-	Bolt = 15,
 	Player = 16,
 	Enemy = 17,
 	BoltTarget = 18,
 	Hook = 19,
 	Twister = 20,
 	Wind = 21,
-	Damage = 24,
-	Disabled = 31
+	Damage = 24
 }

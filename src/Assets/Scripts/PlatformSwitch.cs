@@ -3,7 +3,6 @@ public class PlatformSwitch
 	[System.Flags]
 	public enum Platform
 	{
-		Android = 1,
-		IPhone = 2
+		Android = 1
 	}
 }

@@ -1,6 +1,4 @@
 // the map a LevelOrder belongs to
 public enum World
 {
-	WorldMap,
-	BonusMap
 }

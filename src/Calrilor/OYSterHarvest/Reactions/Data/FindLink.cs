@@ -4,14 +4,11 @@ using System;
 [AttributeUsage(AttributeTargets.Field)]
 public class FindLink : Attribute
 {
-	public string m_strDescription;
-
 	public FindLink()
 	{
 	}
 
 	public FindLink(string _strDescription)
 	{
-		m_strDescription = _strDescription;
 	}
 }
