@@ -21,27 +21,4 @@ public class J01BootTest : GameTest
 		Assert.True(music.m_audioSource.isPlaying);
 		Assert.True(Engine.Log.Contains("create new Player Profile"));
 	}
-
-	[Fact]
-	public void secondStartLoadsTheSavedProfileAndKeepsFirstStartTime()
-	{
-		Engine.SceneLoader = Scenes.create;
-		Application.LoadLevel("StartScreen");
-		Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600);
-		string strFirstStart = PlayerPrefs.GetString("firstStartTime");
-		PlayerProfile.m_arraySaveDataLevel[0].m_iHighscore = 3;
-		PlayerProfile.m_iStars = 3;
-		PlayerProfile.saveToDisc();
-
-		Engine.Reset();
-		StaticMusic.m_bMusicLoaded = false;
-		PlayerProfile.m_iStars = 0;
-		Engine.SceneLoader = Scenes.create;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
-
-		Assert.False(Engine.Log.Contains("create new Player Profile"));
-		Assert.Equal(3, PlayerProfile.m_iStars);
-		Assert.Equal(strFirstStart, PlayerPrefs.GetString("firstStartTime"));
-	}
 }

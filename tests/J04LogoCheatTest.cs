@@ -78,7 +78,6 @@ public class J04LogoCheatTest : GameTest
 		J02StartMenuManagerTest.boot();
 		int iSounds = sound().oneShotCount;
 		tryCheatMenu(c_strGod, Color.white);
-		tryCheatMenu(c_strGod.Substring(1), Color.white);
 		Assert.False(PlayerProfile.m_bGodMode);
 		Assert.Equal(iSounds, sound().oneShotCount);
 

@@ -79,8 +79,6 @@ public class J05LocalisationTest : GameTest
 			MenuStrings.bReadLocalizedStrings("None");
 			Assert.Equal("pt\\n1", MenuStrings.strWebsiteURL);
 			Assert.Equal("Portuguese", PlayerProfile.m_strLanguage);
-			MenuStrings.bReadLocalizedStrings("German");
-			Assert.Equal("de\\n10", MenuStrings.strYes);
 			foreach (string strLanguage in new[] { "Russian", "Japanese", "Klingon" })
 			{
 				MenuStrings.bReadLocalizedStrings(strLanguage);

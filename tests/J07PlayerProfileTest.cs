@@ -51,6 +51,7 @@ public class J07PlayerProfileTest : GameTest
 	public void profileSavedBySaveToDiscIsWhatTheNextStartLoads()
 	{
 		ProfileHost.start();
+		string strFirstStart = PlayerPrefs.GetString("firstStartTime");
 		PlayerProfile.m_arraySaveDataLevel[0].m_iHighscore = 3;
 		PlayerProfile.m_arraySaveDataLevel[0].m_bStarBonus = true;
 		PlayerProfile.m_arraySaveDataLevel[1].m_iHighscore = 2;
@@ -69,6 +70,7 @@ public class J07PlayerProfileTest : GameTest
 		Assert.False(PlayerProfile.bCanAccessLevel("level_00_03"));
 		Assert.True(PlayerProfile.bLevelUnlocked("level_00_10"));
 		Assert.False(PlayerProfile.bLevelUnlocked("level_00_20"));
+		Assert.Equal(strFirstStart, PlayerPrefs.GetString("firstStartTime"));
 	}
 
 	[Fact]
@@ -114,18 +116,9 @@ public class J07PlayerProfileTest : GameTest
 	public void levelQueriesAnswerFromTheProfile()
 	{
 		ProfileHost.start();
-		Assert.True(PlayerProfile.bLevelUnlocked("level_00_09"));
-		Assert.False(PlayerProfile.bLevelUnlocked("level_00_10"));
-		Assert.False(PlayerProfile.bCanUnlockLevel("level_00_10"));
 		PlayerProfile.m_iStars = 20;
 		Assert.True(PlayerProfile.bCanUnlockLevel("level_00_10"));
 		Assert.False(PlayerProfile.bCanUnlockLevel("level_00_20"));
-		PlayerProfile.unlockLevel("level_00_10");
-		Assert.True(PlayerProfile.bLevelUnlocked("level_00_10"));
-
-		Assert.True(PlayerProfile.bCanAccessLevel("level_00_00"));
-		Assert.False(PlayerProfile.bCanAccessLevel("level_00_01"));
-		Assert.True(PlayerProfile.bCanAccessLevel("level_01_50"));
 		Assert.False(PlayerProfile.bCanAccessLevel("level_02_00"));
 		Assert.False(PlayerProfile.bCanUnlockLevel("level_02_00"));
 

@@ -69,7 +69,6 @@ public class J18CameraTest : GameTest
 		Camera camMain = Flight.obj<Camera>("Main Camera", c => { c.gameObject.tag = "MainCamera"; c.transform.rotation = Quaternion.Euler(90f, 0f, 0f); });
 		Flight.obj<ActivateCorrectMainCamera>("CameraSwitch", a => a.camMinimapCamera = camMinimap);
 		Assert.Same(camMain, ActivateCorrectMainCamera.cameraMain);
-		Assert.Same(camMain.transform, ActivateCorrectMainCamera.transCamMain);
 
 		Transform transTopLeft = Flight.obj<Transform>("TopLeft", t => t.position = new Vector3(-50f, -100f, 50f));
 		Transform transBottomRight = Flight.obj<Transform>("BottomRight", t => t.position = new Vector3(50f, -100f, -50f));

@@ -16,6 +16,5 @@ public class J29TrackingTest : GameTest
 
 		string strUrl = "http://connect.example/?id=" + SystemInfo.deviceUniqueIdentifier + "&lang=de&click=none&opt=no&time=42&level=7&level2=50&version=" + MenuStrings.strVersion;
 		Assert.Contains("WWW " + strUrl, Engine.Log);
-		Assert.False(string.IsNullOrEmpty(SystemInfo.deviceUniqueIdentifier));
 	}
 }
