@@ -5,26 +5,16 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
 
-// the scene's show / hide reaction of the pop-up (a tween in the game), counting its calls
-public class ReactionCounter : Reaction
-{
-	public int m_iCount;
-
-	public override void react()
-	{
-		++m_iCount;
-	}
-}
-
 public class J10AchievementsTest : GameTest
 {
-	ReactionCounter m_reactionShow, m_reactionHide;
+	// the scene's show / hide reaction of the pop-up (a tween in the game), counting its calls
+	CountReaction m_reactionShow, m_reactionHide;
 	UILabel m_uiLabelTitle;
 
 	UpdateAchievements makeUpdateAchievements()
 	{
-		m_reactionShow = make<ReactionCounter>("Show");
-		m_reactionHide = make<ReactionCounter>("Hide");
+		m_reactionShow = make<CountReaction>("Show");
+		m_reactionHide = make<CountReaction>("Hide");
 		m_uiLabelTitle = make<UILabel>("Title");
 		return make<UpdateAchievements>("UpdateAchievements", u =>
 		{

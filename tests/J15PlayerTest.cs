@@ -146,7 +146,7 @@ public class J15PlayerTest : GameTest
 		spikes.gameObject.SendMessage("OnCollisionEnter", Flight.hit(player.GetComponent<Collider>(), 1f));
 		Assert.Equal(480f, player.m_fHealth);
 
-		J21HookTest.Counter counter = Flight.obj<J21HookTest.Counter>("Burnt");
+		CountReaction counter = Flight.obj<CountReaction>("Burnt");
 		DamageOnWind plant = Flight.obj<DamageOnWind>("Plant", d => { d.m_fLife = 1f; d.m_fDamagePerSecond = 10f; d.m_reactionOnDeath = counter; });
 		Collider colWind = Flight.obj<BoxCollider>("Wind", null, (int)GameLayer.Wind);
 		for (int i = 0; i < 8; i++)

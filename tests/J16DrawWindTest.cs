@@ -165,7 +165,7 @@ public class J16DrawWindTest : GameTest
 		Engine.Frames(10);
 		Assert.Equal(3f, rigidPlayer.velocity.x, 3);	// the mouse let go: no more braking
 
-		J21HookTest.Counter counter = make<J21HookTest.Counter>("Counter");
+		CountReaction counter = make<CountReaction>("Counter");
 		make<ReactOnClick>("Button", r => { r.gameObject.layer = (int)GameLayer.Clickable; r.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 10f; r.transform.position = new Vector3(0f, -150f, 0f); r.m_arrayReactions = new Reaction[] { counter }; });
 		Engine.SetMouse(new Vector2(512f, 384f), true);
 		Engine.Frames(2);

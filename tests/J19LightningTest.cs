@@ -38,17 +38,6 @@ public class TriggerHost : MonoBehaviour
 	}
 }
 
-// a reaction that counts how often it was fired
-public class ProbeReaction : Reaction
-{
-	public int m_iCount;
-
-	public override void react()
-	{
-		m_iCount++;
-	}
-}
-
 public class J19LightningTest : GameTest
 {
 	// the host's physics, made after the scene so that it steps after every FixedUpdate (as Unity's physics)
@@ -98,7 +87,7 @@ public class J19LightningTest : GameTest
 	{
 		topCamera();
 		LightningX lightningX = lightning();
-		ProbeReaction probeHit = make<ProbeReaction>("Hit"), probeMiss = make<ProbeReaction>("Miss");
+		CountReaction probeHit = make<CountReaction>("Hit"), probeMiss = make<CountReaction>("Miss");
 		boxAt<ReactOnBolt>("InTheWay", new Vector3(3f, -120f, 0f), Vector3.one * 4f, 0, r => r.m_arrayReactions = new Reaction[] { probeHit });
 		boxAt<ReactOnBolt>("Aside", new Vector3(60f, -120f, 0f), Vector3.one * 4f, 0, r => r.m_arrayReactions = new Reaction[] { probeMiss });
 		boxAt<BoltTarget>("Target", new Vector3(2f, -150f, 0f), Vector3.one * 4f, (int)GameLayer.BoltTarget);

@@ -30,7 +30,7 @@ public class J20HazardsTest : GameTest
 	{
 		J19LightningTest.topCamera();
 		Player balloon = player(new Vector3(0f, -100f, 0f));
-		ProbeReaction probeRange = make<ProbeReaction>("Beep"), probeExplosion = make<ProbeReaction>("Boom");
+		CountReaction probeRange = make<CountReaction>("Beep"), probeExplosion = make<CountReaction>("Boom");
 		Mine mine = J19LightningTest.boxAt<Mine>("Mine", new Vector3(30f, -110f, 0f), Vector3.one * 6f, (int)GameLayer.Enemy, m =>
 		{
 			m.m_rigidThis = m.gameObject.AddComponent<Rigidbody>();

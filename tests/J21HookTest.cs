@@ -4,12 +4,6 @@ using Xunit;
 
 public class J21HookTest : GameTest
 {
-	public class Counter : Reaction
-	{
-		public int m_iCount;
-		public override void react() { ++m_iCount; }
-	}
-
 	static Transform segment(string _strName)
 	{
 		return Flight.prefab<Transform>(_strName, t => { t.gameObject.AddComponent<Rigidbody>(); t.gameObject.AddComponent<ConfigurableJoint>(); });
@@ -23,7 +17,7 @@ public class J21HookTest : GameTest
 		player.m_transBasket.gameObject.AddComponent<Rigidbody>();
 		Transform transSegment = segment("Chain"), transHookSegment = segment("HookSegment");
 		Hook hook = make<Hook>("Hook", h => { h.m_transChainSegment = transSegment; h.m_transChainSegmentHook = transHookSegment; h.m_audioSource = Flight.audio(h.gameObject); h.gameObject.AddComponent<SphereCollider>().radius = 2f; h.transform.position = new Vector3(0f, -110f, 0f); h.enabled = false; });
-		Counter counterOn = make<Counter>("OnConnect"), counterOff = make<Counter>("OnDisconnect");
+		CountReaction counterOn = make<CountReaction>("OnConnect"), counterOff = make<CountReaction>("OnDisconnect");
 		ReactOnHook eyelet = make<ReactOnHook>("Eyelet", r =>
 		{
 			r.gameObject.AddComponent<Rigidbody>().isKinematic = true;
@@ -59,7 +53,7 @@ public class J21HookTest : GameTest
 	[Fact]
 	public void theRangeFiresWhenTheThrownHookPassesAndTheMagnetPulls()
 	{
-		Counter counter = make<Counter>("InRange");
+		CountReaction counter = make<CountReaction>("InRange");
 		ReactOnHookRange range = make<ReactOnHookRange>("Range", r => { r.gameObject.AddComponent<BoxCollider>(); r.m_arrayReactions = new Reaction[0]; r.m_arrayReactionsInRange = new Reaction[] { counter }; });
 		SphereCollider colHook = make<SphereCollider>("Hook", null);
 		Flight.trigger("OnTriggerEnter", colHook);

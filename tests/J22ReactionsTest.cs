@@ -2,8 +2,8 @@
 using UnityEngine;
 using Xunit;
 
-// counts how often a trigger or a reaction passes on to it
-public class J22CountReaction : Reaction
+// counts how often a trigger or a reaction passes on to it (the tests of other jobs use it too)
+public class CountReaction : Reaction
 {
 	public int m_iCount;
 
@@ -79,11 +79,11 @@ public class J22ReactionsTest : GameTest
 	[Fact]
 	public void executeModesFireOnTheirFramesAfterTheDelay()
 	{
-		J22CountReaction countToTrue = make<J22CountReaction>("ToTrue");
-		J22CountReaction countChange = make<J22CountReaction>("Change");
-		J22CountReaction countIsValue = make<J22CountReaction>("IsValue");
-		J22CountReaction countDelayed = make<J22CountReaction>("Delayed");
-		J22CountReaction countExit = make<J22CountReaction>("Exit");
+		CountReaction countToTrue = make<CountReaction>("ToTrue");
+		CountReaction countChange = make<CountReaction>("Change");
+		CountReaction countIsValue = make<CountReaction>("IsValue");
+		CountReaction countDelayed = make<CountReaction>("Delayed");
+		CountReaction countExit = make<CountReaction>("Exit");
 		ReactOnTrigger[] arTriggers = new ReactOnTrigger[]
 		{
 			trigger(ReactOn.m_enumExecuteMode.ExecuteOnChangeToTrue, 0f, true, countToTrue),
@@ -168,9 +168,9 @@ public class J22ReactionsTest : GameTest
 	public void clickPassesThroughAContainerAndAToggleThatSwitchesAnObject()
 	{
 		GameObject goBridge = inactive("Bridge");
-		J22CountReaction countEnabled = make<J22CountReaction>("CountEnabled");
+		CountReaction countEnabled = make<CountReaction>("CountEnabled");
 		goBridge.AddComponent<ReactOnEnable>().m_reaction = countEnabled;
-		J22CountReaction count = make<J22CountReaction>("Count");
+		CountReaction count = make<CountReaction>("Count");
 		ReactionToggle toggle = make<ReactionToggle>("Toggle");
 		toggle.m_reactionTrue = make<ReactionEnableGameObject>("On", r => r.m_gameObject = goBridge);
 		toggle.m_reactionFalse = make<ReactionDisableGameObject>("Off", r => r.m_gameObject = goBridge);
