@@ -38,7 +38,7 @@ public static class Scenes
 		return audioClip;
 	}
 
-	public static void startScreen()
+	private static void startScreen()
 	{
 		LoadingHandler loadingHandler = make<LoadingHandler>("LoadingHandler");
 		ButtonClickSound buttonClickSound = make<ButtonClickSound>("ButtonClickSound", s =>
@@ -96,7 +96,7 @@ public static class Scenes
 		return achievement;
 	}
 
-	public static void atlasSwitch()
+	private static void atlasSwitch()
 	{
 		AtlasPreserve atlasPreserve = make<AtlasPreserve>("AtlasPreserve");
 		make<ReferenceSwitcher>("AtlasSwitch", r =>
@@ -132,7 +132,7 @@ public static class Scenes
 		});
 	}
 
-	public static void music()
+	private static void music()
 	{
 		make<PreserveMusic>("music", m =>
 		{
@@ -162,7 +162,7 @@ public static class Scenes
 	}
 
 	// the NGUI start menu: its buttons call StartMenuManager, the delete window opens by a reaction
-	public static void startMenu()
+	private static void startMenu()
 	{
 		Transform transRoot = new GameObject("UI Root").transform;
 		GameObject goDeleteWindow = new GameObject("DeleteWindow");

@@ -65,15 +65,45 @@ public abstract class GameTest : IDisposable
 		return _value;
 	}
 
-	// a component created as a scene holds it: inspector values set before Awake
-	protected static T make<T>(string _strName, Action<T> _setup = null) where T : Component
+	// the boot chain from StartScreen to the start menu, as the game starts; _sceneLoader creates each scene's objects
+	internal static void bootToStartMenu(Action<string> _sceneLoader = null)
 	{
-		GameObject go = new GameObject(_strName);
-		go.SetActive(false);
-		T component = go.AddComponent<T>();
-		if (_setup != null)
-			_setup(component);
-		go.SetActive(true);
-		return component;
+		Engine.SceneLoader = _sceneLoader ?? Scenes.create;
+		Application.LoadLevel("StartScreen");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// a mouse click at a screen point: pressed for a frame, then released for _iFrames
+	internal static void clickScreen(Vector3 _v3Screen, int _iFrames = 1)
+	{
+		Engine.SetMouse(_v3Screen, true);
+		Engine.Frame();
+		Engine.SetMouse(_v3Screen, false);
+		Engine.Frames(_iFrames);
+	}
+
+	internal static void pressKey(KeyCode _key)
+	{
+		Engine.SetKey(_key, true);
+		Engine.Frame();
+		Engine.SetKey(_key, false);
+		Engine.Frame();
+	}
+
+	// where the game's button sounds play
+	internal static AudioSource clickSound()
+	{
+		return PlayerProfile.m_buttonClickSound.m_audioSource;
+	}
+
+	internal static Texture2D tex(int _iSize, Func<int, int, Color> _fnPixel)
+	{
+		Texture2D texNew = new Texture2D(_iSize, _iSize);
+		Color[] arPixels = new Color[_iSize * _iSize];
+		for (int i = 0; i < arPixels.Length; i++)
+			arPixels[i] = _fnPixel(i % _iSize, i / _iSize);
+		texNew.SetPixels(arPixels);
+		return texNew;
 	}
 }

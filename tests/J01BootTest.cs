@@ -8,10 +8,7 @@ public class J01BootTest : GameTest
 	[Fact]
 	public void bootLoadsTheChainAndKeepsTheProfileAndMusic()
 	{
-		Engine.SceneLoader = Scenes.create;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
-		Assert.Empty(Engine.Exceptions);
+		bootToStartMenu();
 		Assert.Equal(new[] { "StartScreen", "AtlasSwitch", "Music", "StartMenu" }, Engine.LoadedScenes.ToArray());
 		Assert.True(File.Exists(Path.Combine(m_strData, "PlayerProfile.sav")));
 		Assert.True(PlayerPrefs.HasKey("playTime") && PlayerPrefs.HasKey("lastTimePoint") && PlayerPrefs.HasKey("firstStartTime"));
@@ -19,6 +16,6 @@ public class J01BootTest : GameTest
 		Assert.Equal("Achievements", MenuStrings.strAchievements);
 		PreserveMusic music = (PreserveMusic)Object.FindObjectsOfType(typeof(PreserveMusic))[0];
 		Assert.True(music.m_audioSource.isPlaying);
-		Assert.True(Engine.Log.Contains("create new Player Profile"));
+		Assert.Contains("create new Player Profile", Engine.Log);
 	}
 }

@@ -9,9 +9,7 @@ public class J02StartMenuManagerTest : GameTest
 	// the boot of the example up to its start menu
 	internal static StartMenuManager boot()
 	{
-		Engine.SceneLoader = Scenes.create;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		bootToStartMenu();
 		Engine.Frame();
 		return ((StartMenuManager[])Object.FindObjectsOfType(typeof(StartMenuManager)))[0];
 	}

@@ -45,11 +45,7 @@ public class J03StartMenuTest : GameTest
 	// a click at the middle of a button placed at _v2 (x from the screen's middle, y down from the top)
 	internal static void click(Vector2 _v2, int _iFrames = 2)
 	{
-		Vector3 v3Screen = new Vector3(Screen.width * 0.5f + _v2.x, Screen.height - (_v2.y + 25f), 0f);
-		Engine.SetMouse(v3Screen, true);
-		Engine.Frame();
-		Engine.SetMouse(v3Screen, false);
-		Engine.Frames(_iFrames - 1);
+		clickScreen(new Vector3(Screen.width * 0.5f + _v2.x, Screen.height - (_v2.y + 25f), 0f), _iFrames - 1);
 	}
 
 	static void clickLoads(string _strScene, params Vector2[] _arV2)
@@ -64,9 +60,7 @@ public class J03StartMenuTest : GameTest
 	[Fact]
 	public void buttonsLoadTheirScenesAndTheDeleteWindowDeletesTheSaves()
 	{
-		Engine.SceneLoader = scene;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		bootToStartMenu(scene);
 		Engine.Frame();
 		Vector2 v2Options = new Vector2(0, 400), v2MapsStart = new Vector2(0, 100);
 		clickLoads("Shop", new Vector2(0, 200));

@@ -7,11 +7,6 @@ public class J04LogoCheatTest : GameTest
 {
 	const string c_strGod = "BBSSTWTW", c_strLevels = "BWBWTTTT", c_strStars = "BSTWBSTW", c_strArea = "TTTTTTTT";
 
-	static AudioSource sound()
-	{
-		return PlayerProfile.m_buttonClickSound.m_audioSource;
-	}
-
 	// presses the Logo's parts (B big, S small cog wheel, W wind wheel, T trees), then the balloon
 	static void pressLogo(string _strSequence)
 	{
@@ -45,20 +40,20 @@ public class J04LogoCheatTest : GameTest
 
 		pressLogo(c_strGod);
 		Assert.False(PlayerProfile.m_bGodMode);
-		Assert.Equal("click", sound().lastOneShotClip.name);
+		Assert.Equal("click", clickSound().lastOneShotClip.name);
 
 		logo.m_matShop.color = Color.red;
 		pressLogo(c_strGod);
 		Assert.True(PlayerProfile.m_bGodMode);
-		Assert.Equal("cheat", sound().lastOneShotClip.name);
+		Assert.Equal("cheat", clickSound().lastOneShotClip.name);
 		pressLogo("SSSSSSSS");
-		Assert.Equal("error", sound().lastOneShotClip.name);
+		Assert.Equal("error", clickSound().lastOneShotClip.name);
 		pressLogo(c_strLevels);
 		Assert.All(PlayerProfile.m_arrayIntLevelProgress, i => Assert.Equal(PlayerProfile.m_arraySaveDataLevel.Length, i));
 		Assert.Equal(50, PlayerProfile.m_iSkinsUnlocked);
 		pressLogo(c_strStars);
 		Assert.Equal(PlayerProfile.m_arraySaveDataLevel.Length * 3, PlayerProfile.m_iStars);
-		Assert.Equal("cheat", sound().lastOneShotClip.name);
+		Assert.Equal("cheat", clickSound().lastOneShotClip.name);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -76,18 +71,18 @@ public class J04LogoCheatTest : GameTest
 	public void cheatMenuSequencesAndTheirGate()
 	{
 		J02StartMenuManagerTest.boot();
-		int iSounds = sound().oneShotCount;
+		int iSounds = clickSound().oneShotCount;
 		tryCheatMenu(c_strGod, Color.white);
 		Assert.False(PlayerProfile.m_bGodMode);
-		Assert.Equal(iSounds, sound().oneShotCount);
+		Assert.Equal(iSounds, clickSound().oneShotCount);
 
 		tryCheatMenu(c_strGod.Substring(1), Color.red);
-		Assert.Equal("error", sound().lastOneShotClip.name);
+		Assert.Equal("error", clickSound().lastOneShotClip.name);
 		tryCheatMenu(c_strGod.Replace('B', 'S'), Color.red);
-		Assert.Equal("error", sound().lastOneShotClip.name);
+		Assert.Equal("error", clickSound().lastOneShotClip.name);
 		tryCheatMenu(c_strGod, Color.red);
 		Assert.True(PlayerProfile.m_bGodMode);
-		Assert.Equal("cheat", sound().lastOneShotClip.name);
+		Assert.Equal("cheat", clickSound().lastOneShotClip.name);
 
 		PlayerProfile.m_arraySaveDataLevel[20].m_iUnlockValue = 40;
 		tryCheatMenu(c_strLevels, Color.red);

@@ -22,8 +22,8 @@ public class J06SoundMusicTest : GameTest
 	[Fact]
 	public void soundsFollowTheSoundSwitchAndTheMusicIsKeptOnce()
 	{
-		StartMenuManager manager = J02StartMenuManagerTest.boot();
-		AudioSource audioSource = PlayerProfile.m_buttonClickSound.m_audioSource;
+		J02StartMenuManagerTest.boot();
+		AudioSource audioSource = clickSound();
 		ButtonClickSoundS reaction = Scenes.make<ButtonClickSoundS>("ClickReaction");
 		int iCount = audioSource.oneShotCount;
 		J02StartMenuManagerTest.click("loadWebsite");
@@ -86,9 +86,7 @@ public class J06SoundMusicTest : GameTest
 	[Fact]
 	public void musicKeepsToTheAllowedGroupAndAlternatesItsTracks()
 	{
-		Engine.SceneLoader = musicScene;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		bootToStartMenu(musicScene);
 		Engine.FrameDeltaTime = 0.1f;
 		List<string> listTracks = tracks(((PreserveMusic[])Object.FindObjectsOfType(typeof(PreserveMusic))).Single(), 300);
 		// 30 s of 2 s tracks: a track played twice in a row would merge in the list

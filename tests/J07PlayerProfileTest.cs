@@ -7,15 +7,6 @@ using Xunit;
 // the host side shared by the profile, cloud and achievement tests (J7 to J10)
 public static class ProfileHost
 {
-	// the boot chain to the start menu, as the game starts
-	public static void start()
-	{
-		Engine.SceneLoader = Scenes.create;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
-		Assert.Empty(Engine.Exceptions);
-	}
-
 	// the app ends and starts again: the engine and the profile in memory are gone, the data folder stays
 	public static void restart()
 	{
@@ -23,7 +14,7 @@ public static class ProfileHost
 		StaticMusic.m_bMusicLoaded = false;
 		PlayerProfile.reset();
 		PlayerProfile.m_arrayIntLevelProgress = null;
-		start();
+		GameTest.bootToStartMenu();
 	}
 
 	public static byte[] bytes(SaveDataPlayer _data)
@@ -50,7 +41,7 @@ public class J07PlayerProfileTest : GameTest
 	[Fact]
 	public void profileSavedBySaveToDiscIsWhatTheNextStartLoads()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		string strFirstStart = PlayerPrefs.GetString("firstStartTime");
 		PlayerProfile.m_arraySaveDataLevel[0].m_iHighscore = 3;
 		PlayerProfile.m_arraySaveDataLevel[0].m_bStarBonus = true;
@@ -61,7 +52,7 @@ public class J07PlayerProfileTest : GameTest
 		PlayerProfile.saveToDisc();
 
 		ProfileHost.restart();
-		Assert.False(Engine.Log.Contains("create new Player Profile"));
+		Assert.DoesNotContain("create new Player Profile", Engine.Log);
 		Assert.Equal(3, PlayerProfile.iLevelStars("level_00_00"));
 		Assert.Equal(2, PlayerProfile.iLevelStars("level_00_01"));
 		Assert.True(PlayerProfile.bGotLevelStar("level_00_00", LevelStar.LevelStarType.Collectables));
@@ -115,7 +106,7 @@ public class J07PlayerProfileTest : GameTest
 	[Fact]
 	public void levelQueriesAnswerFromTheProfile()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		PlayerProfile.m_iStars = 20;
 		Assert.True(PlayerProfile.bCanUnlockLevel("level_00_10"));
 		Assert.False(PlayerProfile.bCanUnlockLevel("level_00_20"));

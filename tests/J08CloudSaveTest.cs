@@ -19,7 +19,7 @@ public class J08CloudSaveTest : GameTest
 	[Fact]
 	public void cloudSynchMergesMoreCloudProgressWithLowerLocalPrices()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		SaveDataPlayer saveCloud = ProfileHost.copy();
 		saveCloud.m_arrayIntLevelProgress = new int[] { 10, 50 };
 		for (int i = 0; i < 10; ++i)
@@ -88,7 +88,7 @@ public class J08CloudSaveTest : GameTest
 	[Fact]
 	public void emptySlotConflictAndDelete()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		File.Delete(s_strSlot);
 		PlayerProfile.m_iSkinsUnlocked = 4;
 		PlayerProfile.saveToLocal();
@@ -118,7 +118,7 @@ public class J08CloudSaveTest : GameTest
 		GPGSSaveLoad.Delete<SaveDataPlayer>(null, "PlayerProfile");
 		Assert.Null(SaveLoad.Load<SaveDataPlayer>("PlayerProfile"));
 		ProfileHost.restart();
-		Assert.True(Engine.Log.Contains("create new Player Profile"));
+		Assert.Contains("create new Player Profile", Engine.Log);
 		Assert.Equal(1, PlayerProfile.m_iSkinsUnlocked);
 	}
 

@@ -15,7 +15,7 @@ public class J09GameCircleTest : GameTest
 	[Fact]
 	public void savesAndLoadsBackAProfile()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		PlayerProfile.m_arrayIntLevelProgress[0] = 6;
 		PlayerProfile.m_arraySaveDataLevel[5].m_iHighscore = 3;
 		PlayerProfile.m_fTotalPlayTime = 321f;
@@ -33,7 +33,7 @@ public class J09GameCircleTest : GameTest
 	[Fact]
 	public void conflictsMergeAndMissingDataFallsBack()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		// nothing in Whispersync yet: the local file is loaded
 		SaveDataPlayer saveLoaded = null;
 		GameCircleSaveLoad.Load<SaveDataPlayer>("PlayerProfile", d => saveLoaded = d);

@@ -13,17 +13,17 @@ public class J10AchievementsTest : GameTest
 
 	UpdateAchievements makeUpdateAchievements()
 	{
-		m_reactionShow = make<CountReaction>("Show");
-		m_reactionHide = make<CountReaction>("Hide");
-		m_uiLabelTitle = make<UILabel>("Title");
-		return make<UpdateAchievements>("UpdateAchievements", u =>
+		m_reactionShow = Scenes.make<CountReaction>("Show");
+		m_reactionHide = Scenes.make<CountReaction>("Hide");
+		m_uiLabelTitle = Scenes.make<UILabel>("Title");
+		return Scenes.make<UpdateAchievements>("UpdateAchievements", u =>
 		{
 			u.m_fUpdateTime = 1f;
 			u.m_reactionShowAchievement = m_reactionShow;
 			u.m_reactionHideAchievement = m_reactionHide;
 			u.m_uiLabelAchievementTitle = m_uiLabelTitle;
-			u.m_uiLabelAchievementDescription = make<UILabel>("Description");
-			u.m_uiSpriteAchievementIcon = make<UISprite>("Icon");
+			u.m_uiLabelAchievementDescription = Scenes.make<UILabel>("Description");
+			u.m_uiSpriteAchievementIcon = Scenes.make<UISprite>("Icon");
 		});
 	}
 
@@ -37,7 +37,7 @@ public class J10AchievementsTest : GameTest
 	[Fact]
 	public void distanceFlownMarksReportsAndSavesTheAchievement()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		makeUpdateAchievements();
 		InGameStats.m_fTotalDistance = 100000f;
 		Engine.Frames(45);
@@ -69,7 +69,7 @@ public class J10AchievementsTest : GameTest
 	[Fact]
 	public void reachedAndNotYetReached()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		makeUpdateAchievements();
 		InGameStats.m_fTotalWind = 1000;
 		InGameStats.m_fTotalTornados = 99;
@@ -91,24 +91,20 @@ public class J10AchievementsTest : GameTest
 	[Fact]
 	public void screensListTheAchievements()
 	{
-		ProfileHost.start();
+		bootToStartMenu();
 		PlayerProfile.setAchievement((int)MenuStrings.enumAchieve.strAchieveTraveler, new DateTime(2014, 3, 1));
 
 		// NGUI list: one entry per achievement, those not reached grayed
-		AchievementUI prefab = make<AchievementUI>("AchievementUI", a =>
+		AchievementUI prefab = Scenes.make<AchievementUI>("AchievementUI", a =>
 		{
-			a.m_uispriteIcon = make<UISprite>("Icon", null);
-			a.m_uispriteIcon.transform.parent = a.transform;
-			a.m_uilabelTitle = make<UILabel>("Title");
-			a.m_uilabelTitle.transform.parent = a.transform;
-			a.m_uilabelDescription = make<UILabel>("Description");
-			a.m_uilabelDescription.transform.parent = a.transform;
-			a.m_uilabelPoints = make<UILabel>("Points");
-			a.m_uilabelPoints.transform.parent = a.transform;
+			a.m_uispriteIcon = Scenes.make<UISprite>("Icon", null, a.transform);
+			a.m_uilabelTitle = Scenes.make<UILabel>("Title", null, a.transform);
+			a.m_uilabelDescription = Scenes.make<UILabel>("Description", null, a.transform);
+			a.m_uilabelPoints = Scenes.make<UILabel>("Points", null, a.transform);
 		});
 		Engine.Prefab(prefab.gameObject);
-		UIGrid uiGrid = make<UIGrid>("Grid");
-		make<AchievementMenuNGUI>("AchievementMenu", m => { m.m_uigrid = uiGrid; m.m_achievementuiPrefab = prefab; });
+		UIGrid uiGrid = Scenes.make<UIGrid>("Grid");
+		Scenes.make<AchievementMenuNGUI>("AchievementMenu", m => { m.m_uigrid = uiGrid; m.m_achievementuiPrefab = prefab; });
 		Engine.Frame();
 		Assert.Equal(12, uiGrid.transform.childCount);
 		AchievementUI uiTraveler = uiGrid.transform.GetChild(1).GetComponent<AchievementUI>();
@@ -118,30 +114,24 @@ public class J10AchievementsTest : GameTest
 
 		// OnGUI menu: continue to the highscores and back
 		Texture2D tex = new Texture2D(100, 50);
-		AchievementsMenu menu = make<AchievementsMenu>("AchievementsMenu", m =>
+		AchievementsMenu menu = Scenes.make<AchievementsMenu>("AchievementsMenu", m =>
 		{
 			m.m_tex2DBlackboard = m.m_tex2DBlackboardFadeLow = m.m_tex2DBlackboardFadeHigh = tex;
 			m.m_tex2DContinue = m.m_tex2DBack = m.m_tex2DGameCenter = m.m_tex2DIconMap = tex;
 			m.m_v2Continue = m.m_v2Back = new Vector2(0, 600);
 		});
 		Engine.Frame();
-		Engine.SetMouse(new Vector3(Screen.width / 2f, Screen.height - 620, 0), true);
-		Engine.Frame();
+		Vector3 v3Continue = new Vector3(Screen.width / 2f, Screen.height - 620, 0);
+		clickScreen(v3Continue);
 		Assert.Equal(AchievementsMenu.DisplayState.Leaderboards, menu.m_displayState);
-		Engine.SetMouse(new Vector3(Screen.width / 2f, Screen.height - 620, 0), false);
-		Engine.Frame();
-		Engine.SetMouse(new Vector3(Screen.width / 2f, Screen.height - 620, 0), true);
-		Engine.Frame();
+		clickScreen(v3Continue);
 		Assert.Equal(AchievementsMenu.DisplayState.Achievements, menu.m_displayState);
 
 		// the platform's own screen, from the NGUI button and the debug button
-		make<GPGSButton>("GPGSButton").gameObject.SendMessage("OnClick");
+		Scenes.make<GPGSButton>("GPGSButton").gameObject.SendMessage("OnClick");
 		UnityEngine.Object.Destroy(menu.gameObject);
-		make<ShowAchievementScreen>("ShowAchievementScreen");
-		Engine.SetMouse(new Vector3(5, Screen.height - 5, 0), false);
-		Engine.Frame();
-		Engine.SetMouse(new Vector3(5, Screen.height - 5, 0), true);
-		Engine.Frame();
+		Scenes.make<ShowAchievementScreen>("ShowAchievementScreen");
+		clickScreen(new Vector3(5, Screen.height - 5, 0));
 		Assert.Equal(2, Engine.Log.Count(s => s.StartsWith("Social: ShowAchievementsUI")));
 		Assert.Empty(Engine.Exceptions);
 	}

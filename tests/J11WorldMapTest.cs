@@ -7,7 +7,7 @@ public class J11WorldMapTest : GameTest
 	public static readonly string[] s_arStrLevels = { "Tutorial", "Meadow", "Canyon", "Forest", "River", "Hills", "Lake", "Village", "Mill", "Castle", "Storm", "Peak" };
 
 	// the scenes of these tests: the boot chain, the map, and empty level scenes
-	public static void createScene(string _strScene)
+	internal static void createScene(string _strScene)
 	{
 		Scenes.create(_strScene);
 		if (_strScene == "WorldMap")
@@ -15,11 +15,9 @@ public class J11WorldMapTest : GameTest
 	}
 
 	// boots to the start menu; the profile has the first _iPlayed levels played with these highscores
-	public static void bootWithLevelsPlayed(int _iPlayed, int _iStars, params int[] _arIHighscores)
+	internal static void bootWithLevelsPlayed(int _iPlayed, int _iStars, params int[] _arIHighscores)
 	{
-		Engine.SceneLoader = createScene;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		bootToStartMenu(createScene);
 		PlayerProfile.m_arrayIntLevelProgress[0] = _iPlayed;
 		for (int i = 0; i < _iPlayed; ++i)
 		{
@@ -31,7 +29,7 @@ public class J11WorldMapTest : GameTest
 	}
 
 	// the WorldMap scene: level order, area colours, the camera over the board, the clouds and the buttons under the line drawer
-	public static void worldMap()
+	private static void worldMap()
 	{
 		Scenes.make<LevelOrder>("LevelOrder", o =>
 		{
@@ -140,13 +138,9 @@ public class J11WorldMapTest : GameTest
 	}
 
 	// a player's click at a point of the map, through the map camera's UICamera
-	public static void click(Vector3 _v3World)
+	internal static void click(Vector3 _v3World)
 	{
-		Vector3 v3Screen = MapCamController.s_instance.cam.WorldToScreenPoint(_v3World);
-		Engine.SetMouse(v3Screen, true);
-		Engine.Frame();
-		Engine.SetMouse(v3Screen, false);
-		Engine.Frame();
+		clickScreen(MapCamController.s_instance.cam.WorldToScreenPoint(_v3World));
 	}
 
 	[Fact]
@@ -176,11 +170,6 @@ public class J11WorldMapTest : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	private static string lastSound()
-	{
-		return PlayerProfile.m_buttonClickSound.GetComponent<AudioSource>().lastOneShotClip.name;
-	}
-
 	[Fact]
 	public void lockRefusesTooFewStarsAndOpensWithEnoughThenTheAreaBelowLeadsToTheLevel()
 	{
@@ -190,7 +179,7 @@ public class J11WorldMapTest : GameTest
 		Engine.Frames(3);
 		Vector3 v3Lock = button(10).transform.position + Vector3.up;
 		click(v3Lock);
-		Assert.Equal("error", lastSound());
+		Assert.Equal("error", clickSound().lastOneShotClip.name);
 		Assert.False(PlayerProfile.bLevelUnlocked("level_00_10"));
 
 		PlayerProfile.m_iStars = 25;
@@ -204,7 +193,7 @@ public class J11WorldMapTest : GameTest
 		Engine.Frames(80);
 		Assert.False(lockTen.gameObject.activeSelf);
 		Assert.True(lockTen.m_goStarsScore.activeSelf);
-		Assert.Equal("cheat", lastSound());
+		Assert.Equal("cheat", clickSound().lastOneShotClip.name);
 
 		// a mouse press on the area below the button reaches the button
 		GameObject.Find("level_00_10/Below").SendMessage("OnMouseDown");
@@ -243,14 +232,6 @@ public class J11WorldMapTest : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	private static void key(KeyCode _key)
-	{
-		Engine.SetKey(_key, true);
-		Engine.Frame();
-		Engine.SetKey(_key, false);
-		Engine.Frame();
-	}
-
 	[Fact]
 	public void arrowKeysMoveTheBalloonOnlyToReachableButtonsItHoversAndTwoFingersZoomWithinTheMaximum()
 	{
@@ -259,12 +240,12 @@ public class J11WorldMapTest : GameTest
 		Application.LoadLevel("WorldMap");
 		Engine.Frames(3);
 		UICamera.selectedObject = button(2).gameObject;
-		key(KeyCode.RightArrow);
-		key(KeyCode.RightArrow);
+		pressKey(KeyCode.RightArrow);
+		pressKey(KeyCode.RightArrow);
 		Assert.Same(button(4).gameObject, UICamera.selectedObject);
 		Assert.True(button(4).m_gobjBalloon.activeSelf && !button(2).m_gobjBalloon.activeSelf && !button(3).m_gobjBalloon.activeSelf);
-		key(KeyCode.RightArrow);
-		Assert.Equal("error", lastSound());
+		pressKey(KeyCode.RightArrow);
+		Assert.Equal("error", clickSound().lastOneShotClip.name);
 		Assert.True(button(4).m_gobjBalloon.activeSelf);
 		Assert.False(button(5).m_gobjBalloon.activeSelf);
 

@@ -12,7 +12,7 @@ public class J12LevelSetupTest : GameTest
 		Scenes.create(_strScene);
 		if (_strScene == "WorldMap")
 		{
-			make<LevelOrder>("LevelOrder", o =>
+			Scenes.make<LevelOrder>("LevelOrder", o =>
 			{
 				o.m_arStrLevels = new string[] { "Tutorial", "Meadow", "Canyon" };
 				o.m_arIntAreaLength = new int[] { 3 };
@@ -20,19 +20,17 @@ public class J12LevelSetupTest : GameTest
 		}
 		else if (_strScene == "Canyon")
 		{
-			make<GlobalConstants>("GlobalConstants", g => g.m_v3WayPointLineDirection = new Vector3(1f, 0f, 0f));
-			ReactionStopTime stopTime = make<ReactionStopTime>("StopTime");
-			s_reactOnPlayer = make<ReactOnPlayer>("GoalTrigger", t => t.m_arrayReactions = new Reaction[] { stopTime });
-			make<Goal>("Goal");
+			Scenes.make<GlobalConstants>("GlobalConstants", g => g.m_v3WayPointLineDirection = new Vector3(1f, 0f, 0f));
+			ReactionStopTime stopTime = Scenes.make<ReactionStopTime>("StopTime");
+			s_reactOnPlayer = Scenes.make<ReactOnPlayer>("GoalTrigger", t => t.m_arrayReactions = new Reaction[] { stopTime });
+			Scenes.make<Goal>("Goal");
 		}
 	}
 
 	[Fact]
 	public void levelSceneGetsItsIdAndDefaultTimeAndTheGoalStopsTheTime()
 	{
-		Engine.SceneLoader = createScene;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		bootToStartMenu(createScene);
 		Application.LoadLevel("WorldMap");
 		Engine.Frame();
 		Application.LoadLevel("Canyon");
@@ -69,7 +67,7 @@ public class J12LevelSetupTest : GameTest
 
 		// a scene name counts only through LevelOrder, and only where the caller allows it
 		Assert.Equal(-1, new LevelID("Meadow", false).iLevelNumber);
-		make<LevelOrder>("LevelOrder", o => o.m_arStrLevels = new string[] { "Tutorial", "Meadow" });
+		Scenes.make<LevelOrder>("LevelOrder", o => o.m_arStrLevels = new string[] { "Tutorial", "Meadow" });
 		Assert.Equal(1, new LevelID("Meadow", false).iLevelNumber);
 		Assert.Equal(-1, new LevelID("Meadow").iLevelNumber);
 		Assert.Equal("WorldMap", LevelID.strMapName("Meadow"));
@@ -77,7 +75,7 @@ public class J12LevelSetupTest : GameTest
 		// without a loaded profile the level keeps the time it had
 		PlayerProfile.m_bLoaded = false;
 		InGameStats.m_fDefaultLevelTime = 90f;
-		Engine.SceneLoader = s => make<GlobalConstants>("GlobalConstants");
+		Engine.SceneLoader = s => Scenes.make<GlobalConstants>("GlobalConstants");
 		Application.LoadLevel("Meadow");
 		Engine.Frame();
 		Assert.Equal(1, InGameStats.m_levelID.iLevelNumber);

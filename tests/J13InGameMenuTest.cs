@@ -7,7 +7,7 @@ public class J13InGameMenuTest : GameTest
 	public static ReactOnTrigger s_triggerStar;
 
 	// the map and the boot chain of J11; a level scene (any name of the level order) and the additive in-game menu
-	public static void createScene(string _strScene)
+	internal static void createScene(string _strScene)
 	{
 		J11WorldMapTest.createScene(_strScene);
 		if (_strScene == "InGameMenu")
@@ -28,6 +28,12 @@ public class J13InGameMenuTest : GameTest
 		s_triggerStar = Scenes.make<ReactOnTrigger>("Star", t => t.m_arrayReactions = new Reaction[] { count, sound });
 	}
 
+	// the UI camera the HUD buttons are clicked through
+	internal static void uiCamera()
+	{
+		Scenes.make<UICamera>("UICamera", c => c.gameObject.AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f));
+	}
+
 	// a HUD button at a point in front of the UI camera, calling _strMethod of _target
 	public static T hudButton<T>(string _strName, float _fX, MonoBehaviour _target, string _strMethod, System.Action<T> _setup = null) where T : Component
 	{
@@ -46,7 +52,7 @@ public class J13InGameMenuTest : GameTest
 
 	private static void inGameMenu()
 	{
-		Scenes.make<UICamera>("UICamera", c => c.gameObject.AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f));
+		uiCamera();
 		UIPlayTween tweenMenu = Scenes.make<UIPlayTween>("MenuTween");
 		ReactionPlayUITween tweenIn = Scenes.make<ReactionPlayUITween>("MenuIn", r => { r.m_uiTweener = tweenMenu; r.m_bForward = true; });
 		ReactionPlayUITween tweenOut = Scenes.make<ReactionPlayUITween>("MenuOut", r => r.m_uiTweener = tweenMenu);
@@ -92,18 +98,14 @@ public class J13InGameMenuTest : GameTest
 		pause.toggleLauncher();
 	}
 
-	public static void click(string _strButton)
+	internal static void click(string _strButton)
 	{
 		Camera cam = ((UICamera)Object.FindObjectsOfType(typeof(UICamera))[0]).GetComponent<Camera>();
-		Vector3 v3Screen = cam.WorldToScreenPoint(GameObject.Find(_strButton).transform.position);
-		Engine.SetMouse(v3Screen, true);
-		Engine.Frame();
-		Engine.SetMouse(v3Screen, false);
-		Engine.Frame();
+		clickScreen(cam.WorldToScreenPoint(GameObject.Find(_strButton).transform.position));
 	}
 
 	// into the third level from the map, through the map button
-	public static void playCanyon(System.Action<string> _sceneLoader = null)
+	internal static void playCanyon(System.Action<string> _sceneLoader = null)
 	{
 		J11WorldMapTest.bootWithLevelsPlayed(2, 5, 3, 2);
 		Engine.SceneLoader = _sceneLoader ?? createScene;
@@ -160,14 +162,6 @@ public class J13InGameMenuTest : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	private static void clickScreen(float _fX, float _fY)
-	{
-		Engine.SetMouse(new Vector3(_fX, _fY, 0f), true);
-		Engine.Frame();
-		Engine.SetMouse(new Vector3(_fX, _fY, 0f), false);
-		Engine.Frame();
-	}
-
 	[Fact]
 	public void theOnGuiPaperEdgePausesWithItsWindowWhichResumesOrGoesToTheMapAndTheBonusBarSoundsEachStar()
 	{
@@ -203,14 +197,14 @@ public class J13InGameMenuTest : GameTest
 		Assert.Equal("two", bonus.GetComponent<AudioSource>().lastOneShotClip.name);
 
 		// the paper edge at the top right pauses and slides the bonus bar down; the window's close button (top left of the centred window) resumes
-		clickScreen(1000f, 750f);
+		clickScreen(new Vector3(1000f, 750f, 0f));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(BonusItemDisplay.DisplayState.GoingDown, BonusItemDisplay.m_displayState);
-		clickScreen(230f, 570f);
+		clickScreen(new Vector3(230f, 570f, 0f));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Engine.RunUntil(() => BonusItemDisplay.m_displayState == BonusItemDisplay.DisplayState.Closed, 400));
-		clickScreen(1000f, 750f);
-		clickScreen(350f, 570f);
+		clickScreen(new Vector3(1000f, 750f, 0f));
+		clickScreen(new Vector3(350f, 570f, 0f));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "WorldMap", 10));
 		Assert.Empty(Engine.Exceptions);
@@ -226,12 +220,12 @@ public class J13InGameMenuTest : GameTest
 		click("Skip");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "LevelStatsMenu", 10));
 
-		Scenes.make<UICamera>("UICamera", c => c.gameObject.AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f));
+		uiCamera();
 		hudButton<LoadLevelSoonOnClick>("Achievements", 0f, null, null, l => { l.levelName = "AchievementsMenu"; l.m_bWasInStatsMenu = true; });
 		click("Achievements");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "AchievementsMenu", 10));
 		Assert.True(PlayerProfile.m_bWasInStatsMenu);
-		Scenes.make<UICamera>("UICamera", c => c.gameObject.AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f));
+		uiCamera();
 		hudButton<ButtonBack>("Back", 0f, null, null, b => b.m_strSceneToLoad = "StartMenu");
 		click("Back");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "LevelStatsMenu", 10));
@@ -244,7 +238,7 @@ public class J13InGameMenuTest : GameTest
 			Application.LoadLevel("AchievementsMenu");
 			Engine.Frame();
 			Scenes.make<PaperEdgeButton>("PaperEdge", p => p.m_tex2D = p.m_tex2DHover = new Texture2D(100, 50));
-			clickScreen(1000f, 750f);
+			clickScreen(new Vector3(1000f, 750f, 0f));
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == (i == 0 ? "LevelStatsMenu" : "StartMenu"), 10));
 		}
 		Assert.Empty(Engine.Exceptions);

@@ -13,7 +13,7 @@ public class J14LevelEndTest : GameTest
 		J13InGameMenuTest.createScene(_strScene);
 		if (System.Array.IndexOf(J11WorldMapTest.s_arStrLevels, _strScene) >= 0)
 		{
-			J20HazardsTest.player(new Vector3(12f, -100f, 0f));
+			Flight.player(new Vector3(12f, -100f, 0f));
 			ReactionStopTime stopTime = Scenes.make<ReactionStopTime>("StopTime");
 			ReactionLevelEnd levelEnd = Scenes.make<ReactionLevelEnd>("LevelEnd");
 			s_dock = Scenes.make<DockingStation>("DockingStation", d =>
@@ -38,7 +38,7 @@ public class J14LevelEndTest : GameTest
 		goPopup.SetActive(false);
 		ReactionEnableGameObject show = Scenes.make<ReactionEnableGameObject>("ShowPopup", r => r.m_gameObject = goPopup);
 		ReactionDisableGameObject hide = Scenes.make<ReactionDisableGameObject>("HidePopup", r => r.m_gameObject = goPopup);
-		Scenes.make<UICamera>("UICamera", c => c.gameObject.AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f));
+		J13InGameMenuTest.uiCamera();
 		StatsMenuManager menu = Scenes.make<StatsMenuManager>("StatsMenu", m =>
 		{
 			m.gameObject.AddComponent<AudioSource>();
@@ -154,9 +154,7 @@ public class J14LevelEndTest : GameTest
 	[Fact]
 	public void afterTheLastLevelTheResultGoesToTheCreditsWithTheEndScreen()
 	{
-		Engine.SceneLoader = createScene;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		bootToStartMenu(createScene);
 		string[] arStrLevels = new string[50];
 		for (int i = 0; i < 50; ++i)
 			arStrLevels[i] = "Land" + i;

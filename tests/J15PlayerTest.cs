@@ -4,21 +4,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// the host's part of a level for the flight jobs (J15 to J18, J21): the camera looking down from y = 0, the balloon, the ground
+// the host's part of a level (the flight jobs J15 to J18, J21 and the level tests after them): the camera looking down from y = 0, the balloon, the ground
 public static class Flight
 {
-	public static T obj<T>(string _strName, Action<T> _setup = null, int _iLayer = 0) where T : Component
-	{
-		GameObject go = new GameObject(_strName);
-		go.SetActive(false);
-		go.layer = _iLayer;
-		T component = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
-		if (_setup != null)
-			_setup(component);
-		go.SetActive(true);
-		return component;
-	}
-
 	public static T prefab<T>(string _strName, Action<T> _setup = null, int _iLayer = 0) where T : Component
 	{
 		GameObject go = Engine.Prefab(new GameObject(_strName));
@@ -36,29 +24,27 @@ public static class Flight
 		return renderer;
 	}
 
-	public static AudioSource audio(GameObject _go)
-	{
-		return _go.AddComponent<AudioSource>();
-	}
-
 	public static Camera camera()
 	{
-		Camera cam = obj<Camera>("Main Camera", c => c.transform.rotation = Quaternion.Euler(90f, 0f, 0f));
-		obj<ActivateCorrectMainCamera>("CameraSwitch", a => a.camGamepadCamera = cam);
+		Camera cam = Scenes.make<Camera>("Main Camera", c => { c.gameObject.tag = "MainCamera"; c.transform.rotation = Quaternion.Euler(90f, 0f, 0f); });
+		Scenes.make<ActivateCorrectMainCamera>("CameraSwitch", a => a.camGamepadCamera = cam);
 		return cam;
 	}
 
 	public static BoxCollider ground()
 	{
-		return obj<BoxCollider>("Ground", b => { b.transform.position = new Vector3(0f, -205f, 0f); b.transform.localScale = new Vector3(2000f, 10f, 2000f); }, (int)GameLayer.Ground);
+		return Scenes.make<BoxCollider>("Ground", b => { b.gameObject.layer = (int)GameLayer.Ground; b.transform.position = new Vector3(0f, -205f, 0f); b.transform.localScale = new Vector3(2000f, 10f, 2000f); });
 	}
 
+	// the balloon floating still at _v3Pos; without the boot's loading handler it brings its own (a death reloads the level)
 	public static Player player(Vector3 _v3Pos)
 	{
-		PlayerProfile.m_loadingHandler = obj<LoadingHandler>("LoadingHandler");
-		return obj<Player>("Player", p =>
+		if (PlayerProfile.m_loadingHandler == null)
+			PlayerProfile.m_loadingHandler = Scenes.make<LoadingHandler>("LoadingHandler");
+		return Scenes.make<Player>("Player", p =>
 		{
 			GameObject go = p.gameObject;
+			go.layer = (int)GameLayer.Player;
 			go.transform.position = _v3Pos;
 			go.AddComponent<Rigidbody>().useGravity = false;
 			go.AddComponent<SphereCollider>().radius = 3f;
@@ -71,11 +57,12 @@ public static class Flight
 			p.m_transCriticalDamage = new GameObject("Critical").transform;
 			p.m_transCriticalDamage.gameObject.active = false;
 			p.m_arrayTransBones = new Transform[0];
-			p.m_audioSourceSteam = audio(go);
+			p.m_audioSourceSteam = go.AddComponent<AudioSource>();
 			p.m_arraySfx = new[] { Scenes.clip("hit", 1f) };
 			p.m_acDmgVisFadeBack = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 			p.m_v3HitDamageVisualPercentage = new Vector3(0.75f, 0.5f, 0.25f);
-		}, (int)GameLayer.Player);
+			p.m_fStartForce = 0f;
+		});
 	}
 
 	// the host's trigger messages: _strMessage goes to every collider's object that _col overlaps
@@ -104,7 +91,7 @@ public class J15PlayerTest : GameTest
 		Engine.Frames(1);
 		Flight.camera();
 		Player player = Flight.player(new Vector3(0f, -100f, 0f));
-		BoxCollider colRock = Flight.obj<BoxCollider>("Rock", null, (int)GameLayer.Damage);
+		BoxCollider colRock = Scenes.make<BoxCollider>("Rock", c => c.gameObject.layer = (int)GameLayer.Damage);
 		player.m_fGodModeTime = 0.1f;
 		player.m_fDieTime = 0.5f;
 		player.m_fHealth = 60f;
@@ -129,26 +116,24 @@ public class J15PlayerTest : GameTest
 	[Fact]
 	public void smallHitsAndGodModeSpareTheBalloonWindHurtsPlantsAndTheSkinsAreWorn()
 	{
-		Texture2D tex = new Texture2D(2, 2);
-		tex.SetPixels(new[] { Color.red, Color.red, Color.blue, Color.blue });
 		Directory.CreateDirectory(m_strData);
-		File.WriteAllBytes(Path.Combine(m_strData, "Ballon.daw"), tex.EncodeToPNG());
+		File.WriteAllBytes(Path.Combine(m_strData, "Ballon.daw"), tex(2, (x, y) => y == 0 ? Color.red : Color.blue).EncodeToPNG());
 		Flight.camera();
 		Player player = Flight.player(new Vector3(0f, -100f, 0f));
 		Assert.Equal(Color.blue, ((Texture2D)player.m_renderDamage.material.mainTexture).GetPixel(0, 1));
 		Assert.Contains(Engine.Log, s => s.Contains("Basket.daw not found"));
-		BoxCollider colTree = Flight.obj<BoxCollider>("Tree", null, (int)GameLayer.Environment);
+		BoxCollider colTree = Scenes.make<BoxCollider>("Tree", c => c.gameObject.layer = (int)GameLayer.Environment);
 		Engine.Frames(2);
 
 		player.gameObject.SendMessage("OnCollisionEnter", Flight.hit(colTree, 3f));	// below m_fIgnoreDamage
 		Assert.Equal(500f, player.m_fHealth);
-		TouchDamage spikes = Flight.obj<TouchDamage>("Spikes", t => t.m_fDamage = 20f);
+		TouchDamage spikes = Scenes.make<TouchDamage>("Spikes", t => t.m_fDamage = 20f);
 		spikes.gameObject.SendMessage("OnCollisionEnter", Flight.hit(player.GetComponent<Collider>(), 1f));
 		Assert.Equal(480f, player.m_fHealth);
 
-		CountReaction counter = Flight.obj<CountReaction>("Burnt");
-		DamageOnWind plant = Flight.obj<DamageOnWind>("Plant", d => { d.m_fLife = 1f; d.m_fDamagePerSecond = 10f; d.m_reactionOnDeath = counter; });
-		Collider colWind = Flight.obj<BoxCollider>("Wind", null, (int)GameLayer.Wind);
+		CountReaction counter = Scenes.make<CountReaction>("Burnt");
+		DamageOnWind plant = Scenes.make<DamageOnWind>("Plant", d => { d.m_fLife = 1f; d.m_fDamagePerSecond = 10f; d.m_reactionOnDeath = counter; });
+		Collider colWind = Scenes.make<BoxCollider>("Wind", c => c.gameObject.layer = (int)GameLayer.Wind);
 		for (int i = 0; i < 8; i++)
 		{
 			plant.gameObject.SendMessage("OnTriggerStay", colWind);

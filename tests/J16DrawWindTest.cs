@@ -22,22 +22,17 @@ public class J16DrawWindTest : GameTest
 			Twister twister = t.gameObject.AddComponent<Twister>();
 			twister.m_rendererTwister1 = Flight.rend(new GameObject("Blow1"));
 			twister.m_rendererTwister2 = Flight.rend(new GameObject("Blow2"));
-			twister.m_audioSource = Flight.audio(t.gameObject);
+			twister.m_audioSource = t.gameObject.AddComponent<AudioSource>();
 			twister.m_arraySfxTwister = new[] { Scenes.clip("twister", 2f) };
 			twister.m_arCmdTurnAroundAxis = new CmdTurnAroundAxis[0];
 			twister.m_fForceFactor = 2f;
-		}, (int)GameLayer.Twister);
+		}, (int)enumLayer.twister);
 	}
 
 	// black, with a red disc in the middle: a drawn circle must go round it
 	static Texture2D circleTexture()
 	{
-		Texture2D tex = new Texture2D(128, 128);
-		Color[] arColors = new Color[128 * 128];
-		for (int i = 0; i < arColors.Length; i++)
-			arColors[i] = new Vector2(i % 128 - 64, i / 128 - 64).magnitude < 40f ? Color.red : Color.black;
-		tex.SetPixels(arColors);
-		return tex;
+		return tex(128, (x, y) => new Vector2(x - 64, y - 64).magnitude < 40f ? Color.red : Color.black);
 	}
 
 	static List<Vector2> line(Vector2 _v2From, Vector2 _v2To, int _iSteps)
@@ -83,7 +78,7 @@ public class J16DrawWindTest : GameTest
 
 	static Rigidbody crate(Vector3 _v3Pos, int _iLayer)
 	{
-		return Flight.obj<Rigidbody>("Crate", r => { r.useGravity = false; r.transform.position = _v3Pos; r.gameObject.AddComponent<BoxCollider>(); }, _iLayer);
+		return Scenes.make<Rigidbody>("Crate", r => { r.gameObject.layer = _iLayer; r.useGravity = false; r.transform.position = _v3Pos; r.gameObject.AddComponent<BoxCollider>(); });
 	}
 
 	static WindBlowDraw[] activeWinds()
@@ -95,13 +90,26 @@ public class J16DrawWindTest : GameTest
 		return list.ToArray();
 	}
 
-	MouseInput mouseInput()
+	// the level the winds are drawn in: the camera, the ground and the balloon
+	static Player level()
 	{
 		Flight.camera();
 		Flight.ground();
-		Flight.player(new Vector3(-50f, -100f, -40f));
+		return Flight.player(new Vector3(-50f, -100f, -40f));
+	}
+
+	static void mouseInput()
+	{
+		level();
 		Transform transWind = windPrefab(), transTwister = twisterPrefab();
-		return make<MouseInput>("Input", m => { m.m_transWind = transWind; m.m_transTwister = transTwister; m.m_tex2DCircle = circleTexture(); });
+		Scenes.make<MouseInput>("Input", m => { m.m_transWind = transWind; m.m_transTwister = transTwister; m.m_tex2DCircle = circleTexture(); });
+	}
+
+	// the Ex input: winds spawned along a finger, each with its visualizer
+	static void sphericalInputEx(Transform _transVisualizer)
+	{
+		Transform transWind = windPrefab(), transTwister = twisterPrefab();
+		Scenes.make<SphericalMouseInputEx>("Input", m => { m.m_transSphericalWind = transWind; m.m_transTwister = transTwister; m.m_transSphericalWindVisualizer = _transVisualizer; m.m_transOnPressFeedback = Flight.prefab<Transform>("Feedback"); m.m_tex2DCircle = circleTexture(); m.m_fSphericalWindSpawnDistance = 5f; m.m_fSphericalWindMinDistance = 2f; });
 	}
 
 	[Fact]
@@ -140,7 +148,7 @@ public class J16DrawWindTest : GameTest
 		Assert.Equal(2, InGameStats.m_fTotalWind);
 		Assert.Equal(1, InGameStats.m_fTotalTornados);
 
-		LiftableObject liftable = Flight.obj<LiftableObject>("Sheep", l => { l.gameObject.AddComponent<Rigidbody>(); l.gameObject.AddComponent<BoxCollider>(); l.transform.position = arTwisters[0].transform.position + Vector3.up * 10f; l.m_arrayReactionsOnLift = new Reaction[0]; }, (int)GameLayer.Liftable);
+		LiftableObject liftable = Scenes.make<LiftableObject>("Sheep", l => { l.gameObject.layer = (int)GameLayer.Liftable; l.gameObject.AddComponent<Rigidbody>(); l.gameObject.AddComponent<BoxCollider>(); l.transform.position = arTwisters[0].transform.position + Vector3.up * 10f; l.m_arrayReactionsOnLift = new Reaction[0]; });
 		Flight.trigger("OnTriggerEnter", liftable.GetComponent<Collider>());
 		Assert.Equal(LiftableObject.enumState.Lift, liftable.m_iState);
 		Assert.True(Engine.RunUntil(() => liftable.m_iState == LiftableObject.enumState.InAir, 100));
@@ -165,8 +173,8 @@ public class J16DrawWindTest : GameTest
 		Engine.Frames(10);
 		Assert.Equal(3f, rigidPlayer.velocity.x, 3);	// the mouse let go: no more braking
 
-		CountReaction counter = make<CountReaction>("Counter");
-		make<ReactOnClick>("Button", r => { r.gameObject.layer = (int)GameLayer.Clickable; r.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 10f; r.transform.position = new Vector3(0f, -150f, 0f); r.m_arrayReactions = new Reaction[] { counter }; });
+		CountReaction counter = Scenes.make<CountReaction>("Counter");
+		Scenes.make<ReactOnClick>("Button", r => { r.gameObject.layer = (int)GameLayer.Clickable; r.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 10f; r.transform.position = new Vector3(0f, -150f, 0f); r.m_arrayReactions = new Reaction[] { counter }; });
 		Engine.SetMouse(new Vector2(512f, 384f), true);
 		Engine.Frames(2);
 		Engine.SetMouse(new Vector2(512f, 384f), false);
@@ -178,12 +186,9 @@ public class J16DrawWindTest : GameTest
 	[Fact]
 	public void touchesOnSphericalInputMakeWindTwistersAndBrake()
 	{
-		Flight.camera();
-		Flight.ground();
-		Player player = Flight.player(new Vector3(-50f, -100f, -40f));
-		Transform transWind = windPrefab(), transTwister = twisterPrefab();
-		Transform transVisualizer = Flight.prefab<Transform>("WindVisualizer", t => { t.gameObject.AddComponent<MeshFilter>(); SphericalWindVisualizerEx v = t.gameObject.AddComponent<SphericalWindVisualizerEx>(); v.m_audioSource = Flight.audio(t.gameObject); v.m_arraySfxWind = new[] { Scenes.clip("wind", 1f) }; });
-		make<SphericalMouseInputEx>("Input", m => { m.m_transSphericalWind = transWind; m.m_transTwister = transTwister; m.m_transSphericalWindVisualizer = transVisualizer; m.m_transOnPressFeedback = Flight.prefab<Transform>("Feedback"); m.m_tex2DCircle = circleTexture(); m.m_fSphericalWindSpawnDistance = 5f; m.m_fSphericalWindMinDistance = 2f; });
+		Player player = level();
+		Transform transVisualizer = Flight.prefab<Transform>("WindVisualizer", t => { t.gameObject.AddComponent<MeshFilter>(); SphericalWindVisualizerEx v = t.gameObject.AddComponent<SphericalWindVisualizerEx>(); v.m_audioSource = t.gameObject.AddComponent<AudioSource>(); v.m_arraySfxWind = new[] { Scenes.clip("wind", 1f) }; });
+		sphericalInputEx(transVisualizer);
 		Engine.Frames(2);
 
 		touch(line(new Vector2(300f, 600f), new Vector2(300f, 300f), 15), false);	// a stroke no circle: winds along it
@@ -212,22 +217,20 @@ public class J16DrawWindTest : GameTest
 	[Fact]
 	public void aFingerOnThePortraitInputDrawsVisualizedWind()
 	{
-		Flight.camera();
-		Flight.ground();
-		Flight.player(new Vector3(-50f, -100f, -40f));
+		level();
 		Transform transWind = windPrefab(), transTwister = twisterPrefab();
 		Transform transVisualizer = Flight.prefab<Transform>("WindVisualizer", t =>
 		{
 			t.gameObject.AddComponent<MeshRenderer>();
 			t.gameObject.AddComponent<MeshFilter>();
 			SphericalWindVisualizer v = t.gameObject.AddComponent<SphericalWindVisualizer>();
-			v.m_audioSource = Flight.audio(t.gameObject);
+			v.m_audioSource = t.gameObject.AddComponent<AudioSource>();
 			v.m_arraySfxWind = new[] { Scenes.clip("wind", 1f) };
 			v.m_particleSystemAnchor = new GameObject("Anchor").AddComponent<ParticleSystem>();
 			v.m_particleSystemAnchor.gameObject.AddComponent<ParticleSystemRenderer>().sharedMaterial = new Material((Shader)null);
 			v.m_transFirstObject = new GameObject("Head").transform;
 		});
-		make<SphericalMouseInput>("Input", m => { m.m_transSphericalWind = transWind; m.m_transTwister = transTwister; m.m_transSphericalWindVisualizer = transVisualizer; m.m_tex2DCircle = circleTexture(); m.m_fSphericalSpawnDistanceMinMax = new Vector2(2f, 10f); });
+		Scenes.make<SphericalMouseInput>("Input", m => { m.m_transSphericalWind = transWind; m.m_transTwister = transTwister; m.m_transSphericalWindVisualizer = transVisualizer; m.m_tex2DCircle = circleTexture(); m.m_fSphericalSpawnDistanceMinMax = new Vector2(2f, 10f); });
 		Engine.Frames(2);
 
 		touch(line(new Vector2(300f, 400f), new Vector2(600f, 400f), 15), true);
@@ -242,23 +245,20 @@ public class J16DrawWindTest : GameTest
 	[Fact]
 	public void theExVisualizerDrawsARibbonThatGoesAndOnlySoManyWindsBlow()
 	{
-		Flight.camera();
-		Flight.ground();
-		Flight.player(new Vector3(-50f, -100f, -40f));
+		level();
 		PlayerProfile.m_iMaxWinds = 3;
 		Material matDebug = new Material((Shader)null);
-		SphericalWindVisualizerExMaster master = make<SphericalWindVisualizerExMaster>("VisualizerMaster", m => { m.m_material = matDebug; m.m_materialWind = new Material((Shader)null); });
+		SphericalWindVisualizerExMaster master = Scenes.make<SphericalWindVisualizerExMaster>("VisualizerMaster", m => { m.m_material = matDebug; m.m_materialWind = new Material((Shader)null); });
 		master.overrideMaterial();	// the debug look on: a new visualizer wears it
-		Transform transWind = windPrefab(), transTwister = twisterPrefab();
 		Transform transVisualizer = Flight.prefab<Transform>("WindVisualizer", t =>
 		{
 			SphericalWindVisualizerEx v = t.gameObject.AddComponent<SphericalWindVisualizerEx>();
 			v.m_meshRenderer = t.GetComponent<MeshRenderer>();
-			v.m_audioSource = Flight.audio(t.gameObject);
+			v.m_audioSource = t.gameObject.AddComponent<AudioSource>();
 			v.m_arraySfxWind = new[] { Scenes.clip("wind", 1f) };
 			t.gameObject.AddComponent<SphericalWindVisualizerExController>();
 		});
-		make<SphericalMouseInputEx>("Input", m => { m.m_transSphericalWind = transWind; m.m_transTwister = transTwister; m.m_transSphericalWindVisualizer = transVisualizer; m.m_transOnPressFeedback = Flight.prefab<Transform>("Feedback"); m.m_tex2DCircle = circleTexture(); m.m_fSphericalWindSpawnDistance = 5f; m.m_fSphericalWindMinDistance = 2f; });
+		sphericalInputEx(transVisualizer);
 		Engine.Frames(2);
 
 		touch(line(new Vector2(300f, 600f), new Vector2(300f, 300f), 15), false);

@@ -9,7 +9,7 @@ public class J17StaticWindTest : GameTest
 	{
 		Flight.camera();
 		Flight.player(new Vector3(-50f, -100f, -40f));
-		WindStatic wind = make<WindStatic>("StaticWind", w =>
+		WindStatic wind = Scenes.make<WindStatic>("StaticWind", w =>
 		{
 			Flight.rend(w.gameObject);
 			w.gameObject.AddComponent<BoxCollider>();
@@ -19,10 +19,10 @@ public class J17StaticWindTest : GameTest
 			w.m_enumState = WindStatic.enumState.Off;
 			w.m_arrayReactions = new Reaction[0];
 		});
-		ReactionStaticWind reactionStart = make<ReactionStaticWind>("Start", r => { r.m_staticWind = wind; r.m_enumDo = ReactionStaticWind.enumDo.Start; });
-		ReactionStaticWind reactionStop = make<ReactionStaticWind>("Stop", r => { r.m_staticWind = wind; r.m_enumDo = ReactionStaticWind.enumDo.Stop; });
-		ReactionOperateFan fan = make<ReactionOperateFan>("Fan", f => f.m_arrayReactionsOnTrue = new Reaction[] { reactionStart });
-		Rigidbody rigidCrate = make<Rigidbody>("Crate", r => { r.useGravity = false; r.gameObject.layer = (int)GameLayer.Liftable; r.gameObject.AddComponent<BoxCollider>(); });
+		ReactionStaticWind reactionStart = Scenes.make<ReactionStaticWind>("Start", r => { r.m_staticWind = wind; r.m_enumDo = ReactionStaticWind.enumDo.Start; });
+		ReactionStaticWind reactionStop = Scenes.make<ReactionStaticWind>("Stop", r => { r.m_staticWind = wind; r.m_enumDo = ReactionStaticWind.enumDo.Stop; });
+		ReactionOperateFan fan = Scenes.make<ReactionOperateFan>("Fan", f => f.m_arrayReactionsOnTrue = new Reaction[] { reactionStart });
+		Rigidbody rigidCrate = Scenes.make<Rigidbody>("Crate", r => { r.useGravity = false; r.gameObject.layer = (int)GameLayer.Liftable; r.gameObject.AddComponent<BoxCollider>(); });
 		Collider colCrate = rigidCrate.GetComponent<Collider>();
 		Engine.Frames(2);
 

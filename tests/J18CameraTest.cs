@@ -4,14 +4,26 @@ using Xunit;
 
 public class J18CameraTest : GameTest
 {
+	static Transform point(string _strName, Vector3 _v3Pos)
+	{
+		Transform trans = new GameObject(_strName).transform;
+		trans.position = _v3Pos;
+		return trans;
+	}
+
+	// the level field the camera keeps to
+	static CalcCamMoveRect camRect()
+	{
+		Transform transA = point("CornerA", new Vector3(-300f, -200f, -200f)), transB = point("CornerB", new Vector3(300f, -200f, 200f));
+		return Scenes.make<CalcCamMoveRect>("CamRect", c => { c.m_transCornerA = transA; c.m_transCornerB = transB; });
+	}
+
 	[Fact]
 	public void theCameraFollowsTheBalloonWithinItsRectangle()
 	{
 		Camera cam = Flight.camera();
 		Player player = Flight.player(new Vector3(0f, -100f, 0f));
-		Transform transA = Flight.obj<Transform>("CornerA", t => t.position = new Vector3(-300f, -200f, -200f));
-		Transform transB = Flight.obj<Transform>("CornerB", t => t.position = new Vector3(300f, -200f, 200f));
-		CalcCamMoveRect rect = make<CalcCamMoveRect>("CamRect", c => { c.m_transCornerA = transA; c.m_transCornerB = transB; });
+		CalcCamMoveRect rect = camRect();
 		player.gameObject.SetActive(false);
 		KeepOnScreen keep = player.gameObject.AddComponent<KeepOnScreen>();
 		keep.m_alcCamMoveRect = rect;
@@ -44,10 +56,8 @@ public class J18CameraTest : GameTest
 		player.gameObject.SetActive(false);
 		player.gameObject.AddComponent<MoveWithPlayer>().m_camToMove = cam;
 		player.gameObject.SetActive(true);
-		Transform transA = Flight.obj<Transform>("CornerA", t => t.position = new Vector3(-300f, -200f, -200f));
-		Transform transB = Flight.obj<Transform>("CornerB", t => t.position = new Vector3(300f, -200f, 200f));
-		CalcCamMoveRect rect = make<CalcCamMoveRect>("CamRect", c => { c.m_transCornerA = transA; c.m_transCornerB = transB; });
-		KeepOnScreenCloud cloud = make<KeepOnScreenCloud>("Cloud", c => { c.gameObject.AddComponent<Rigidbody>().useGravity = false; c.transform.position = new Vector3(0f, -50f, 0f); c.m_calcCamMoveRect = rect; });
+		CalcCamMoveRect rect = camRect();
+		KeepOnScreenCloud cloud = Scenes.make<KeepOnScreenCloud>("Cloud", c => { c.gameObject.AddComponent<Rigidbody>().useGravity = false; c.transform.position = new Vector3(0f, -50f, 0f); c.m_calcCamMoveRect = rect; });
 		Engine.Frames(2);
 
 		player.rigidbody.velocity = new Vector3(20f, 0f, 0f);
@@ -65,14 +75,13 @@ public class J18CameraTest : GameTest
 	[Fact]
 	public void theSwitchTakesTheTaggedMainCameraAndAViewportFramesItsCorners()
 	{
-		Camera camMinimap = Flight.obj<Camera>("MinimapCamera", c => c.orthographic = true);
-		Camera camMain = Flight.obj<Camera>("Main Camera", c => { c.gameObject.tag = "MainCamera"; c.transform.rotation = Quaternion.Euler(90f, 0f, 0f); });
-		Flight.obj<ActivateCorrectMainCamera>("CameraSwitch", a => a.camMinimapCamera = camMinimap);
+		Camera camMinimap = Scenes.make<Camera>("MinimapCamera", c => c.orthographic = true);
+		Camera camMain = Scenes.make<Camera>("Main Camera", c => { c.gameObject.tag = "MainCamera"; c.transform.rotation = Quaternion.Euler(90f, 0f, 0f); });
+		Scenes.make<ActivateCorrectMainCamera>("CameraSwitch", a => a.camMinimapCamera = camMinimap);
 		Assert.Same(camMain, ActivateCorrectMainCamera.cameraMain);
 
-		Transform transTopLeft = Flight.obj<Transform>("TopLeft", t => t.position = new Vector3(-50f, -100f, 50f));
-		Transform transBottomRight = Flight.obj<Transform>("BottomRight", t => t.position = new Vector3(50f, -100f, -50f));
-		UIViewport viewport = Flight.obj<UIViewport>("Viewport", v => { v.gameObject.AddComponent<Camera>().orthographic = true; v.topLeft = transTopLeft; v.bottomRight = transBottomRight; v.fullSize = 2f; });
+		Transform transTopLeft = point("TopLeft", new Vector3(-50f, -100f, 50f)), transBottomRight = point("BottomRight", new Vector3(50f, -100f, -50f));
+		UIViewport viewport = Scenes.make<UIViewport>("Viewport", v => { v.gameObject.AddComponent<Camera>().orthographic = true; v.topLeft = transTopLeft; v.bottomRight = transBottomRight; v.fullSize = 2f; });
 		Engine.Frames(1);
 		Vector3 v3TopLeft = camMain.WorldToScreenPoint(transTopLeft.position), v3BottomRight = camMain.WorldToScreenPoint(transBottomRight.position);
 		Rect rect = viewport.camera.rect;

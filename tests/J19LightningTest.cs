@@ -41,22 +41,14 @@ public class TriggerHost : MonoBehaviour
 public class J19LightningTest : GameTest
 {
 	// the host's physics, made after the scene so that it steps after every FixedUpdate (as Unity's physics)
-	public static void physics()
+	internal static void physics()
 	{
 		new GameObject("TriggerHost").AddComponent<TriggerHost>();
 	}
 
-	// a camera at y = 0 looking down on the level
-	public static Camera topCamera()
-	{
-		Camera cam = new GameObject("Camera").AddComponent<Camera>();
-		cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		return cam;
-	}
-
 	public static T boxAt<T>(string _strName, Vector3 _v3Pos, Vector3 _v3Size, int _iLayer, System.Action<T> _setup = null) where T : Component
 	{
-		return make<T>(_strName, c =>
+		return Scenes.make<T>(_strName, c =>
 		{
 			c.transform.position = _v3Pos;
 			c.gameObject.layer = _iLayer;
@@ -66,14 +58,19 @@ public class J19LightningTest : GameTest
 		});
 	}
 
+	// the prefab of a bolt's pieces
+	private static Transform xPlane()
+	{
+		return Flight.prefab<MeshRenderer>("XPlane").transform;
+	}
+
 	private LightningX lightning()
 	{
-		GameObject goPlane = Engine.Prefab(new GameObject("XPlane"));
-		goPlane.AddComponent<MeshRenderer>();
-		return make<LightningX>("LightningX", l =>
+		Transform transPlane = xPlane();
+		return Scenes.make<LightningX>("LightningX", l =>
 		{
 			l.m_matBolt = new Material((Shader)null);
-			l.m_transXPlanes = goPlane.transform;
+			l.m_transXPlanes = transPlane;
 			l.m_audioSource = l.gameObject.AddComponent<AudioSource>();
 			l.m_arraySfxThunder = new AudioClip[] { new AudioClip() };
 			l.gameObject.AddComponent<BoxCollider>().center = new Vector3(0f, 65f, 0f);
@@ -85,13 +82,13 @@ public class J19LightningTest : GameTest
 	[Fact]
 	public void boltStrikesBetweenItsPointsAndFiresTheReactOnBoltInItsWay()
 	{
-		topCamera();
+		Flight.camera();
 		LightningX lightningX = lightning();
-		CountReaction probeHit = make<CountReaction>("Hit"), probeMiss = make<CountReaction>("Miss");
+		CountReaction probeHit = Scenes.make<CountReaction>("Hit"), probeMiss = Scenes.make<CountReaction>("Miss");
 		boxAt<ReactOnBolt>("InTheWay", new Vector3(3f, -120f, 0f), Vector3.one * 4f, 0, r => r.m_arrayReactions = new Reaction[] { probeHit });
 		boxAt<ReactOnBolt>("Aside", new Vector3(60f, -120f, 0f), Vector3.one * 4f, 0, r => r.m_arrayReactions = new Reaction[] { probeMiss });
 		boxAt<BoltTarget>("Target", new Vector3(2f, -150f, 0f), Vector3.one * 4f, (int)GameLayer.BoltTarget);
-		ReactionBolt bolt = make<ReactionBolt>("Cloud", r => r.transform.position = new Vector3(0f, -50f, 0f));
+		ReactionBolt bolt = Scenes.make<ReactionBolt>("Cloud", r => r.transform.position = new Vector3(0f, -50f, 0f));
 		physics();
 		Engine.Frame();
 
@@ -124,14 +121,13 @@ public class J19LightningTest : GameTest
 	[Fact]
 	public void staticLightningSwitchedOnStartsAfterItsDelayWithItsPiecesFromStartToEnd()
 	{
-		topCamera();
-		GameObject goPlane = Engine.Prefab(new GameObject("XPlane"));
-		goPlane.AddComponent<MeshRenderer>();
-		LightningStatic wall = make<LightningStatic>("Wall", l =>
+		Flight.camera();
+		Transform transPlane = xPlane();
+		LightningStatic wall = Scenes.make<LightningStatic>("Wall", l =>
 		{
 			(l.m_transStart = new GameObject("From").transform).position = new Vector3(-40f, -100f, 0f);
 			(l.m_transEnd = new GameObject("To").transform).position = new Vector3(40f, -100f, 0f);
-			l.m_transXPlanes = goPlane.transform;
+			l.m_transXPlanes = transPlane;
 			l.m_renderVis = new GameObject("Vis").AddComponent<MeshRenderer>();
 			l.m_renderVis.transform.parent = l.transform;
 			l.m_capCollFirst = (l.m_goCollFirst = new GameObject("Cap1")).AddComponent<BoxCollider>();
@@ -141,7 +137,7 @@ public class J19LightningTest : GameTest
 			l.m_psEndPos = new GameObject("Spark2").AddComponent<ParticleSystem>();
 			l.enabled = false;
 		});
-		ReactionScriptEnable switchOn = make<ReactionScriptEnable>("On", r => { r.m_MonoScript = wall; r.m_bValue = true; });
+		ReactionScriptEnable switchOn = Scenes.make<ReactionScriptEnable>("On", r => { r.m_MonoScript = wall; r.m_bValue = true; });
 		System.Func<MeshRenderer[]> pieces = () => Object.FindObjectsOfType(typeof(MeshRenderer)).Cast<MeshRenderer>().Where(r => r.name.StartsWith("XPlane")).ToArray();
 		Engine.Frame();
 		Assert.Equal(31, wall.m_goCollFirst.layer);

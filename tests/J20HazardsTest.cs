@@ -4,33 +4,12 @@ using Xunit;
 
 public class J20HazardsTest : GameTest
 {
-	// the balloon as a level holds it, floating at the player's depth
-	public static Player player(Vector3 _v3Pos)
-	{
-		return J19LightningTest.boxAt<Player>("Player", _v3Pos, Vector3.one * 4f, (int)GameLayer.Player, p =>
-		{
-			p.gameObject.AddComponent<Rigidbody>().useGravity = false;
-			p.m_fStartForce = 0f;
-			p.m_rendererBasket = p.gameObject.AddComponent<MeshRenderer>();
-			p.m_renderDamage = new GameObject("Ballon").AddComponent<MeshRenderer>();
-			p.m_renderDamage.sharedMaterial = new Material((Shader)null);
-			p.m_particleSystem = new GameObject("Steam").AddComponent<ParticleSystem>();
-			p.m_transParticleSystem = p.m_particleSystem.transform;
-			p.m_transCriticalDamage = new GameObject("Critical").transform;
-			p.m_audioSourceSteam = p.gameObject.AddComponent<AudioSource>();
-			p.m_acDmgVisFadeBack = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-			p.m_v3HitDamageVisualPercentage = new Vector3(0.75f, 0.5f, 0.25f);
-			foreach (Transform t in new[] { p.m_renderDamage.transform, p.m_transParticleSystem, p.m_transCriticalDamage })
-				t.parent = p.transform;
-		});
-	}
-
 	[Fact]
 	public void mineTriggeredByThePlayerDamagesItAfterTheDelay()
 	{
-		J19LightningTest.topCamera();
-		Player balloon = player(new Vector3(0f, -100f, 0f));
-		CountReaction probeRange = make<CountReaction>("Beep"), probeExplosion = make<CountReaction>("Boom");
+		Flight.camera();
+		Player balloon = Flight.player(new Vector3(0f, -100f, 0f));
+		CountReaction probeRange = Scenes.make<CountReaction>("Beep"), probeExplosion = Scenes.make<CountReaction>("Boom");
 		Mine mine = J19LightningTest.boxAt<Mine>("Mine", new Vector3(30f, -110f, 0f), Vector3.one * 6f, (int)GameLayer.Enemy, m =>
 		{
 			m.m_rigidThis = m.gameObject.AddComponent<Rigidbody>();
@@ -70,8 +49,8 @@ public class J20HazardsTest : GameTest
 	[Fact]
 	public void bulletDamagesThePlayerAndStopsOffScreenAndTheFlyerHuntsThePlayer()
 	{
-		J19LightningTest.topCamera();
-		Player balloon = player(new Vector3(0f, -100f, 0f));
+		Flight.camera();
+		Player balloon = Flight.player(new Vector3(0f, -100f, 0f));
 		System.Func<Vector3, Bullet> shoot = v3 =>
 		{
 			Bullet b = J19LightningTest.boxAt<Bullet>("Bullet", v3, Vector3.one, 0, c =>

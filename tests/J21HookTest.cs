@@ -4,6 +4,8 @@ using Xunit;
 
 public class J21HookTest : GameTest
 {
+	const int c_iLayerHook = 19;
+
 	static Transform segment(string _strName)
 	{
 		return Flight.prefab<Transform>(_strName, t => { t.gameObject.AddComponent<Rigidbody>(); t.gameObject.AddComponent<ConfigurableJoint>(); });
@@ -16,9 +18,9 @@ public class J21HookTest : GameTest
 		Player player = Flight.player(new Vector3(0f, -100f, 0f));
 		player.m_transBasket.gameObject.AddComponent<Rigidbody>();
 		Transform transSegment = segment("Chain"), transHookSegment = segment("HookSegment");
-		Hook hook = make<Hook>("Hook", h => { h.m_transChainSegment = transSegment; h.m_transChainSegmentHook = transHookSegment; h.m_audioSource = Flight.audio(h.gameObject); h.gameObject.AddComponent<SphereCollider>().radius = 2f; h.transform.position = new Vector3(0f, -110f, 0f); h.enabled = false; });
-		CountReaction counterOn = make<CountReaction>("OnConnect"), counterOff = make<CountReaction>("OnDisconnect");
-		ReactOnHook eyelet = make<ReactOnHook>("Eyelet", r =>
+		Hook hook = Scenes.make<Hook>("Hook", h => { h.m_transChainSegment = transSegment; h.m_transChainSegmentHook = transHookSegment; h.m_audioSource = h.gameObject.AddComponent<AudioSource>(); h.gameObject.AddComponent<SphereCollider>().radius = 2f; h.transform.position = new Vector3(0f, -110f, 0f); h.enabled = false; });
+		CountReaction counterOn = Scenes.make<CountReaction>("OnConnect"), counterOff = Scenes.make<CountReaction>("OnDisconnect");
+		ReactOnHook eyelet = Scenes.make<ReactOnHook>("Eyelet", r =>
 		{
 			r.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 			r.gameObject.AddComponent<BoxCollider>();
@@ -29,12 +31,12 @@ public class J21HookTest : GameTest
 			r.m_arrayReactionsOnConnect = new Reaction[] { counterOn };
 			r.m_arrayReactionsOnDisconnect = new Reaction[] { counterOff };
 		});
-		ReactionHook reactionHook = make<ReactionHook>("UseHook", r => r.m_reactOnHook = eyelet);
+		ReactionHook reactionHook = Scenes.make<ReactionHook>("UseHook", r => r.m_reactOnHook = eyelet);
 		Engine.Frames(2);
 		Assert.Same(hook, ObjectManager.m_reactionHook);
 
 		reactionHook.react();
-		Assert.Equal((int)GameLayer.Hook, hook.gameObject.layer);
+		Assert.Equal(c_iLayerHook, hook.gameObject.layer);
 		Flight.trigger("OnTriggerEnter", hook.GetComponent<Collider>());
 		Engine.Frames(1);
 		Assert.Equal(1, counterOn.m_iCount);
@@ -53,20 +55,20 @@ public class J21HookTest : GameTest
 	[Fact]
 	public void theRangeFiresWhenTheThrownHookPassesAndTheMagnetPulls()
 	{
-		CountReaction counter = make<CountReaction>("InRange");
-		ReactOnHookRange range = make<ReactOnHookRange>("Range", r => { r.gameObject.AddComponent<BoxCollider>(); r.m_arrayReactions = new Reaction[0]; r.m_arrayReactionsInRange = new Reaction[] { counter }; });
-		SphereCollider colHook = make<SphereCollider>("Hook", null);
+		CountReaction counter = Scenes.make<CountReaction>("InRange");
+		ReactOnHookRange range = Scenes.make<ReactOnHookRange>("Range", r => { r.gameObject.AddComponent<BoxCollider>(); r.m_arrayReactions = new Reaction[0]; r.m_arrayReactionsInRange = new Reaction[] { counter }; });
+		SphereCollider colHook = Scenes.make<SphereCollider>("Hook", null);
 		Flight.trigger("OnTriggerEnter", colHook);
 		Assert.Equal(0, counter.m_iCount);	// not thrown: not on the hook layer
-		colHook.gameObject.layer = (int)GameLayer.Hook;
+		colHook.gameObject.layer = c_iLayerHook;
 		Flight.trigger("OnTriggerEnter", colHook);
 		Flight.trigger("OnTriggerEnter", colHook);
 		Assert.Equal(1, counter.m_iCount);
 		Flight.trigger("OnTriggerExit", colHook);
 		Assert.Equal(2, counter.m_iCount);
 
-		make<ReactionMagnet>("Magnet", m => { m.gameObject.AddComponent<SphereCollider>().radius = 20f; m.transform.position = new Vector3(10f, 0f, 0f); m.m_fForce = 5f; });
-		Rigidbody rigidItem = make<Rigidbody>("Item", r => { r.useGravity = false; r.gameObject.AddComponent<BoxCollider>(); r.transform.position = new Vector3(0f, 0f, 0f); });
+		Scenes.make<ReactionMagnet>("Magnet", m => { m.gameObject.AddComponent<SphereCollider>().radius = 20f; m.transform.position = new Vector3(10f, 0f, 0f); m.m_fForce = 5f; });
+		Rigidbody rigidItem = Scenes.make<Rigidbody>("Item", r => { r.useGravity = false; r.gameObject.AddComponent<BoxCollider>(); r.transform.position = new Vector3(0f, 0f, 0f); });
 		Flight.trigger("OnTriggerStay", rigidItem.GetComponent<Collider>());
 		Engine.Frames(1);
 		Assert.True(rigidItem.velocity.x > 0f);

@@ -24,7 +24,7 @@ public class J22ReactionsTest : GameTest
 
 	private static ReactOnTrigger trigger(ReactOn.m_enumExecuteMode _mode, float _fDelay, bool _bIsValue, Reaction _reaction)
 	{
-		return make<ReactOnTrigger>("Trigger" + _mode, t =>
+		return Scenes.make<ReactOnTrigger>("Trigger" + _mode, t =>
 		{
 			t.m_ExecuteMode = _mode;
 			t.m_fDelayExecute = _fDelay;
@@ -37,21 +37,21 @@ public class J22ReactionsTest : GameTest
 	public void intervalTriggerOpensADoorAndScalesItUpAndBackAfterADelay()
 	{
 		GameObject goDoor = inactive("Door");
-		ReactionEnableGameObject enable = make<ReactionEnableGameObject>("Enable", r => r.m_gameObject = goDoor);
-		ReactionProgressScale scale = make<ReactionProgressScale>("Scale", r => r.m_v3Scale = new Vector3(3f, 3f, 3f));
-		ReactionAutoProgress progress = make<ReactionAutoProgress>("Progress", r =>
+		ReactionEnableGameObject enable = Scenes.make<ReactionEnableGameObject>("Enable", r => r.m_gameObject = goDoor);
+		ReactionProgressScale scale = Scenes.make<ReactionProgressScale>("Scale", r => r.m_v3Scale = new Vector3(3f, 3f, 3f));
+		ReactionAutoProgress progress = Scenes.make<ReactionAutoProgress>("Progress", r =>
 		{
 			r.m_arrayReactions = new Reaction[] { scale };
 			r.m_fIncreaseTime = 1f;
 			r.m_fDecreaseDelay = 0.5f;
 			r.m_fDecreaseTime = 1f;
 		});
-		ReactionDelay delay = make<ReactionDelay>("Delay", r =>
+		ReactionDelay delay = Scenes.make<ReactionDelay>("Delay", r =>
 		{
 			r.m_fTimeDelay = 0.4f;
 			r.m_arrayReactions = new Reaction[] { progress };
 		});
-		make<ReactOnInterval>("Interval", t =>
+		Scenes.make<ReactOnInterval>("Interval", t =>
 		{
 			t.m_bRun = true;
 			t.m_fInterval = 0.19f;
@@ -79,11 +79,11 @@ public class J22ReactionsTest : GameTest
 	[Fact]
 	public void executeModesFireOnTheirFramesAfterTheDelay()
 	{
-		CountReaction countToTrue = make<CountReaction>("ToTrue");
-		CountReaction countChange = make<CountReaction>("Change");
-		CountReaction countIsValue = make<CountReaction>("IsValue");
-		CountReaction countDelayed = make<CountReaction>("Delayed");
-		CountReaction countExit = make<CountReaction>("Exit");
+		CountReaction countToTrue = Scenes.make<CountReaction>("ToTrue");
+		CountReaction countChange = Scenes.make<CountReaction>("Change");
+		CountReaction countIsValue = Scenes.make<CountReaction>("IsValue");
+		CountReaction countDelayed = Scenes.make<CountReaction>("Delayed");
+		CountReaction countExit = Scenes.make<CountReaction>("Exit");
 		ReactOnTrigger[] arTriggers = new ReactOnTrigger[]
 		{
 			trigger(ReactOn.m_enumExecuteMode.ExecuteOnChangeToTrue, 0f, true, countToTrue),
@@ -123,21 +123,21 @@ public class J22ReactionsTest : GameTest
 	public void pingPongDrivesItsDataReactionsThroughTheSharedData()
 	{
 		GameObject goLight = inactive("Light");
-		ReactionOpen open = make<ReactionOpen>("Gate", r =>
+		ReactionOpen open = Scenes.make<ReactionOpen>("Gate", r =>
 		{
 			r.m_fMaxAngle = 90f;
 			r.m_arrayReactionsOnTrue = r.m_arrayReactionsOnFalse = new Reaction[0];
 		});
-		ReactionEnableGameObject lightOn = make<ReactionEnableGameObject>("LightOn", r => r.m_gameObject = goLight);
-		ReactionDisableGameObject lightOff = make<ReactionDisableGameObject>("LightOff", r => r.m_gameObject = goLight);
-		ReactionIfPercentage ifHalf = make<ReactionIfPercentage>("IfHalf", r =>
+		ReactionEnableGameObject lightOn = Scenes.make<ReactionEnableGameObject>("LightOn", r => r.m_gameObject = goLight);
+		ReactionDisableGameObject lightOff = Scenes.make<ReactionDisableGameObject>("LightOff", r => r.m_gameObject = goLight);
+		ReactionIfPercentage ifHalf = Scenes.make<ReactionIfPercentage>("IfHalf", r =>
 		{
 			r.m_fProgressNeeded = 0.5f;
 			r.m_arrayReactions = new Reaction[0];
 			r.m_arrayReactionsOnTrue = new Reaction[] { lightOn };
 			r.m_arrayReactionsOnFalse = new Reaction[] { lightOff };
 		});
-		make<ReactionPingPong>("PingPong", r =>
+		Scenes.make<ReactionPingPong>("PingPong", r =>
 		{
 			r.m_arrayReactions = new Reaction[] { open, ifHalf };
 			r.m_fIncreaseTime = r.m_fDecreaseTime = 1f;
@@ -168,15 +168,15 @@ public class J22ReactionsTest : GameTest
 	public void clickPassesThroughAContainerAndAToggleThatSwitchesAnObject()
 	{
 		GameObject goBridge = inactive("Bridge");
-		CountReaction countEnabled = make<CountReaction>("CountEnabled");
+		CountReaction countEnabled = Scenes.make<CountReaction>("CountEnabled");
 		goBridge.AddComponent<ReactOnEnable>().m_reaction = countEnabled;
-		CountReaction count = make<CountReaction>("Count");
-		ReactionToggle toggle = make<ReactionToggle>("Toggle");
-		toggle.m_reactionTrue = make<ReactionEnableGameObject>("On", r => r.m_gameObject = goBridge);
-		toggle.m_reactionFalse = make<ReactionDisableGameObject>("Off", r => r.m_gameObject = goBridge);
-		ReactionContainer container = make<ReactionContainer>("Container", r => r.m_arrayReactions = new Reaction[] { toggle, count });
-		ReactOnClick click = make<ReactOnClick>("Lever", t => t.m_arrayReactions = new Reaction[] { container });
-		ReactionEnableColReactOn lockLever = make<ReactionEnableColReactOn>("Lock", r =>
+		CountReaction count = Scenes.make<CountReaction>("Count");
+		ReactionToggle toggle = Scenes.make<ReactionToggle>("Toggle");
+		toggle.m_reactionTrue = Scenes.make<ReactionEnableGameObject>("On", r => r.m_gameObject = goBridge);
+		toggle.m_reactionFalse = Scenes.make<ReactionDisableGameObject>("Off", r => r.m_gameObject = goBridge);
+		ReactionContainer container = Scenes.make<ReactionContainer>("Container", r => r.m_arrayReactions = new Reaction[] { toggle, count });
+		ReactOnClick click = Scenes.make<ReactOnClick>("Lever", t => t.m_arrayReactions = new Reaction[] { container });
+		ReactionEnableColReactOn lockLever = Scenes.make<ReactionEnableColReactOn>("Lock", r =>
 		{
 			r.m_reactOn = click;
 			r.m_enumMode = ReactionEnableColReactOn.enumMode.Switch;

@@ -10,7 +10,7 @@ public class J23PathsTest : GameTest
 	// a path whose WayPoints are its children, named in their order (made here out of order)
 	public static MiPath path(string _strName, System.Action<GameObject> _setup = null)
 	{
-		return make<MiPath>(_strName, p =>
+		return Scenes.make<MiPath>(_strName, p =>
 		{
 			foreach (int i in new[] { 2, 0, 3, 1 })
 			{
@@ -29,7 +29,7 @@ public class J23PathsTest : GameTest
 		MiPath miPath = path("Path", go => go.AddComponent<AutoMove>().StartMode = AutoMove.startMode.Auto);
 		AutoMove autoMove = miPath.GetComponent<AutoMove>();
 		autoMove.speed = 0.5f;
-		MovingOnPathObject mover = make<MovingOnPathObject>("Gondola", m =>
+		MovingOnPathObject mover = Scenes.make<MovingOnPathObject>("Gondola", m =>
 		{
 			m.sourcePath = miPath;
 			m.interpolateMovement = false;
@@ -59,8 +59,8 @@ public class J23PathsTest : GameTest
 		MiPath miPath = path("Path");
 		MiPath miPathMirror = path("Mirror");
 		miPath.gameObject.AddComponent<SynchTimePos>().targetPath = miPathMirror;
-		MovingOnPathObject mover = make<MovingOnPathObject>("Gondola", m => { m.sourcePath = miPathMirror; m.interpolateSpeed = 0.2f; });
-		ReactionSetPathTimePos reaction = make<ReactionSetPathTimePos>("SetTime", r => r.m_pathToMove = miPath);
+		MovingOnPathObject mover = Scenes.make<MovingOnPathObject>("Gondola", m => { m.sourcePath = miPathMirror; m.interpolateSpeed = 0.2f; });
+		ReactionSetPathTimePos reaction = Scenes.make<ReactionSetPathTimePos>("SetTime", r => r.m_pathToMove = miPath);
 		Engine.Frame();
 
 		// a reaction moves the path's time: the mirror follows, the gondola glides there
@@ -73,7 +73,7 @@ public class J23PathsTest : GameTest
 		Assert.True(Vector3.Distance(mover.transform.position, s_arPoints[3]) < 0.1f);
 
 		// an object beside the path sets the path to the nearest point
-		SetPathToNearestTimePos nearest = make<SetPathToNearestTimePos>("Seeker", s => { s.sourcePath = miPath; s.transform.position = new Vector3(40f, -100f, -5f); });
+		SetPathToNearestTimePos nearest = Scenes.make<SetPathToNearestTimePos>("Seeker", s => { s.sourcePath = miPath; s.transform.position = new Vector3(40f, -100f, -5f); });
 		Engine.Frames(2);
 		Assert.InRange(miPath.ActualTimePos, 0.6f, 0.73f);
 		Assert.True(Vector3.Distance(miPath.BezierObject.CreateBezierForTimePos(miPath.ActualTimePos), s_arPoints[2]) < 0.5f);
@@ -86,7 +86,7 @@ public class J23PathsTest : GameTest
 	{
 		// KeyFrames that only turn around y, in uneven steps, each with its own field of view
 		float[] arYaw = { 0f, 10f, 60f, 70f }, arFov = { 40f, 60f, 20f, 80f };
-		MiPath miPath = make<MiPath>("Path", p =>
+		MiPath miPath = Scenes.make<MiPath>("Path", p =>
 		{
 			for (int i = 0; i < 4; i++)
 			{
@@ -98,7 +98,7 @@ public class J23PathsTest : GameTest
 			}
 		});
 		Camera cam = null;
-		KeyFrameInterpolator interpolator = make<KeyFrameInterpolator>("Rig", k =>
+		KeyFrameInterpolator interpolator = Scenes.make<KeyFrameInterpolator>("Rig", k =>
 		{
 			k.sourcePath = miPath;
 			MovingOnPathObject mover = k.gameObject.AddComponent<MovingOnPathObject>();
@@ -129,8 +129,8 @@ public class J23PathsTest : GameTest
 			arPaths[i] = path("Path" + i, go => go.transform.position = new Vector3(0f, 0f, i % 2 * 50f));
 		arPaths[0].gameObject.AddComponent<SynchTimePos>().targetPath = arPaths[2];
 		arPaths[1].gameObject.AddComponent<SynchTimePos>().targetPath = arPaths[3];
-		MovingOnPathObject mover = make<MovingOnPathObject>("Gondola", m => { m.sourcePath = arPaths[2]; m.interpolateMovement = false; });
-		SetMovingObjectToNearestPath seeker = make<SetMovingObjectToNearestPath>("Seeker", s =>
+		MovingOnPathObject mover = Scenes.make<MovingOnPathObject>("Gondola", m => { m.sourcePath = arPaths[2]; m.interpolateMovement = false; });
+		SetMovingObjectToNearestPath seeker = Scenes.make<SetMovingObjectToNearestPath>("Seeker", s =>
 		{
 			s.gameObject.AddComponent<SetPathToNearestTimePos>().sourcePath = arPaths[0];
 			s.gameObject.AddComponent<SetPathToNearestTimePos>().sourcePath = arPaths[1];

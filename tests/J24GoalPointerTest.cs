@@ -8,18 +8,17 @@ public class J24GoalPointerTest : GameTest
 
 	private LevelGoalNode goalNode(Vector3 _v3Pos)
 	{
-		m_cam = J19LightningTest.topCamera();
-		m_cam.gameObject.tag = "MainCamera";
+		m_cam = Flight.camera();
 		// the pointers' camera looks along +z, as the UI's
 		m_camUI = new GameObject("PointerCamera").AddComponent<Camera>();
 		m_camUI.transform.position = new Vector3(0f, 1000f, 0f);
 		m_camUI.gameObject.AddComponent<UICamera>();
-		make<ActivateCorrectMainCamera>("Cameras", a => { a.camGamepadCamera = m_cam; a.camMinimapCamera = m_camUI; });
-		J20HazardsTest.player(new Vector3(0f, -100f, 0f));
+		ActivateCorrectMainCamera.instance.camMinimapCamera = m_camUI;
+		Flight.player(new Vector3(0f, -100f, 0f));
 		GameObject goPointer = new GameObject("Pointer");
 		goPointer.AddComponent<LevelGoalPointer>().m_particleSystem = goPointer.AddComponent<ParticleSystem>();
 		Engine.Prefab(goPointer);
-		return make<LevelGoalNode>("GoalNode", n =>
+		return Scenes.make<LevelGoalNode>("GoalNode", n =>
 		{
 			n.transform.position = _v3Pos;
 			n.m_goPointerPrefab = goPointer;
@@ -65,11 +64,11 @@ public class J24GoalPointerTest : GameTest
 	public void reactionsSwitchTheGoalAndTheCompassFollowsIt()
 	{
 		LevelGoalNode node = goalNode(new Vector3(300f, -100f, 0f));
-		CompassRotation compass = make<CompassRotation>("Compass");
-		ReactionDisableLevelGoal disable = make<ReactionDisableLevelGoal>("Off", r => r.m_levelGoalNode = node);
-		ReactionEnableLevelGoal enable = make<ReactionEnableLevelGoal>("On", r => r.m_levelGoalNode = node);
-		ReactionActiveCompass compassOff = make<ReactionActiveCompass>("CompassOff");
-		CompassPlayLevelGoalNodePS play = make<CompassPlayLevelGoalNodePS>("Play");
+		CompassRotation compass = Scenes.make<CompassRotation>("Compass");
+		ReactionDisableLevelGoal disable = Scenes.make<ReactionDisableLevelGoal>("Off", r => r.m_levelGoalNode = node);
+		ReactionEnableLevelGoal enable = Scenes.make<ReactionEnableLevelGoal>("On", r => r.m_levelGoalNode = node);
+		ReactionActiveCompass compassOff = Scenes.make<ReactionActiveCompass>("CompassOff");
+		CompassPlayLevelGoalNodePS play = Scenes.make<CompassPlayLevelGoalNodePS>("Play");
 		Engine.Frame();
 
 		// the needle lies flat and turns to the goal

@@ -5,6 +5,8 @@ using Xunit;
 
 public class J25NatureTest : GameTest
 {
+	const int c_iLayerRain = 14;
+
 	private static GameObject piece(string _strName, float _fGrowHeight)
 	{
 		GameObject go = new GameObject(_strName);
@@ -19,9 +21,9 @@ public class J25NatureTest : GameTest
 	[Fact]
 	public void rainOnThePlantFiresItsReactionAndThePlantGrowsItsBranches()
 	{
-		J20HazardsTest.player(new Vector3(0f, -100f, 0f));
+		Flight.player(new Vector3(0f, -100f, 0f));
 		Transform transContainer = new GameObject("PlantContainer").transform;
-		PlantGrow plant = make<PlantGrow>("Plant", p =>
+		PlantGrow plant = Scenes.make<PlantGrow>("Plant", p =>
 		{
 			p.transform.parent = transContainer;
 			p.m_transColliders = new GameObject("Colliders").transform;
@@ -34,9 +36,9 @@ public class J25NatureTest : GameTest
 			p.m_audioSource = p.gameObject.AddComponent<AudioSource>();
 			p.m_fHeight = 6f;
 		});
-		ReactionPlant grow = make<ReactionPlant>("Grow", r => r.m_plantGrow = plant);
+		ReactionPlant grow = Scenes.make<ReactionPlant>("Grow", r => r.m_plantGrow = plant);
 		J19LightningTest.boxAt<ReactOnRain>("Soil", Vector3.zero, Vector3.one * 4f, 0, r => { r.m_arrayReactions = new Reaction[] { grow }; r.m_arrayReactionsOnTrue = new Reaction[0]; });
-		BoxCollider colRain = J19LightningTest.boxAt<BoxCollider>("Rain", new Vector3(0f, 50f, 0f), Vector3.one * 4f, (int)GameLayer.Rain);
+		BoxCollider colRain = J19LightningTest.boxAt<BoxCollider>("Rain", new Vector3(0f, 50f, 0f), Vector3.one * 4f, c_iLayerRain);
 		J19LightningTest.physics();
 		Engine.Frames(5);
 		Assert.Empty(Object.FindObjectsOfType(typeof(GrowPoint)));
@@ -62,9 +64,9 @@ public class J25NatureTest : GameTest
 	{
 		J19LightningTest.boxAt<BoxCollider>("Ground", new Vector3(0f, -195f, 0f), new Vector3(1000f, 10f, 1000f), (int)GameLayer.Ground);
 		J19LightningTest.boxAt<BoxCollider>("Rock", new Vector3(100f, -170f, 0f), Vector3.one * 20f, (int)GameLayer.Environment);
-		ShadowPositionSetter once = make<ShadowPositionSetter>("Once", s => { s.m_bStartOnly = true; s.transform.position = new Vector3(100f, -100f, 0f); s.transform.rotation = Quaternion.Euler(20f, 30f, 10f); });
+		ShadowPositionSetter once = Scenes.make<ShadowPositionSetter>("Once", s => { s.m_bStartOnly = true; s.transform.position = new Vector3(100f, -100f, 0f); s.transform.rotation = Quaternion.Euler(20f, 30f, 10f); });
 		Transform transShadow = new GameObject("Shadow").transform;
-		ShadowPositionSetter item = make<ShadowPositionSetter>("Item", s =>
+		ShadowPositionSetter item = Scenes.make<ShadowPositionSetter>("Item", s =>
 		{
 			s.m_transShadow = transShadow;
 			s.gameObject.AddComponent<Rigidbody>().useGravity = false;
@@ -84,7 +86,7 @@ public class J25NatureTest : GameTest
 	[Fact]
 	public void rainCloudGrowsInThenSinksAwayAndStopsAtOnceWhileSinking()
 	{
-		ReactionRainAnim rain = make<ReactionRainAnim>("RainCloud", r =>
+		ReactionRainAnim rain = Scenes.make<ReactionRainAnim>("RainCloud", r =>
 		{
 			r.m_renderAnim = r.gameObject.AddComponent<MeshRenderer>();
 			r.m_renderAnim.sharedMaterial = new Material((Shader)null);
@@ -92,7 +94,7 @@ public class J25NatureTest : GameTest
 			r.transform.position = new Vector3(0f, -20f, 0f);
 			r.m_v3Scale = Vector3.one * 3f;
 		});
-		ReactionStopRain stop = make<ReactionStopRain>("Stop", r => r.m_reactionRainAnim = rain);
+		ReactionStopRain stop = Scenes.make<ReactionStopRain>("Stop", r => r.m_reactionRainAnim = rain);
 		rain.react();
 		Engine.Frames(60);
 		Assert.Equal(Vector3.one * 3f, rain.transform.localScale);

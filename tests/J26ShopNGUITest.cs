@@ -20,17 +20,6 @@ public class J26ShopNGUITest : GameTest
 	}
 
 	private Shop m_shop;
-	private ButtonClickSound m_sound;
-
-	internal static Texture2D tex(int _iSize, Func<int, int, Color> _fnPixel)
-	{
-		Texture2D texNew = new Texture2D(_iSize, _iSize);
-		Color[] arPixels = new Color[_iSize * _iSize];
-		for (int i = 0; i < arPixels.Length; i++)
-			arPixels[i] = _fnPixel(i % _iSize, i / _iSize);
-		texNew.SetPixels(arPixels);
-		return texNew;
-	}
 
 	// a skin's bake texture: left half capsule R's mask, right half capsule G's; row 254 (wrapped: 14) holds the default colours at x 2, 5, 7, 10
 	private static Texture2D bake(params Color[] _arDefaults)
@@ -195,13 +184,12 @@ public class J26ShopNGUITest : GameTest
 	// the start without the boot chain: the profile as LoadPlayerProfile leaves it, the click sound and the loading handler
 	private void profile(int _iStars, int _iSkinsUnlocked)
 	{
-		m_sound = Scenes.make<ButtonClickSound>("ButtonClickSound", s =>
+		PlayerProfile.m_buttonClickSound = Scenes.make<ButtonClickSound>("ButtonClickSound", s =>
 		{
 			s.gameObject.AddComponent<AudioSource>();
 			s.m_audioClick = Scenes.clip("click", 0.2f);
 			s.m_audioError = Scenes.clip("error", 0.4f);
 		});
-		PlayerProfile.m_buttonClickSound = m_sound;
 		PlayerProfile.m_loadingHandler = Scenes.make<LoadingHandler>("LoadingHandler");
 		PlayerProfile.m_bLoaded = true;
 		PlayerProfile.m_iStars = _iStars;
@@ -219,11 +207,6 @@ public class J26ShopNGUITest : GameTest
 		Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
 	}
 
-	private string lastSound()
-	{
-		return m_sound.m_audioSource.lastOneShotClip.name;
-	}
-
 	private Color balloonColor(int _iCapsule)
 	{
 		return m_shop.m_rendBalloon.materials[_iCapsule].color;
@@ -232,13 +215,7 @@ public class J26ShopNGUITest : GameTest
 	// a level's Player reads the two .daw files in Awake: its basket and balloon wear them
 	internal static void assertPlayerWears(byte[] _arBalloonPng, Color _colorBasket, Color _colorBalloon)
 	{
-		Player player = Scenes.make<Player>("Player", p =>
-		{
-			p.gameObject.AddComponent<Rigidbody>();
-			p.m_rendererBasket = renderer("Basket", 1, null);
-			p.m_renderDamage = renderer("Balloon", 1, null);
-			p.m_audioSourceSteam = p.gameObject.AddComponent<AudioSource>();
-		});
+		Player player = Flight.player(Vector3.zero);
 		Texture2D texBasket = (Texture2D)player.m_rendererBasket.material.mainTexture;
 		Texture2D texBalloon = (Texture2D)player.m_renderDamage.material.mainTexture;
 		Assert.Equal(128, texBasket.width);
@@ -250,10 +227,7 @@ public class J26ShopNGUITest : GameTest
 	[Fact]
 	public void shopChoosesBuysColoursSavesAndTheBalloonWearsIt()
 	{
-		Engine.SceneLoader = sceneLoader;
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
-		m_sound = PlayerProfile.m_buttonClickSound;
+		bootToStartMenu(sceneLoader);
 		PlayerProfile.m_arraySaveDataLevel[0].m_iHighscore = 3;	// the stars are the levels' highscores
 		PlayerProfile.m_arraySaveDataLevel[1].m_iHighscore = 5;
 		PlayerProfile.m_iStars = 8;
@@ -302,13 +276,13 @@ public class J26ShopNGUITest : GameTest
 		openShop();
 		Assert.Equal("2", m_shop.m_arSkins[2].m_uiLblCondition.text);
 		click(m_shop.m_arSkins[2]);	// nothing happens
-		Assert.Equal(0, m_sound.m_audioSource.oneShotCount);
+		Assert.Equal(0, clickSound().oneShotCount);
 		Assert.Equal(0, ShopManager.instance.m_shopCapsuleManager.iCurrentSkinIndex);
 
 		click(m_shop.m_arSkins[1]);
 		Assert.Equal(1, ShopManager.instance.m_shopCapsuleManager.iCurrentSkinIndex);
 		click(m_shop.m_btnBuy);
-		Assert.Equal("error", lastSound());
+		Assert.Equal("error", clickSound().lastOneShotClip.name);
 		Assert.Equal(new[] { 0, 5, 10 }, PlayerProfile.m_arrayIntPrice);
 		Assert.Equal("3", m_shop.m_lblCash.text);
 		Assert.Equal(ShopSelectBalloonSkin.LockStatus.Unlock, m_shop.m_arSkins[1].eBuyStatus);
@@ -344,7 +318,7 @@ public class J26ShopNGUITest : GameTest
 		openShop();
 		click(m_shop.m_btnSave);
 		Engine.Frames(2);
-		Assert.Equal("error", lastSound());
+		Assert.Equal("error", clickSound().lastOneShotClip.name);
 		Assert.False(File.Exists(Path.Combine(m_strData, "Ballon.daw")));
 
 		click(m_shop.m_arCapsules[0]);
@@ -441,14 +415,6 @@ public class J26ShopNGUITest : GameTest
 		btnPhoto.onClick.Add(new EventDelegate(m_photo, "togglePhotoMode"));
 	}
 
-	private static void key(KeyCode _key)
-	{
-		Engine.SetKey(_key, true);
-		Engine.Frame();
-		Engine.SetKey(_key, false);
-		Engine.Frame();
-	}
-
 	private static string selected() { return UICamera.selectedObject.name; }
 
 	[Fact]
@@ -459,33 +425,33 @@ public class J26ShopNGUITest : GameTest
 		openShop();
 		ShopCapsuleManager capsules = ShopManager.instance.m_shopCapsuleManager;
 		UICamera.selectedObject = m_shop.m_arSkins[0].gameObject;
-		key(KeyCode.RightArrow);
+		pressKey(KeyCode.RightArrow);
 		Engine.Frames(50);
 		Assert.Equal("01_skin", selected());
 		Assert.Equal(-100f, m_panelSkins.transform.localPosition.x, 0);	// centred on skin 1
-		key(KeyCode.Return);
+		pressKey(KeyCode.Return);
 		Assert.Equal(1, capsules.iCurrentSkinIndex);	// four colours, not owned
 		UICamera.selectedObject = m_shop.m_btnExit.gameObject;
-		key(KeyCode.DownArrow);
+		pressKey(KeyCode.DownArrow);
 		Assert.Equal("BuyButton", selected());
 		UICamera.selectedObject = m_shop.m_arSkins[0].gameObject;
-		key(KeyCode.Return);	// two colours, owned
-		key(KeyCode.RightArrow);
-		key(KeyCode.RightArrow);
-		key(KeyCode.RightArrow);	// from the last skin to the capsules
+		pressKey(KeyCode.Return);	// two colours, owned
+		pressKey(KeyCode.RightArrow);
+		pressKey(KeyCode.RightArrow);
+		pressKey(KeyCode.RightArrow);	// from the last skin to the capsules
 		Assert.Equal("CapsuleR", selected());
 		Assert.Same(capsules.arCapsules[0], capsules.shopCapsuleSelected);
-		key(KeyCode.RightArrow);
+		pressKey(KeyCode.RightArrow);
 		Assert.Equal(1, capsules.iSelectedCapsuleIndex);
-		key(KeyCode.RightArrow);	// past the last active capsule: the exit
+		pressKey(KeyCode.RightArrow);	// past the last active capsule: the exit
 		Assert.Equal("ExitButton", selected());
 		Assert.Null(capsules.shopCapsuleSelected);
-		key(KeyCode.LeftArrow);	// back to the rightmost active capsule
+		pressKey(KeyCode.LeftArrow);	// back to the rightmost active capsule
 		Assert.Equal("CapsuleG", selected());
 		Assert.Same(capsules.arCapsules[1], capsules.shopCapsuleSelected);
-		key(KeyCode.DownArrow);	// the capsule below is off: the photo button
+		pressKey(KeyCode.DownArrow);	// the capsule below is off: the photo button
 		Assert.Equal("PhotoButton", selected());
-		key(KeyCode.DownArrow);
+		pressKey(KeyCode.DownArrow);
 		Assert.Equal("SaveButton", selected());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -499,7 +465,7 @@ public class J26ShopNGUITest : GameTest
 		ShopCapsuleManager capsules = ShopManager.instance.m_shopCapsuleManager;
 		capsules.setSelectedCapsuleG();
 		UICamera.selectedObject = m_photo.m_uiButton.gameObject;
-		key(KeyCode.Return);	// one click, though the button has two keys components
+		pressKey(KeyCode.Return);	// one click, though the button has two keys components
 		Engine.Frames(30);
 		Assert.True(m_photo.bPhotoMode);
 		Assert.Equal("back", m_photo.m_uiSprite.spriteName);
@@ -512,10 +478,10 @@ public class J26ShopNGUITest : GameTest
 		Engine.SetMouse(new Vector3(140f, 100f, 0f), true);
 		Engine.Frame();
 		Assert.Equal(fYaw - 20f, transBalloon.eulerAngles.y - 360f, 2);	// half a degree a pixel
-		key(KeyCode.DownArrow);	// the photo mode's keys
+		pressKey(KeyCode.DownArrow);	// the photo mode's keys
 		Assert.Equal("ExitButton", selected());
-		key(KeyCode.UpArrow);
-		key(KeyCode.Return);
+		pressKey(KeyCode.UpArrow);
+		pressKey(KeyCode.Return);
 		Engine.Frames(30);
 		Assert.False(m_photo.bPhotoMode);
 		Assert.True(m_photo.m_shopPhotoModeCamera.transform.position == Vector3.zero);

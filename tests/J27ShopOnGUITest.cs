@@ -12,26 +12,26 @@ public class J27ShopOnGUITest : GameTest
 	private void shopScene()
 	{
 		J26ShopNGUITest.skinArt();
-		Texture2D tex64 = J26ShopNGUITest.tex(64, (x, y) => Color.white);
+		Texture2D tex64 = tex(64, (x, y) => Color.white);
 		GameObject go = new GameObject("Shop");
 		go.SetActive(false);
 		m_guiShop = go.AddComponent<GUIShop>();
 		m_guiShop.m_transBallon = J26ShopNGUITest.renderer("Balloon", 4, null).transform;
-		m_guiShop.m_transBasket = J26ShopNGUITest.renderer("Basket", 5, J26ShopNGUITest.tex(128, (x, y) => Color.clear)).transform;
+		m_guiShop.m_transBasket = J26ShopNGUITest.renderer("Basket", 5, tex(128, (x, y) => Color.clear)).transform;
 		m_guiShop.m_arrayTexPatternsPrev = new Texture[] { tex64, tex64, tex64 };
 		m_guiShop.m_arrayIntPrice = new[] { 0, 5, 10 };
 		m_guiShop.m_arrayIntSkinProgress = new[] { 0, 0, 2 };
 		m_guiShop.m_arrayStrPatternsModel = new[] { "model0", "model1", "model2" };
 		m_guiShop.m_arrayStrPatternsBake = new[] { "bake0", "bake1", "bake2" };
 		m_guiShop.m_arraySavedColorsBasket = new[] { Color.white, Color.white, Color.white, Color.white };
-		m_guiShop.m_texBallonDamageOverlay = J26ShopNGUITest.tex(512, (x, y) => Color.clear);
-		m_guiShop.m_texBallonLight = J26ShopNGUITest.tex(16, (x, y) => Color.clear);
-		m_guiShop.m_texBasketMask = J26ShopNGUITest.tex(128, (x, y) => Color.red);
+		m_guiShop.m_texBallonDamageOverlay = tex(512, (x, y) => Color.clear);
+		m_guiShop.m_texBallonLight = tex(16, (x, y) => Color.clear);
+		m_guiShop.m_texBasketMask = tex(128, (x, y) => Color.red);
 		GUIShopNew shopNew = go.AddComponent<GUIShopNew>();
 		foreach (FieldInfo field in typeof(GUIShopNew).GetFields())
 			if (field.FieldType == typeof(Texture2D))
 				field.SetValue(shopNew, tex64);
-		shopNew.m_tex2DSkinBg = J26ShopNGUITest.tex(128, (x, y) => Color.white);	// skin cells of 64 px
+		shopNew.m_tex2DSkinBg = tex(128, (x, y) => Color.white);	// skin cells of 64 px
 		shopNew.m_tex2DWindow = new Texture2D(200, 100);
 		shopNew.m_transBalloon = m_guiShop.m_transBallon;
 		shopNew.m_transBasket = m_guiShop.m_transBasket;
@@ -56,11 +56,7 @@ public class J27ShopOnGUITest : GameTest
 	// a tap at a point in GUI pixels (y down)
 	private static void tap(float _fX, float _fY)
 	{
-		Vector3 v3Pos = new Vector3(_fX, Screen.height - _fY, 0f);
-		Engine.SetMouse(v3Pos, true);
-		Engine.Frame();
-		Engine.SetMouse(v3Pos, false);
-		Engine.Frame();
+		clickScreen(new Vector3(_fX, Screen.height - _fY, 0f));
 	}
 
 	private static void tapSkin(int _iSkin) { tap(810, 100 + 64 * _iSkin + 32); }
@@ -79,9 +75,7 @@ public class J27ShopOnGUITest : GameTest
 
 	private void boot(int _iStars)
 	{
-		Engine.SceneLoader = s => { if (s == "Shop") shopScene(); else Scenes.create(s); };
-		Application.LoadLevel("StartScreen");
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 600));
+		bootToStartMenu(s => { if (s == "Shop") shopScene(); else Scenes.create(s); });
 		PlayerProfile.m_arraySaveDataLevel[0].m_iHighscore = _iStars;
 		PlayerProfile.m_iStars = _iStars;
 		openShop();
@@ -103,7 +97,7 @@ public class J27ShopOnGUITest : GameTest
 		tapYes();
 		Assert.Equal(3, m_guiShop.m_iPlayerCash);
 		Assert.Equal(0, PlayerProfile.m_arrayIntPrice[1]);
-		Assert.Equal("buy", PlayerProfile.m_buttonClickSound.m_audioSource.lastOneShotClip.name);
+		Assert.Equal("buy", clickSound().lastOneShotClip.name);
 
 		tapCapsule(1);
 		tapPreset(4);	// blue
@@ -133,7 +127,7 @@ public class J27ShopOnGUITest : GameTest
 	public void skinLockedByProgressOrTooDearIsRefusedAndLeavingAsksToSave()
 	{
 		boot(3);
-		AudioSource audio = PlayerProfile.m_buttonClickSound.m_audioSource;
+		AudioSource audio = clickSound();
 		tapSkin(2);	// needs two skins unlocked
 		Assert.Equal("error", audio.lastOneShotClip.name);
 		Assert.Equal(0, m_guiShop.iSelectedPattern);

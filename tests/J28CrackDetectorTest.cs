@@ -6,8 +6,8 @@ public class J28CrackDetectorTest : GameTest
 {
 	private void startScene()
 	{
-		PlayerProfile.m_loadingHandler = make<LoadingHandler>("LoadingHandler");
-		make<CrackDetector>("CrackDetector");
+		PlayerProfile.m_loadingHandler = Scenes.make<LoadingHandler>("LoadingHandler");
+		Scenes.make<CrackDetector>("CrackDetector");
 		Engine.Frames(3);
 	}
 

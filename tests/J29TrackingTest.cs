@@ -10,7 +10,7 @@ public class J29TrackingTest : GameTest
 		MenuStrings.bReadLocalizedStrings("German");
 		PlayerPrefs.SetFloat("playTime", 42f);
 		PlayerProfile.m_arrayIntLevelProgress = new int[] { 7, 50 };
-		Tracking tracking = make<Tracking>("Tracking");
+		Tracking tracking = Scenes.make<Tracking>("Tracking");
 		tracking.track();
 		Engine.Frames(1);
 

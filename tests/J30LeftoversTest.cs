@@ -8,8 +8,8 @@ public class J30LeftoversTest : GameTest
 	public void debugAidsToggleWindBlowHideTheCursorAndKeepTraces()
 	{
 		GameObject goWindBlow = new GameObject("DynamicWindBlow");
-		make<ToggleDynamicWindBlow>("Toggle", t => t.m_goDynamicWindBlow = goWindBlow);
-		make<CustomMouseCursor>("Cursor", c => c.m_texCursor = new Texture2D(16, 16));
+		Scenes.make<ToggleDynamicWindBlow>("Toggle", t => t.m_goDynamicWindBlow = goWindBlow);
+		Scenes.make<CustomMouseCursor>("Cursor", c => c.m_texCursor = new Texture2D(16, 16));
 		Engine.SetKey(KeyCode.L, true);
 		Engine.Frames(1);
 		Assert.False(goWindBlow.activeSelf);

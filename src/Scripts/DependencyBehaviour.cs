@@ -4,7 +4,6 @@ using System.Collections.Generic;
 // a behaviour that acts (OnAct) once a frame, after the behaviours it depends on have acted that frame
 public class DependencyBehaviour : MonoBehaviour
 {
-	private static List<DependencyBehaviour> s_listBehaviours = new List<DependencyBehaviour>();
 	private static bool s_bNewFrame;
 	private static int s_iFrame;
 
@@ -39,10 +38,6 @@ public class DependencyBehaviour : MonoBehaviour
 	{
 		m_v3FixedPosition = transform.position;
 		m_quatFixedRotation = transform.rotation;
-		if(!s_listBehaviours.Contains(this))
-		{
-			s_listBehaviours.Add(this);
-		}
 	}
 
 	public virtual void OnAct()
@@ -55,18 +50,13 @@ public class DependencyBehaviour : MonoBehaviour
 		s_bNewFrame = true;
 	}
 
-	// the first behaviour to come here in a frame lets all registered ones act, each after its dependencies
+	// the first behaviour to come here in a frame counts the frame; each acts after its dependencies
 	private void LateUpdate()
 	{
 		if(s_bNewFrame)
 		{
 			s_bNewFrame = false;
 			++s_iFrame;
-			DependencyBehaviour[] arBehaviours = s_listBehaviours.ToArray();
-			for(int i = 0; i < arBehaviours.Length; i++)
-			{
-				arBehaviours[i].act();
-			}
 		}
 		act();
 	}
@@ -88,10 +78,5 @@ public class DependencyBehaviour : MonoBehaviour
 		m_iFrameActed = s_iFrame;
 		m_bActing = false;
 		OnAct();
-	}
-
-	protected virtual void OnDestroy()
-	{
-		s_listBehaviours.Remove(this);
 	}
 }

@@ -30,7 +30,7 @@ public class UIButton : UIButtonColor
 		{
 			if (mNormalSprite == null)
 			{
-				UISprite sprite = target.GetComponent<UISprite>();
+				UISprite sprite = GetComponent<UISprite>();
 				if (sprite != null) mNormalSprite = sprite.spriteName;
 			}
 			return mNormalSprite;
@@ -38,7 +38,7 @@ public class UIButton : UIButtonColor
 		set
 		{
 			mNormalSprite = value;
-			UISprite sprite = target.GetComponent<UISprite>();
+			UISprite sprite = GetComponent<UISprite>();
 			if (sprite != null) sprite.spriteName = value;
 		}
 	}

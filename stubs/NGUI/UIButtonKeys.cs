@@ -12,20 +12,10 @@ public class UIButtonKeys : MonoBehaviour
 		Right,
 	}
 
-	public bool startsSelected = false;
 	public UIButtonKeys selectOnUp;
 	public UIButtonKeys selectOnDown;
 	public UIButtonKeys selectOnLeft;
 	public UIButtonKeys selectOnRight;
-
-	protected virtual void Start()
-	{
-		if (startsSelected && (UICamera.selectedObject == null || !UICamera.selectedObject.activeInHierarchy))
-		{
-			UICamera.currentScheme = UICamera.ControlScheme.Controller;
-			UICamera.selectedObject = gameObject;
-		}
-	}
 
 	// message sent by UICamera to the selected object
 	protected virtual void OnKey(KeyCode key)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
-	public float springStrength = 8f;
+	const float c_fSpringStrength = 8f;
 	GameObject mCenteredObject;
 
 	public GameObject centeredObject { get { return mCenteredObject; } }
@@ -24,6 +24,6 @@ public class UICenterOnChild : MonoBehaviour
 			if (!scrollView.canMoveVertically) pos.y = transPanel.localPosition.y;
 		}
 		pos.z = transPanel.localPosition.z;
-		SpringPanel.Begin(panel.cachedGameObject, pos, springStrength);
+		SpringPanel.Begin(panel.cachedGameObject, pos, c_fSpringStrength);
 	}
 }

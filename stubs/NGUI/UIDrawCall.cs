@@ -1,7 +1,5 @@
 // Replacement for NGUI's UIDrawCall (UI package): only its Clipping modes are used.
-using UnityEngine;
-
-public class UIDrawCall : MonoBehaviour
+public class UIDrawCall
 {
 	public enum Clipping
 	{

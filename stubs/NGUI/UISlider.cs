@@ -1,7 +1,7 @@
 // Replacement for NGUI's UISlider (UI package): keeps its value between 0 and 1.
 using UnityEngine;
 
-public class UISlider : UIWidgetContainer
+public class UISlider : MonoBehaviour
 {
 	[SerializeField] float mValue = 1f;
 

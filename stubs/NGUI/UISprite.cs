@@ -1,5 +1,5 @@
 // Replacement for NGUI's UISprite (UI package): a widget showing one sprite of an atlas, by name.
-public class UISprite : UIBasicSprite
+public class UISprite : UIWidget
 {
 	public UIAtlas atlas;
 	public string spriteName;

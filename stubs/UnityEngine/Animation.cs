@@ -30,7 +30,7 @@ namespace UnityEngine
 			if (state == null)
 			{
 				state = new AnimationState { name = newName };
-				m_listStates = new List<AnimationState>(m_listStates) { state };
+				m_listStates.Add(state);
 			}
 			state.clip = clip;
 		}
@@ -49,9 +49,8 @@ namespace UnityEngine
 		{
 			while (m_listQueued.Count > 0 && !anyRunning())
 			{
-				string strNext = m_listQueued[0];
-				m_listQueued = m_listQueued.GetRange(1, m_listQueued.Count - 1);
-				start(strNext, true);
+				start(m_listQueued[0], true);
+				m_listQueued.RemoveAt(0);
 			}
 		}
 
@@ -67,12 +66,7 @@ namespace UnityEngine
 
 		private bool start(string strName, bool bStopOthers)
 		{
-			AnimationState stateNew = strName != null ? find(strName) : null;
-			if (stateNew == null && strName == null && clip != null)
-			{
-				AddClip(clip, clip.name);
-				stateNew = find(clip.name);
-			}
+			AnimationState stateNew = find(strName);
 			if (stateNew == null)
 				return false;
 			if (bStopOthers)
@@ -94,15 +88,18 @@ namespace UnityEngine
 			}
 		}
 
+		// the default clip
 		public bool Play()
 		{
-			m_listQueued = new List<string>();
-			return start(null, true);
+			if (clip == null)
+				return false;
+			AddClip(clip, clip.name);
+			return Play(clip.name);
 		}
 
 		public bool Play(string animation)
 		{
-			m_listQueued = new List<string>();
+			m_listQueued.Clear();
 			return start(animation, true);
 		}
 
@@ -121,14 +118,14 @@ namespace UnityEngine
 			AnimationState state = find(animation);
 			if (state == null)
 				return null;
-			m_listQueued = new List<string>(m_listQueued) { animation };
+			m_listQueued.Add(animation);
 			advanceQueue();
 			return state;
 		}
 
 		public void Stop()
 		{
-			m_listQueued = new List<string>();
+			m_listQueued.Clear();
 			foreach (AnimationState state in m_listStates)
 				state.m_bPlaying = false;
 		}

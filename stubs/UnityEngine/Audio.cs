@@ -21,21 +21,20 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool loop;
 		private bool m_bPlaying;
 		private float m_fStartTime;
 		// what PlayOneShot was last given and how often, for hosts and tests
 		public AudioClip lastOneShotClip;
 		public int oneShotCount;
 
-		// true after Play until Stop, or until the clip's length has passed in game time (unless loop)
+		// true after Play until Stop, or until the clip's length has passed in game time
 		public bool isPlaying
 		{
 			get
 			{
 				if (!m_bPlaying || clip == null)
 					return false;
-				if (!loop && (Time.time - m_fStartTime) * Mathf.Abs(pitch) >= clip.length)
+				if ((Time.time - m_fStartTime) * Mathf.Abs(pitch) >= clip.length)
 					m_bPlaying = false;
 				return m_bPlaying;
 			}

@@ -13,7 +13,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 center { get { return m_v3Center; } }
-		public Vector3 extents { get { return m_v3Extents; } }
 		public Vector3 size { get { return m_v3Extents * 2f; } }
 		public Vector3 min { get { return m_v3Center - m_v3Extents; } }
 		public Vector3 max { get { return m_v3Center + m_v3Extents; } }
@@ -33,6 +32,21 @@ namespace UnityEngine
 		public void Encapsulate(Vector3 point)
 		{
 			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+		}
+
+		// corner i (0..7) of the box, one bit per axis
+		internal Vector3 corner(int i)
+		{
+			return m_v3Center + Vector3.Scale(new Vector3((i & 1) == 0 ? -1f : 1f, (i & 2) == 0 ? -1f : 1f, (i & 4) == 0 ? -1f : 1f), m_v3Extents);
+		}
+
+		// the world box around this box given in the transform's local space
+		internal Bounds transformedBy(Transform trans)
+		{
+			Bounds b = new Bounds(trans.TransformPoint(m_v3Center), Vector3.zero);
+			for (int i = 0; i < 8; i++)
+				b.Encapsulate(trans.TransformPoint(corner(i)));
+			return b;
 		}
 	}
 }

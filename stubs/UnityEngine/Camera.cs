@@ -16,18 +16,13 @@ namespace UnityEngine
 		{
 			get
 			{
-				Camera camFirst = null;
 				foreach (Object obj in Object.FindObjectsOfType(typeof(Camera)))
 				{
 					Camera cam = (Camera)obj;
-					if (!cam.enabled || !cam.gameObject.activeInHierarchy)
-						continue;
-					if (cam.gameObject.tag == "MainCamera")
+					if (cam.enabled && cam.gameObject.activeInHierarchy && cam.gameObject.tag == "MainCamera")
 						return cam;
-					if (camFirst == null)
-						camFirst = cam;
 				}
-				return camFirst;
+				return null;
 			}
 		}
 

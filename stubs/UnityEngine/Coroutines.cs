@@ -1,4 +1,4 @@
-// Stands in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, AsyncOperation.
+// Stands in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate.
 using System.Collections;
 
 namespace UnityEngine
@@ -33,10 +33,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
-	public class AsyncOperation : YieldInstruction
 	{
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Debug: messages go to Engine.Log (and the console while Engine.Echo); isDebugBuild from env BRABETIA_DEBUG_BUILD.
+// Stands in for UnityEngine.Debug: messages go to Engine.Log; isDebugBuild from env BRABETIA_DEBUG_BUILD.
 namespace UnityEngine
 {
 	public static class Debug
@@ -12,17 +12,17 @@ namespace UnityEngine
 
 		public static void Log(object message, Object context = null)
 		{
-			Engine.AddLog(Text(message));
+			Engine.Log.Add(Text(message));
 		}
 
 		public static void LogWarning(object message, Object context = null)
 		{
-			Engine.AddLog("Warning: " + Text(message));
+			Engine.Log.Add("Warning: " + Text(message));
 		}
 
 		public static void LogError(object message, Object context = null)
 		{
-			Engine.AddLog("Error: " + Text(message));
+			Engine.Log.Add("Error: " + Text(message));
 		}
 	}
 }

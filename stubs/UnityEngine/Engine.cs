@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static float FrameDeltaTime = 0.02f;
-		public static bool Echo;
 
 		internal static readonly List<GameObject> s_listObjects = new List<GameObject>();
 		internal static readonly List<Object> s_listDestroy = new List<Object>();
@@ -223,17 +222,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void Report(Exception ex)
+		static void Report(Exception ex)
 		{
 			Exceptions.Add(ex);
-			AddLog("Exception: " + ex);
-		}
-
-		internal static void AddLog(string s)
-		{
-			Log.Add(s);
-			if (Echo)
-				Console.WriteLine(s);
+			Log.Add("Exception: " + ex);
 		}
 
 		// brings a behaviour's Awake / OnEnable / OnDisable up to date with its object's state (as Unity does on activation)
@@ -255,7 +247,7 @@ namespace UnityEngine
 				mb.m_bAwoken = true;
 				Message(mb, "Awake", null);
 			}
-			bool bLive = mb.gameObject.IsLive && !mb.m_bDestroyed;
+			bool bLive = mb.gameObject.IsLive;
 			if (bLive && mb.m_bEnabled && !mb.m_bOnEnabled)
 			{
 				mb.m_bOnEnabled = true;
@@ -270,7 +262,7 @@ namespace UnityEngine
 				StopCoroutines(mb);
 		}
 
-		internal static void DestroyPending()
+		static void DestroyPending()
 		{
 			while (s_listDestroy.Count > 0)
 			{

@@ -26,7 +26,6 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0,
 		HideAndDontSave = 13,
 		DontUnloadUnusedAsset = 32
 	}
@@ -41,12 +40,10 @@ namespace UnityEngine
 
 	public enum iPhoneGeneration
 	{
-		Unknown = 0
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Return = 13,
 		L = 108,
 		KeypadEnter = 271,
@@ -71,13 +68,11 @@ namespace UnityEngine
 
 	public enum ScaleMode
 	{
-		StretchToFill = 0,
 		ScaleToFit = 2
 	}
 
 	public enum ScreenOrientation
 	{
-		Unknown = 0,
 		Portrait = 1,
 		PortraitUpsideDown = 2,
 		LandscapeLeft = 3,

@@ -36,7 +36,6 @@ namespace UnityEngine
 		public GUIStyleState hover = new GUIStyleState();
 		public RectOffset overflow = new RectOffset();
 		public Font font;
-		public int fontSize;
 		public ImagePosition imagePosition = ImagePosition.ImageLeft;
 		public TextAnchor alignment = TextAnchor.UpperLeft;
 		public TextClipping clipping = TextClipping.Overflow;
@@ -56,7 +55,6 @@ namespace UnityEngine
 			hover = new GUIStyleState { background = other.hover.background, textColor = other.hover.textColor };
 			overflow = new RectOffset(other.overflow.left, other.overflow.right, other.overflow.top, other.overflow.bottom);
 			font = other.font;
-			fontSize = other.fontSize;
 			imagePosition = other.imagePosition;
 			alignment = other.alignment;
 			clipping = other.clipping;
@@ -67,12 +65,12 @@ namespace UnityEngine
 			fixedHeight = other.fixedHeight;
 		}
 
-		// approximate text metrics: a line is fontSize high, a character half of it wide (fontSize 0 = the default 13)
+		// approximate text metrics: a line is the default 13 pixels high, a character half of it wide
 		public float CalcHeight(GUIContent content, float width)
 		{
 			if (fixedHeight > 0f)
 				return fixedHeight;
-			float fSize = fontSize > 0 ? fontSize : 13f;
+			float fSize = 13f;
 			float fCharWidth = fSize * 0.5f;
 			int iLines = 0;
 			foreach (string strLine in (content.text ?? string.Empty).Split('\n'))

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Input and Touch: mouse, touches, keys and axes fed by the host through Engine.Set*; Down/Up are edges between frames.
+// Stands in for UnityEngine.Input and Touch: mouse, touches, keys and axes fed by the host through Engine.Set*; Down/Up are edges between frames, a touch's delta is its move.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -42,9 +42,15 @@ namespace UnityEngine
 				s_setKeys.Remove(key);
 		}
 
+		// a touch that moves gets its delta from the same finger's last position
 		internal static void SetTouches(Touch[] arrTouches)
 		{
+			Touch[] arrLast = s_arrTouches;
 			s_arrTouches = (Touch[])arrTouches.Clone();
+			for (int i = 0; i < s_arrTouches.Length; i++)
+				foreach (Touch t in arrLast)
+					if (t.fingerId == s_arrTouches[i].fingerId && s_arrTouches[i].phase != TouchPhase.Began)
+						s_arrTouches[i].deltaPosition = s_arrTouches[i].position - t.position;
 		}
 
 		internal static void BeginFrame()
@@ -119,6 +125,6 @@ namespace UnityEngine
 		public int fingerId { get; private set; }
 		public Vector2 position { get; private set; }
 		public TouchPhase phase { get; private set; }
-		public Vector2 deltaPosition { get; set; }
+		public Vector2 deltaPosition { get; internal set; }
 	}
 }

@@ -94,7 +94,7 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c))
 						list.Add(c);
 			}
-			Array arr = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), list.Count);
+			Array arr = Array.CreateInstance(type, list.Count);
 			for (int i = 0; i < list.Count; i++)
 				arr.SetValue(list[i], i);
 			return (Object[])arr;
@@ -107,12 +107,6 @@ namespace UnityEngine
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
 			Component comp = original as Component;
-			if (go == null && comp == null)
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.m_strName = original.m_strName + "(Clone)";
-				return copy;
-			}
 			Dictionary<object, object> dictMap = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject goNew = CloneHierarchy(go ?? comp.gameObject, null, dictMap);
 			goNew.m_strName += "(Clone)";

@@ -22,22 +22,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-
-		internal virtual Bounds worldBounds()
-		{
-			return boundsOfLocalBox(Vector3.zero, Vector3.one);
-		}
-
-		internal Bounds boundsOfLocalBox(Vector3 v3Center, Vector3 v3Size)
-		{
-			Bounds b = new Bounds(transform.TransformPoint(v3Center), Vector3.zero);
-			for (int i = 0; i < 8; i++)
-			{
-				Vector3 v3Corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-				b.Encapsulate(transform.TransformPoint(v3Center + Vector3.Scale(v3Corner, v3Size)));
-			}
-			return b;
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -45,9 +29,9 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
-		internal override Bounds worldBounds()
+		internal Bounds worldBounds()
 		{
-			return boundsOfLocalBox(center, size);
+			return new Bounds(center, size).transformedBy(transform);
 		}
 	}
 
@@ -55,11 +39,6 @@ namespace UnityEngine
 	{
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
-
-		internal override Bounds worldBounds()
-		{
-			return boundsOfLocalBox(center, Vector3.one * (radius * 2f));
-		}
 	}
 
 	public struct RaycastHit
@@ -183,7 +162,7 @@ namespace UnityEngine
 				SphereCollider sphere = col as SphereCollider;
 				bool bThis = sphere != null
 					? castSphere(col.transform.TransformPoint(sphere.center), sphere.radius * maxAbs(col.transform.lossyScale) + fRadius, v3Origin, v3Dir, out fDist, out v3Normal)
-					: castBox(col.worldBounds(), v3Origin, v3Dir, fRadius, out fDist, out v3Normal);
+					: castBox(((BoxCollider)col).worldBounds(), v3Origin, v3Dir, fRadius, out fDist, out v3Normal);
 				if (bThis && fDist <= fMaxDistance && (!bHit || fDist < hitInfo.distance))
 				{
 					bHit = true;
@@ -230,7 +209,7 @@ namespace UnityEngine
 						list.Add(col);
 					continue;
 				}
-				Bounds b = col.worldBounds();
+				Bounds b = ((BoxCollider)col).worldBounds();
 				Vector3 v3Closest = Vector3.Min(Vector3.Max(position, b.min), b.max);
 				if ((v3Closest - position).sqrMagnitude <= radius * radius)
 					list.Add(col);

@@ -70,13 +70,7 @@ namespace UnityEngine
 				MeshFilter filter = GetComponent<MeshFilter>();
 				Mesh mesh = filter != null ? filter.sharedMesh : null;
 				Bounds bLocal = mesh != null && mesh.vertices.Length > 0 ? mesh.localBounds() : new Bounds(Vector3.zero, Vector3.one);
-				Bounds b = new Bounds(transform.TransformPoint(bLocal.center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-				{
-					Vector3 v3Corner = new Vector3((i & 1) == 0 ? -1f : 1f, (i & 2) == 0 ? -1f : 1f, (i & 4) == 0 ? -1f : 1f);
-					b.Encapsulate(transform.TransformPoint(bLocal.center + Vector3.Scale(v3Corner, bLocal.extents)));
-				}
-				return b;
+				return bLocal.transformedBy(transform);
 			}
 		}
 
@@ -93,7 +87,7 @@ namespace UnityEngine
 				Vector2 v2Min = Vector2.zero, v2Max = Vector2.zero;
 				for (int i = 0; i < 9; i++)
 				{
-					Vector3 v3Corner = i == 8 ? b.center : b.center + Vector3.Scale(new Vector3((i & 1) == 0 ? -1f : 1f, (i & 2) == 0 ? -1f : 1f, (i & 4) == 0 ? -1f : 1f), b.extents);
+					Vector3 v3Corner = i == 8 ? b.center : b.corner(i);
 					Vector3 v3View = cam.WorldToViewportPoint(v3Corner);
 					if (v3View.z < cam.nearClipPlane)
 						continue;

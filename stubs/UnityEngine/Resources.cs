@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> s_dictAdded = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Object> s_dictFiles = new Dictionary<string, Object>();
 		static readonly string[] s_arrTextExt = { ".txt", ".xml", ".bytes", ".json" };
-		static readonly string[] s_arrImageExt = { ".png", ".jpg" };
 		static string s_strRoot;
 		static string[] s_arrFolders;
 
@@ -41,9 +40,7 @@ namespace UnityEngine
 					if ((obj = FromFile(path, strExt, false)) != null)
 						return obj;
 			if (systemTypeInstance.IsAssignableFrom(typeof(Texture2D)))
-				foreach (string strExt in s_arrImageExt)
-					if ((obj = FromFile(path, strExt, true)) != null)
-						return obj;
+				return FromFile(path, ".png", true);
 			return null;
 		}
 
@@ -85,9 +82,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static AsyncOperation UnloadUnusedAssets()
+		public static void UnloadUnusedAssets()
 		{
-			return new AsyncOperation();
 		}
 	}
 

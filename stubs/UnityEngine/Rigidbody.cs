@@ -41,11 +41,6 @@ namespace UnityEngine
 				m_v3Force += force;
 		}
 
-		public void AddTorque(Vector3 torque)
-		{
-			AddTorque(torque, ForceMode.Force);
-		}
-
 		// the inertia is taken as the mass
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
@@ -61,7 +56,7 @@ namespace UnityEngine
 
 		public void AddRelativeTorque(Vector3 torque)
 		{
-			AddTorque(transform.rotation * torque);
+			AddTorque(transform.rotation * torque, ForceMode.Force);
 		}
 
 		public void MovePosition(Vector3 position)

@@ -13,8 +13,7 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IAchievement
 	{
-		string id { get; set; }
-		double percentCompleted { get; set; }
+		string id { get; }
 		bool completed { get; }
 		DateTime lastReportedDate { get; }
 	}
@@ -36,7 +35,7 @@ namespace UnityEngine.SocialPlatforms
 		public ILocalUser localUser { get { return m_localUser; } }
 
 		// keeps the highest progress reported per id, dated when it rose
-		public virtual void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			Achievement achievement;
 			if (!m_dictAchievements.TryGetValue(achievementID, out achievement))
@@ -52,14 +51,14 @@ namespace UnityEngine.SocialPlatforms
 			if (callback != null) callback(true);
 		}
 
-		public virtual void LoadAchievements(Action<IAchievement[]> callback)
+		public void LoadAchievements(Action<IAchievement[]> callback)
 		{
 			List<IAchievement> list = new List<IAchievement>();
 			foreach (Achievement achievement in m_dictAchievements.Values) list.Add(achievement.Copy());
 			if (callback != null) callback(list.ToArray());
 		}
 
-		public virtual void ShowAchievementsUI()
+		public void ShowAchievementsUI()
 		{
 			Debug.Log("Social: ShowAchievementsUI (" + m_dictAchievements.Count + " achievements reported)");
 		}
@@ -103,7 +102,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 			this.id = id;
 		}
 
-		public string id { get; set; }
+		public string id { get; private set; }
 		public double percentCompleted { get; set; }
 		public bool completed { get { return percentCompleted >= 100.0; } }
 		public DateTime lastReportedDate { get { return m_lastReportedDate; } }

@@ -41,7 +41,7 @@ namespace UnityEngine
 
 		private static float q(float f)
 		{
-			return (float)Math.Round(Mathf.Clamp01(f) * 255f) / 255f;
+			return b(f) / 255f;
 		}
 
 		private static byte b(float f)

@@ -35,7 +35,7 @@ namespace UnityEngine
 				float fLen = Mathf.Sqrt(Quaternion.Dot(value, value));
 				if (fLen > 1E-6f)
 					value = new Quaternion(value.x / fLen, value.y / fLen, value.z / fLen, value.w / fLen);
-				m_quatRot = m_transParent == null ? value : Inverse(m_transParent.rotation) * value;
+				m_quatRot = m_transParent == null ? value : Quaternion.Inverse(m_transParent.rotation) * value;
 			}
 		}
 
@@ -47,7 +47,7 @@ namespace UnityEngine
 
 		public Vector3 lossyScale
 		{
-			get { return m_transParent == null ? m_v3Scale : Mul(m_transParent.lossyScale, m_v3Scale); }
+			get { return m_transParent == null ? m_v3Scale : Vector3.Scale(m_transParent.lossyScale, m_v3Scale); }
 		}
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
@@ -107,7 +107,7 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
-			Vector3 v = m_v3Pos + m_quatRot * Mul(m_v3Scale, position);
+			Vector3 v = m_v3Pos + m_quatRot * Vector3.Scale(m_v3Scale, position);
 			return m_transParent == null ? v : m_transParent.TransformPoint(v);
 		}
 
@@ -115,7 +115,7 @@ namespace UnityEngine
 		{
 			if (m_transParent != null)
 				position = m_transParent.InverseTransformPoint(position);
-			return Div(Inverse(m_quatRot) * (position - m_v3Pos), m_v3Scale);
+			return Div(Quaternion.Inverse(m_quatRot) * (position - m_v3Pos), m_v3Scale);
 		}
 
 		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
@@ -148,16 +148,6 @@ namespace UnityEngine
 			Vector3 v3Dir = worldPosition - position;
 			if (v3Dir.sqrMagnitude > 1e-12f)
 				rotation = Quaternion.LookRotation(v3Dir, Vector3.up);
-		}
-
-		static Quaternion Inverse(Quaternion q)
-		{
-			return new Quaternion(-q.x, -q.y, -q.z, q.w);
-		}
-
-		static Vector3 Mul(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
 		static Vector3 Div(Vector3 a, Vector3 b)

@@ -9,12 +9,9 @@ public enum GameLayer
 	Ground = 11,
 	Plant = 12,
 	Kite = 13,
-	Rain = 14,
 	Player = 16,
 	Enemy = 17,
 	BoltTarget = 18,
-	Hook = 19,
-	Twister = 20,
 	Wind = 21,
 	Damage = 24
 }

@@ -25,6 +25,7 @@ public static class InGameStats
 	public static void increseCollectedBonusCount()
 	{
 		++s_iCollectedBonusCount;
+		StarsManager.instance.updateStarsCollectedInterface();
 	}
 
 	// called when a level starts

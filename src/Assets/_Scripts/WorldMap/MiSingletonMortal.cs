@@ -18,7 +18,7 @@ public class MiSingletonMortal<T> : MonoBehaviour where T : MiSingletonMortal<T>
 		s_instance = (T)this;
 	}
 
-	protected virtual void OnDestroy()
+	private void OnDestroy()
 	{
 		if(s_instance == this)
 		{

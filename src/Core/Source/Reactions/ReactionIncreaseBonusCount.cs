@@ -5,7 +5,6 @@ public class ReactionIncreaseBonusCount : Reaction
 	public override void react()
 	{
 		InGameStats.increseCollectedBonusCount();
-		StarsManager.instance.updateStarsCollectedInterface();
 	}
 	
 }

@@ -40,29 +40,12 @@ public class ShopColorPicker : MonoBehaviour
 
 	private Color colorUnderPicker()
 	{
-		if(m_texPalette == null)
-		{
-			return Color.white;
-		}
 		Vector3 v3Pos = m_transPicker.localPosition;
 		float fU = Mathf.Clamp01(v3Pos.x / m_v2PaletteSize.x + 0.5f);
 		float fV = Mathf.Clamp01(v3Pos.y / m_v2PaletteSize.y + 0.5f);
 		Color color = m_texPalette.GetPixel(Mathf.RoundToInt(fU * (m_texPalette.width - 1)), Mathf.RoundToInt(fV * (m_texPalette.height - 1)));
 		color.a = 1f;
 		return color;
-	}
-
-	// NGUI: a drag on the palette moves the picker
-	private void OnDrag(Vector2 _v2Delta)
-	{
-		if(!m_bIsEnabled)
-		{
-			return;
-		}
-		Vector3 v3Pos = m_transPicker.localPosition;
-		v3Pos.x = Mathf.Clamp(v3Pos.x + _v2Delta.x, -m_v2PaletteSize.x * 0.5f, m_v2PaletteSize.x * 0.5f);
-		v3Pos.y = Mathf.Clamp(v3Pos.y + _v2Delta.y, -m_v2PaletteSize.y * 0.5f, m_v2PaletteSize.y * 0.5f);
-		m_transPicker.localPosition = v3Pos;
 	}
 
 	// a moved picker or slider colours and keeps the selected capsule

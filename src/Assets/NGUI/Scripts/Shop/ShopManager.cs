@@ -73,10 +73,7 @@ public class ShopManager : MonoBehaviour
 	public void setPlayerCash(int _iCash)
 	{
 		m_iPlayerCash = _iCash;
-		if(m_uiLblPlayerCash != null)
-		{
-			m_uiLblPlayerCash.text = m_iPlayerCash.ToString();
-		}
+		m_uiLblPlayerCash.text = m_iPlayerCash.ToString();
 	}
 
 	// the prices of the skins; with the progress they give each skin its lock status, skins just unlocked show it
@@ -89,7 +86,7 @@ public class ShopManager : MonoBehaviour
 		}
 		for(int i = 0; i < m_arSkins.Length && i < m_arIntPrice.Length; i++)
 		{
-			if(m_arIntSkinProgress != null && i < m_arIntSkinProgress.Length && m_arIntSkinProgress[i] > m_iPlayerProgress)
+			if(m_arIntSkinProgress[i] > m_iPlayerProgress)
 			{
 				m_arSkins[i].adaptToBuyStatus(ShopSelectBalloonSkin.LockStatus.Locked, m_arIntSkinProgress[i]);
 			}
@@ -238,7 +235,7 @@ public class ShopManager : MonoBehaviour
 	private void adaptSaveAndBuyButton()
 	{
 		int iIndex = m_shopCapsuleManager.iCurrentSkinIndex;
-		if(iIndex < 0 || m_goSaveButton == null || m_goBuyButton == null)
+		if(iIndex < 0)
 		{
 			return;
 		}
