@@ -229,17 +229,20 @@ public class J26ShopNGUITest : GameTest
 	{
 		bootToStartMenu(sceneLoader);
 		PlayerProfile.m_arraySaveDataLevel[0].m_iHighscore = 3;	// the stars are the levels' highscores
-		PlayerProfile.m_arraySaveDataLevel[1].m_iHighscore = 5;
-		PlayerProfile.m_iStars = 8;
+		PlayerProfile.m_arraySaveDataLevel[1].m_iHighscore = 12;
+		PlayerProfile.m_iStars = 15;
+		PlayerProfile.m_iSkinsUnlocked = 2;
 		openShop();
 		Assert.True(File.Exists(Path.Combine(m_strData, "SaveDataShop.sav")));
-		Assert.Equal("8", m_shop.m_lblCash.text);
+		Assert.Equal("15", m_shop.m_lblCash.text);
 
+		click(m_shop.m_arSkins[2]);	// two skins bought in one visit: each price is saved
+		click(m_shop.m_btnBuy);
 		click(m_shop.m_arSkins[1]);
 		Assert.True(m_shop.m_btnBuy.gameObject.activeSelf && !m_shop.m_btnSave.gameObject.activeSelf);
 		click(m_shop.m_btnBuy);
-		Assert.Equal("3", m_shop.m_lblCash.text);
-		Assert.Equal(0, PlayerProfile.m_arrayIntPrice[1]);
+		Assert.Equal("0", m_shop.m_lblCash.text);
+		Assert.Equal(new[] { 0, 0, 0 }, SaveLoad.Load<SaveDataPlayer>("PlayerProfile").m_arrayIntPrice.Take(3));
 		Assert.Equal(ShopSelectBalloonSkin.LockStatus.Unlocked, m_shop.m_arSkins[1].eBuyStatus);
 		Assert.True(m_shop.m_btnSave.gameObject.activeSelf);
 
@@ -264,6 +267,7 @@ public class J26ShopNGUITest : GameTest
 		Assert.Equal(Color.red, balloonColor(0));
 		Assert.Equal(Color.yellow, m_shop.m_rendBasket.materials[0].color);
 		Assert.Equal(ShopSelectBalloonSkin.LockStatus.Unlocked, m_shop.m_arSkins[1].eBuyStatus);
+		Assert.Equal(ShopSelectBalloonSkin.LockStatus.Unlocked, m_shop.m_arSkins[2].eBuyStatus);
 
 		assertPlayerWears(arBalloon, Color.yellow, Color.blue);
 		Assert.Empty(Engine.Exceptions);

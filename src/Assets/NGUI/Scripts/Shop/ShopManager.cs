@@ -220,6 +220,7 @@ public class ShopManager : MonoBehaviour
 			setPlayerCash(m_iPlayerCash - m_arIntPrice[iIndex]);
 			PlayerProfile.m_iStars -= m_arIntPrice[iIndex];
 			m_arIntPrice[iIndex] = 0;
+			PlayerProfile.m_arrayIntPrice[iIndex] = 0;
 			PlayerProfile.saveToDisc();
 			m_arSkins[iIndex].buy();
 			adaptSaveAndBuyButton();
