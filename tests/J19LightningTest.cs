@@ -88,6 +88,7 @@ public class J19LightningTest : GameTest
 		boxAt<ReactOnBolt>("InTheWay", new Vector3(3f, -120f, 0f), Vector3.one * 4f, 0, r => r.m_arrayReactions = new Reaction[] { probeHit });
 		boxAt<ReactOnBolt>("Aside", new Vector3(60f, -120f, 0f), Vector3.one * 4f, 0, r => r.m_arrayReactions = new Reaction[] { probeMiss });
 		boxAt<BoltTarget>("Target", new Vector3(2f, -150f, 0f), Vector3.one * 4f, (int)GameLayer.BoltTarget);
+		boxAt<BoltTarget>("HigherTarget", new Vector3(-3f, -90f, 0f), Vector3.one * 4f, (int)GameLayer.BoltTarget);
 		ReactionBolt bolt = Scenes.make<ReactionBolt>("Cloud", r => r.transform.position = new Vector3(0f, -50f, 0f));
 		physics();
 		Engine.Frame();
@@ -103,8 +104,9 @@ public class J19LightningTest : GameTest
 		Assert.True(listPieces.Count > 30);
 		Assert.Contains(listPieces, t => t.position.y < -170f);
 		Assert.Contains(listPieces, t => t.position.y > -50f && t.position.y < -10f);
-		// a branch reaches down to the bolt target beside the main line
-		Assert.Contains(listPieces, t => Vector3.Distance(t.position - t.forward * t.localScale.z / 2f, new Vector3(2f, -150f, 0f)) < 0.01f);
+		// a branch reaches down to each bolt target beside the main line
+		foreach (Vector3 v3Target in new[] { new Vector3(2f, -150f, 0f), new Vector3(-3f, -90f, 0f) })
+			Assert.Contains(listPieces, t => Vector3.Distance(t.position - t.forward * t.localScale.z / 2f, v3Target) < 0.01f);
 
 		// a second strike while the bolt lives waits, then strikes once the lightning is free
 		bolt.react();
