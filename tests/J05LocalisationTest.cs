@@ -63,6 +63,7 @@ public class J05LocalisationTest : GameTest
 			Assert.Equal("de", button.m_uiSprite.spriteName);
 			Assert.Equal("German", PlayerProfile.m_strLanguage);
 			Assert.Equal("de\\n10", label.GetComponent<UILabel>().text);
+			Engine.Frame();
 			Assert.Equal("German", SaveLoad.Load<SaveDataPlayer>("PlayerProfile").m_strLanguage);
 			Assert.Empty(Engine.Exceptions);
 		});

@@ -50,6 +50,7 @@ public class J07PlayerProfileTest : GameTest
 		PlayerProfile.m_arrayIntLevelProgress[0] = 2;
 		PlayerProfile.unlockLevel("level_00_10");
 		PlayerProfile.saveToDisc();
+		Engine.Frames(2);	// the cloud answers the load, then the save
 
 		ProfileHost.restart();
 		Assert.DoesNotContain("create new Player Profile", Engine.Log);

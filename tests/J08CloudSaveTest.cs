@@ -30,6 +30,7 @@ public class J08CloudSaveTest : GameTest
 		PlayerProfile.m_arrayIntPrice[2] = 0;
 
 		Scenes.make<CloudSynch>("CloudSynch");
+		Engine.Frames(3);
 		Assert.Empty(Engine.Exceptions);
 		Assert.False(CloudActivity.bIsActive());
 		SaveDataPlayer saveLocalFile = SaveLoad.Load<SaveDataPlayer>("PlayerProfile");
@@ -104,6 +105,7 @@ public class J08CloudSaveTest : GameTest
 
 		// saving fills the empty slot
 		PlayerProfile.saveToDisc();
+		Engine.Frames(2);
 		Assert.Equal(4, ProfileHost.data(File.ReadAllBytes(s_strSlot)).m_iSkinsUnlocked);
 
 		// another device saved meanwhile: a save meets the conflict and merges, in memory and in the slot
@@ -111,11 +113,14 @@ public class J08CloudSaveTest : GameTest
 		saveOther.m_iTotalWind = 300;
 		writeCloud(saveOther);
 		GPGSSaveLoad.Save<SaveDataPlayer>(PlayerProfile.copyData(), "PlayerProfile");
+		Engine.Frame();
 		Assert.Equal(300, PlayerProfile.m_iTotalWind);
 		Assert.Equal(300, ProfileHost.data(File.ReadAllBytes(s_strSlot)).m_iTotalWind);
+		Assert.Equal(300, SaveLoad.Load<SaveDataPlayer>("PlayerProfile").m_iTotalWind);
 
 		// delete: the next start makes a new profile
 		GPGSSaveLoad.Delete<SaveDataPlayer>(null, "PlayerProfile");
+		Engine.Frame();
 		Assert.Null(SaveLoad.Load<SaveDataPlayer>("PlayerProfile"));
 		ProfileHost.restart();
 		Assert.Contains("create new Player Profile", Engine.Log);

@@ -4,6 +4,7 @@ using System.IO;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using UnityEngine.SocialPlatforms.Impl;
 
 namespace GooglePlayGames
 {
@@ -37,8 +38,13 @@ namespace GooglePlayGames
 			return Path.Combine(Application.persistentDataPath, "GooglePlayGames", "slot" + slot + ".bin");
 		}
 
-		// an empty slot loads unsuccessfully, so that the caller falls back to its local data
+		// an empty slot loads unsuccessfully, so that the caller falls back to its local data; the answer comes on the next frame
 		public void LoadState(int slot, OnStateLoadedListener listener)
+		{
+			DeviceAnswer.onNextFrame("LoadState", () => load(slot, listener));
+		}
+
+		void load(int slot, OnStateLoadedListener listener)
 		{
 			string strPath = SlotPath(slot);
 			byte[] data = File.Exists(strPath) ? File.ReadAllBytes(strPath) : null;
@@ -47,8 +53,13 @@ namespace GooglePlayGames
 			listener.OnStateLoaded(data != null, slot, data);
 		}
 
-		// bytes in the slot that this instance neither loaded nor wrote are a conflict the listener resolves
+		// bytes in the slot that this instance neither loaded nor wrote are a conflict the listener resolves; the answer comes on the next frame
 		public void UpdateState(int slot, byte[] data, OnStateLoadedListener listener)
+		{
+			DeviceAnswer.onNextFrame("UpdateState", () => update(slot, data, listener));
+		}
+
+		void update(int slot, byte[] data, OnStateLoadedListener listener)
 		{
 			string strPath = SlotPath(slot);
 			byte[] dataServer = File.Exists(strPath) ? File.ReadAllBytes(strPath) : null;

@@ -76,15 +76,21 @@ namespace UnityEngine.SocialPlatforms.Impl
 		// the answer comes on the next frame, as a device's sign-in does
 		public void Authenticate(Action<bool> callback)
 		{
-			GameObject go = new GameObject("SignIn");
-			Object.DontDestroyOnLoad(go);
-			go.AddComponent<SignIn>().m_callback = () => { m_bAuthenticated = true; if (callback != null) callback(true); };
+			DeviceAnswer.onNextFrame("SignIn", () => { m_bAuthenticated = true; if (callback != null) callback(true); });
 		}
 	}
 
-	internal class SignIn : MonoBehaviour
+	// a device's answer to a request: it runs on the next frame, after the caller has returned
+	internal class DeviceAnswer : MonoBehaviour
 	{
 		internal Action m_callback;
+
+		internal static void onNextFrame(string strName, Action callback)
+		{
+			GameObject go = new GameObject(strName);
+			Object.DontDestroyOnLoad(go);
+			go.AddComponent<DeviceAnswer>().m_callback = callback;
+		}
 
 		void Update()
 		{
