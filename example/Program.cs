@@ -41,7 +41,7 @@ public static class Scenes
 	private static void startScreen()
 	{
 		LoadingHandler loadingHandler = make<LoadingHandler>("LoadingHandler");
-		ButtonClickSound buttonClickSound = make<ButtonClickSound>("ButtonClickSound", s =>
+		ButtonClickSound buttonClickSound = make<ButtonClickSound>("SoundManager", s =>
 		{
 			s.gameObject.AddComponent<AudioSource>();
 			s.m_audioClick = clip("click", 0.2f);

@@ -63,6 +63,7 @@ public class J02StartMenuManagerTest : GameTest
 		PreserveMusic[] arMusic = (PreserveMusic[])Object.FindObjectsOfType(typeof(PreserveMusic));
 		Assert.Single(arMusic);
 		Assert.True(arMusic[0].m_audioSource.isPlaying);
+		Assert.Single(Object.FindObjectsOfType(typeof(ButtonClickSound)));
 	}
 
 	[Fact]

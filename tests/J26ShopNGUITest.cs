@@ -184,7 +184,7 @@ public class J26ShopNGUITest : GameTest
 	// the start without the boot chain: the profile as LoadPlayerProfile leaves it, the click sound and the loading handler
 	private void profile(int _iStars, int _iSkinsUnlocked)
 	{
-		PlayerProfile.m_buttonClickSound = Scenes.make<ButtonClickSound>("ButtonClickSound", s =>
+		PlayerProfile.m_buttonClickSound = Scenes.make<ButtonClickSound>("SoundManager", s =>
 		{
 			s.gameObject.AddComponent<AudioSource>();
 			s.m_audioClick = Scenes.clip("click", 0.2f);
