@@ -1,4 +1,4 @@
-// J28: the anti-crack check freezes the game while PlayerPrefs "opt" is "true"; only this test's own call sets it.
+// J28: the anti-crack check freezes the game while PlayerPrefs "opt" is "true" and its alert's button opens the buy page; only this test's own call sets it.
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +21,7 @@ public class J28CrackDetectorTest : GameTest
 
 		EtceteraAndroid.pressAlertButton(MenuStrings.strOkay);
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 10));
+		Assert.True(Engine.RunUntil(() => Engine.OpenedUrls.Contains(MenuStrings.strBuyAndroid), 100));	// a second of real time later
 		Time.timeScale = 1f;
 		Engine.Frames(2);
 		Assert.Equal(0f, Time.timeScale);

@@ -34,7 +34,10 @@ public class CrackDetector : MonoBehaviour {
 		m_bIsCrackAlert = false;
 	}
 	System.Collections.IEnumerator showWebPage() {
-		yield return new WaitForSeconds( 1.0f );
+		float fStartTime = Time.realtimeSinceStartup;
+		while( Time.realtimeSinceStartup - fStartTime < 1.0f ) { //real time: the game is frozen
+			yield return 0;
+		}
 		Application.OpenURL( MenuStrings.strBuyAndroid );
 	}
 }
