@@ -30,7 +30,7 @@ public class J08CloudSaveTest : GameTest
 		PlayerProfile.m_arrayIntPrice[2] = 0;
 
 		Scenes.make<CloudSynch>("CloudSynch");
-		Engine.Frames(3);
+		Engine.Frames(2);
 		Assert.Empty(Engine.Exceptions);
 		Assert.False(CloudActivity.bIsActive());
 		SaveDataPlayer saveLocalFile = SaveLoad.Load<SaveDataPlayer>("PlayerProfile");
