@@ -1,5 +1,6 @@
 // J7: the player profile saved to PlayerProfile.sav and loaded back by LoadPlayerProfile at the next start.
 using System.IO;
+using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
@@ -94,14 +95,49 @@ public class J07PlayerProfileTest : GameTest
 		Assert.Equal(MenuStrings.strVersion, PlayerProfile.m_strVersion);
 		Assert.Equal("level_00_07", PlayerProfile.m_strLastLevelWorldMap);
 
-		// saved before level progress per world existed: the progress of world 0 comes from m_iLevelProgress
+		// saved before level progress per world existed: the progress of world 0 comes from m_iLevelProgress;
+		// saved before the last two achievements existed: they are added, not reached
 		saveOld.m_arrayIntLevelProgress = null;
 		saveOld.m_iLevelProgress = 12;
 		saveOld.m_iLastLevel = 12;
+		System.Array.Resize(ref saveOld.m_arraySaveDataAchievements, 10);
+		saveOld.m_arraySaveDataAchievements[1].m_bAchieved = true;
 		SaveLoad.Save<SaveDataPlayer>(saveOld, "PlayerProfile", false);
 		ProfileHost.restart();
 		Assert.Equal(new int[] { 12, 50 }, PlayerProfile.m_arrayIntLevelProgress);
 		Assert.Equal("level_00_12", PlayerProfile.m_strLastLevelWorldMap);
+		Assert.Equal(12, PlayerProfile.m_arraySaveDataAchievements.Length);
+		Assert.True(PlayerProfile.m_arrayAchievements[1].bAchieved);
+		Assert.False(PlayerProfile.m_arrayAchievements[11].bAchieved);
+	}
+
+	[Fact]
+	public void theSerializableFormKeepsEveryMemberItWrites()
+	{
+		SaveDataPlayer save = new SaveDataPlayer();
+		save.m_arrayIntLevelProgress = new int[] { 7, 50 };
+		save.m_strLastLevelWorldMap = "level_00_06";
+		save.m_strLastLevelBonusMap = "level_01_47";
+		save.m_strVersion = "1.5";
+#pragma warning disable SYSLIB0050	// the member list that a formatter hands to ISerializable
+		SerializationInfo info = new SerializationInfo(typeof(SaveDataPlayer), new FormatterConverter());
+#pragma warning restore SYSLIB0050
+		save.GetObjectData(info, new StreamingContext());
+		SaveDataPlayer loaded = new SaveDataPlayer(info, new StreamingContext());
+		Assert.Equal(new int[] { 7, 50 }, loaded.m_arrayIntLevelProgress);
+		Assert.Equal("level_00_06", loaded.m_strLastLevelWorldMap);
+		Assert.Equal("level_01_47", loaded.m_strLastLevelBonusMap);
+		Assert.Equal("1.5", loaded.m_strVersion);
+	}
+
+	[Fact]
+	public void aSaveThatFailsKeepsTheLastFileAndSaysSo()
+	{
+		SaveDataPlayer save = new SaveDataPlayer();
+		save.m_iStars = 9;
+		SaveLoad.Save<SaveDataPlayer>(save, "PlayerProfile", false);
+		Assert.ThrowsAny<System.Exception>(() => SaveLoad.Save<object>(new Vector3(1f, 2f, 3f), "PlayerProfile", false));
+		Assert.Equal(9, SaveLoad.Load<SaveDataPlayer>("PlayerProfile").m_iStars);
 	}
 
 	[Fact]

@@ -166,6 +166,16 @@ public class LoadPlayerProfile : MonoBehaviour
             // expand other data arrays
             extendArray(ref _SaveDataPlayer.m_arrayIntLevelProgress, m_arrayIntLevelProgress);
         }
+		// check for new achievements
+		if (m_arrayAchievements.Length != _SaveDataPlayer.m_arraySaveDataAchievements.Length)
+		{
+			SaveDataAchievement[] arrayNewAchievements = new SaveDataAchievement[m_arrayAchievements.Length];
+			for (int i = 0; i < arrayNewAchievements.Length; ++i)
+			{
+				arrayNewAchievements[i] = new SaveDataAchievement();
+			}
+			extendArray(ref _SaveDataPlayer.m_arraySaveDataAchievements, arrayNewAchievements);
+		}
 		return _SaveDataPlayer;
 	}
 

@@ -45,7 +45,7 @@ public class SaveDataPlayer : IMergeable<SaveDataPlayer>, ISerializable
 			m_strVersion = (string)_info.GetValue("m_strVersion",typeof(string));
 		else
 			m_strVersion = "old";
-		if(_info.MemberCount > 18)
+		if(_info.MemberCount > 17)
 		{
 			Debug.Log("m_arrayIntLevelProgress loaded");
 			m_arrayIntLevelProgress = (int[])_info.GetValue("m_arrayIntLevelProgress",typeof(int[]));

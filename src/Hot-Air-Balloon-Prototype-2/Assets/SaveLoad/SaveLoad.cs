@@ -41,11 +41,10 @@ public static class SaveLoad
 		try
 		{
 			string strPath = strPathForFile(fileName);
+			// written beside the old file first, so that a failed save keeps the old one
+			string strTempPath = strPath + ".tmp";
 			
-			if(File.Exists(strPath))
-				File.Delete(strPath);
-			
-			stream = new FileStream(strPath, FileMode.Create, FileAccess.Write);
+			stream = new FileStream(strTempPath, FileMode.Create, FileAccess.Write);
 			
 			if(stream != null)
 			{
@@ -54,13 +53,17 @@ public static class SaveLoad
 				Debug.Log(fileName + " saved");
 			}
 			stream.Close();
+			
+			if(File.Exists(strPath))
+				File.Delete(strPath);
+			File.Move(strTempPath, strPath);
 		}
 		catch(System.Exception)
 		{
 			if(stream != null)
 				stream.Close();
 			
-		    return;
+		    throw;
 		}
 	
 		if(_bSaveCloud)
@@ -105,7 +108,15 @@ public static class SaveLoad
 				Type savedData = default(Type);
 				XmlSerializer deserializer = new XmlSerializer(typeof(Type));
 				Debug.Log("Deserialize");
-				savedData= (Type)deserializer.Deserialize(stream);
+				try
+				{
+					savedData= (Type)deserializer.Deserialize(stream);
+				}
+				catch
+				{
+					stream.Close();
+					throw;
+				}
 				Debug.Log("Close");
 				stream.Close();
 				Debug.Log("Finished");
