@@ -317,4 +317,24 @@ public class J11WorldMapTest : GameTest
 		Assert.Equal(button(10).transform.position.x, cam.transform.position.x, 1);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void anAreaOfOtherThanTenLevelsZoomsOverItsOwnButtons()
+	{
+		bootWithLevelsPlayed(7, 30);
+		Engine.SceneLoader = s => { createScene(s); if (s == "WorldMap") twoAreaMap(); };
+		Application.LoadLevel("WorldMap");
+		Engine.Frames(2);
+
+		// areas of 8, 6 and 6 levels: the 8th level played opens area 1, buttons 8 to 13 (x 15 to 45)
+		LevelOrder.instance.m_arIntAreaLength = new int[] { 8, 6, 6 };
+		PlayerProfile.m_arrayIntLevelProgress[0] = 8;
+		PlayerProfile.setLastLevel(7);
+		Application.LoadLevel("WorldMap");
+		Engine.Frames(2);
+		MapCamController cam = MapCamController.s_instance;
+		Assert.True(Engine.RunUntil(() => cam.eCamMode == MiCamController.enumMode.userControlls, 200));
+		Assert.Equal(30f, cam.transform.position.x, 0);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

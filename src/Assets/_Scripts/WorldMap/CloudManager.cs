@@ -62,10 +62,14 @@ public class CloudManager : MiSingletonMortal<CloudManager> {
 		MapCamController.s_instance.stopCam();
 		yield return new WaitForSeconds(_fDelay);
 
-		int iStartIndex = m_iArea*10;
-		MapButtonNGUI[] arMapButtons = DrawMapButtonLines.instance.m_listMapButtons.GetRange(iStartIndex, 10).ToArray();
+		int iStartIndex = 0;
+		for(int i = 0; i < m_iArea; ++i)
+		{
+			iStartIndex += LevelOrder.instance.m_arIntAreaLength[i];
+		}
+		MapButtonNGUI[] arMapButtons = DrawMapButtonLines.instance.m_listMapButtons.GetRange(iStartIndex, LevelOrder.instance.m_arIntAreaLength[m_iArea]).ToArray();
 
-		Transform[] arTrans = new Transform[10];
+		Transform[] arTrans = new Transform[arMapButtons.Length];
 		for(int i = 0; i < arMapButtons.Length; ++i)
 		{
 			arTrans[i] = arMapButtons[i].transform.parent;
