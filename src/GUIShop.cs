@@ -373,8 +373,9 @@ public class GUIShop : MonoBehaviour
     int iTexWidth = _texMask.width;
     int iIAdd = 0;
     int iTexLengthX2 = iTexWidth * iTexWidth * 2;
+    int iColorButtons = changeTexMaterial(m_iWasSelectedPattern, false);//the balloon's, also while the basket is selected
 
-    if(m_iColorButtons==1)//single button coloring
+    if(iColorButtons==1)//single button coloring
     {
       for (int i = 0; i < arrayColorShopped.Length; i++)
       {
@@ -488,21 +489,22 @@ public class GUIShop : MonoBehaviour
   private void saveToDiscBallonSettings(Color _colorR, Color _colorG, Color _colorB, Color _colorA)
   {
     m_saveData.m_iPattern = m_iWasSelectedPattern;
+    int iColorButtons = changeTexMaterial(m_iWasSelectedPattern, false);//the balloon's, also while the basket is selected
 
-    if(m_iColorButtons > 0)
+    if(iColorButtons > 0)
       m_saveData.m_savedColorsBallon[0].setColor(_colorR.r, _colorR.g, _colorR.b, _colorR.a);
     else
       m_saveData.m_savedColorsBallon[0].setColor(1f, 0f, 1f, 1f);
 
-    if (m_iColorButtons > 1)
+    if (iColorButtons > 1)
       m_saveData.m_savedColorsBallon[1].setColor(_colorG.r, _colorG.g, _colorG.b, _colorG.a);
     else
       m_saveData.m_savedColorsBallon[1].setColor(1f, 0f, 1f, 1f);
-    if (m_iColorButtons > 2)
+    if (iColorButtons > 2)
       m_saveData.m_savedColorsBallon[2].setColor(_colorB.r, _colorB.g, _colorB.b, _colorB.a);
     else
       m_saveData.m_savedColorsBallon[2].setColor(1f, 0f, 1f, 1f);
-    if (m_iColorButtons > 3)
+    if (iColorButtons > 3)
       m_saveData.m_savedColorsBallon[3].setColor(_colorA.r, _colorA.g, _colorA.b, _colorA.a);
     else
       m_saveData.m_savedColorsBallon[3].setColor(1f, 0f, 1f, 1f);

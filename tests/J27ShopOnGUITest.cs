@@ -141,12 +141,16 @@ public class J27ShopOnGUITest : GameTest
 
 		tapSkin(0);
 		tapPreset(2);
+		tap(732, 82);	// the basket shows four capsules; the balloon of two colours keeps its two
 		m_guiShop.GetComponent<GUIShopNew>().tryToLeave();	// unsaved: asks, yes saves, then leaves
 		Engine.Frames(2);
 		Assert.Equal("Shop", Application.loadedLevelName);
 		tapYes();
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StartMenu", 30));
 		Assert.True(File.Exists(Path.Combine(m_strData, "Ballon.daw")));
+		SaveDataShop saveData = SaveLoad.Load<SaveDataShop>("SaveDataShop");
+		Assert.Equal(Color.red, (Color)saveData.m_savedColorsBallon[0]);
+		Assert.Equal(Color.magenta, (Color)saveData.m_savedColorsBallon[2]);	// unused
 		Assert.Empty(Engine.Exceptions);
 	}
 }
