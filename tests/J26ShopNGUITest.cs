@@ -339,6 +339,25 @@ public class J26ShopNGUITest : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void saveAndLeaveWithNothingToSaveLeaves()
+	{
+		profile(0, 1);
+		openShop();
+		PlayerProfile.m_bWasInStatsMenu = true;
+		click(m_shop.m_btnSaveAndLeave);
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "LevelStatsMenu", 20));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void aSelectableIsOnScreenWhereTheUICameraSeesIt()
+	{
+		Scenes.make<Camera>("UICamera", c => c.gameObject.AddComponent<UICamera>());
+		Assert.True(Scenes.make<UISelectable>("Seen", s => s.transform.position = new Vector3(-1f, 1f, 10f)).bIsOnScreen());
+		Assert.False(Scenes.make<UISelectable>("Aside", s => s.transform.position = new Vector3(100f, 0f, 10f)).bIsOnScreen());
+	}
+
 	// key navigation as the Shop scene wires it: a UI camera; the skins in a scroll view that centres the one chosen; keys on skins,
 	// capsules, the exit and photo buttons (each of these two with one keys component for the shop and one for photo mode)
 	private ShopPhotoModeManager m_photo;

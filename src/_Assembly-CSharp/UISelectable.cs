@@ -89,8 +89,8 @@ public class UISelectable : MiBehaviour {
 	
 	public bool bIsOnScreen() {
 		var cam = UICamera.mainCamera;
-		var v3PointInWorldCam = cam.cameraToWorldMatrix * m_transThis.position;
-		return v3PointInWorldCam.x > 0 && v3PointInWorldCam.y < cam.pixelWidth && (v3PointInWorldCam.y > 0 || v3PointInWorldCam.y < cam.pixelHeight);
+		var v3PointOnScreen = cam.WorldToScreenPoint(m_transThis.position);
+		return v3PointOnScreen.x > 0 && v3PointOnScreen.x < cam.pixelWidth && (v3PointOnScreen.y > 0 && v3PointOnScreen.y < cam.pixelHeight);
 	}
 	
 	void OnDrawGizmosSelected() {

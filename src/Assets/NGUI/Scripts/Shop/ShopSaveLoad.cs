@@ -81,6 +81,12 @@ public class ShopSaveLoad : MonoBehaviour
 	
 	public void saveAndLeave()
 	{
+		//nothing to save: just leave
+		if(m_bSaved)
+		{
+			StartCoroutine(delayQuit());
+			return;
+		}
 		m_bLeaveAfterSaving = true;
 		save();
 	}
