@@ -54,6 +54,7 @@ public class CheatMenu : MonoBehaviour {
 		if (m_listInput.Count != 8)
 		{
 			PlayerProfile.m_buttonClickSound.error();
+			m_listInput.Clear();
 			return;
 		}
 		
@@ -82,6 +83,7 @@ public class CheatMenu : MonoBehaviour {
             PlayerProfile.m_buttonClickSound.cheat();
         else
             PlayerProfile.m_buttonClickSound.error();
+        m_listInput.Clear();
 	}
 	
 	public void unlockLevels()

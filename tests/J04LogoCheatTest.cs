@@ -57,14 +57,16 @@ public class J04LogoCheatTest : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// a CheatMenu with its five NGUI buttons; its input is never cleared, so every try takes a new one
-	static void tryCheatMenu(string _strSequence, Color _color)
+	// a CheatMenu with its five NGUI buttons (a new one, or _cheatMenu again): presses the sequence, then the check
+	static CheatMenu tryCheatMenu(string _strSequence, Color _color, CheatMenu _cheatMenu = null)
 	{
-		CheatMenu cheatMenu = Scenes.make<CheatMenu>("CheatMenu", c => c.m_matShop = new Material((Shader)null) { color = _color });
-		foreach (string strMethod in new[] { "pressBig", "pressSmall", "pressWindWheel", "pressTrees", "checkForCheats" })
-			Scenes.make<UIButton>(strMethod, b => b.onClick.Add(new EventDelegate(cheatMenu, strMethod)), cheatMenu.transform);
+		CheatMenu cheatMenu = _cheatMenu ?? Scenes.make<CheatMenu>("CheatMenu", c => c.m_matShop = new Material((Shader)null) { color = _color });
+		if (_cheatMenu == null)
+			foreach (string strMethod in new[] { "pressBig", "pressSmall", "pressWindWheel", "pressTrees", "checkForCheats" })
+				Scenes.make<UIButton>(strMethod, b => b.onClick.Add(new EventDelegate(cheatMenu, strMethod)), cheatMenu.transform);
 		foreach (char c in _strSequence + "C")
 			UICamera.Notify(cheatMenu.transform.GetChild("BSWTC".IndexOf(c)).gameObject, "OnClick", null);
+		return cheatMenu;
 	}
 
 	[Fact]
@@ -76,11 +78,12 @@ public class J04LogoCheatTest : GameTest
 		Assert.False(PlayerProfile.m_bGodMode);
 		Assert.Equal(iSounds, clickSound().oneShotCount);
 
-		tryCheatMenu(c_strGod.Substring(1), Color.red);
+		// wrong tries on the same menu: each try starts afresh, so the right sequence then works
+		CheatMenu cheatMenu = tryCheatMenu(c_strGod.Substring(1), Color.red);
 		Assert.Equal("error", clickSound().lastOneShotClip.name);
-		tryCheatMenu(c_strGod.Replace('B', 'S'), Color.red);
+		tryCheatMenu(c_strGod.Replace('B', 'S'), Color.red, cheatMenu);
 		Assert.Equal("error", clickSound().lastOneShotClip.name);
-		tryCheatMenu(c_strGod, Color.red);
+		tryCheatMenu(c_strGod, Color.red, cheatMenu);
 		Assert.True(PlayerProfile.m_bGodMode);
 		Assert.Equal("cheat", clickSound().lastOneShotClip.name);
 
