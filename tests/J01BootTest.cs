@@ -16,6 +16,9 @@ public class J01BootTest : GameTest
 		Assert.Equal("Achievements", MenuStrings.strAchievements);
 		PreserveMusic music = (PreserveMusic)Object.FindObjectsOfType(typeof(PreserveMusic))[0];
 		Assert.True(music.m_audioSource.isPlaying);
+		AtlasPreserve atlasPreserve = (AtlasPreserve)Object.FindObjectsOfType(typeof(AtlasPreserve))[0];
+		Assert.Equal("GUIAtlas", Assert.Single(atlasPreserve.m_liAtlasResources).gameObject.name);
+		Assert.Equal("GUIFont", Assert.Single(atlasPreserve.m_liFontResources).gameObject.name);
 		Assert.Contains("create new Player Profile", Engine.Log);
 	}
 }

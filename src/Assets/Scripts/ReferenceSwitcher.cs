@@ -97,7 +97,7 @@ public class ReferenceSwitcher : MonoBehaviour
 		{
 			m_arSwitches[i].bSwitchReference(m_strBasePath);
 
-			if(m_atlasPreserve.m_liAtlasResources.Count < i)
+			if(m_atlasPreserve.m_liAtlasResources.Count <= i)
 			{
 				m_atlasPreserve.m_liAtlasResources.Add(m_arSwitches[i].m_atlasResource);
 
