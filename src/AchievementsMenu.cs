@@ -264,8 +264,6 @@ public class AchievementsMenu : MonoBehaviour {
         {
             if (!m_arrayAchievements[a].bAchieved)
                 GUI.color = m_colorGrayed;
-			
-			GUI.color = Color.white;
             
             GUI.BeginGroup(rectTextGroupTmp);
             GUI.Label(m_rectTextTitle, MenuStrings.enumAchieveToString(m_arrayAchievements[a].m_enumStringTitle), m_guiStyleFontLeft);
@@ -280,6 +278,8 @@ public class AchievementsMenu : MonoBehaviour {
             }
 
             GUI.EndGroup();
+			
+			GUI.color = Color.white;
 
             if (m_guiStyleFontLeftSmall.CalcHeight(new GUIContent(strDescription), m_rectTextDesc.width) > GUIHelpers.m_iSmallFontSize)
             {
