@@ -35,6 +35,7 @@ public class LabelStarsAmount : MonoBehaviour
 
             yield return new WaitForSeconds( fCurrentWait );
         }
+        m_label.text = m_iStarBuffer.ToString();
     }
 
 }

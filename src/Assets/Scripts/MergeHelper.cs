@@ -113,8 +113,10 @@ public static class MergeHelper {
 		saveDataPlayerMerged.m_iLevelProgress = getMerged<int>( _saveDataPlayerLocal.m_iLevelProgress, _saveDataPlayerCloud.m_iLevelProgress, MergeType.PreferMax, ref _bMerged );
 		saveDataPlayerMerged.m_iSkinsUnlocked = getMerged<int>( _saveDataPlayerLocal.m_iSkinsUnlocked, _saveDataPlayerCloud.m_iSkinsUnlocked, MergeType.PreferMax, ref _bMerged );
 		int iStarTmp = 0;
-		foreach( SaveDataLvl dataTmp in saveDataPlayerMerged.m_arraySaveDataLevel ) {
-			iStarTmp += dataTmp.m_iHighscore;
+		if( saveDataPlayerMerged.m_arraySaveDataLevel != null ) { //neither save has level data
+			foreach( SaveDataLvl dataTmp in saveDataPlayerMerged.m_arraySaveDataLevel ) {
+				iStarTmp += dataTmp.m_iHighscore;
+			}
 		}
 		saveDataPlayerMerged.m_iStars = iStarTmp;
 		saveDataPlayerMerged.m_iTotalStars = iStarTmp;

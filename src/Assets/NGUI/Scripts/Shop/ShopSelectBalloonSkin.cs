@@ -60,6 +60,9 @@ public class ShopSelectBalloonSkin : MonoBehaviour
 			hideOverlay();
 			break;
 		case LockStatus.Locked:
+			adaptSprite(m_strLockedSprite);
+			m_uiLblCondition.text = _iPrice.ToString();
+			break;
 		case LockStatus.Unlock:
 			adaptSprite(m_strAvailableToBuySprite);
 			m_uiLblCondition.text = _iPrice.ToString();

@@ -162,6 +162,7 @@ public static class GameCircleSaveLoad {
             _delAfterMerge(mergedProfile);
             
         }
+        sharedString.Dispose();
     }
 
     static private T deserializeFromString<T>(string _strData)
