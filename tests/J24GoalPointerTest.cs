@@ -18,6 +18,8 @@ public class J24GoalPointerTest : GameTest
 		GameObject goPointer = new GameObject("Pointer");
 		goPointer.AddComponent<LevelGoalPointer>().m_particleSystem = goPointer.AddComponent<ParticleSystem>();
 		Engine.Prefab(goPointer);
+		// the compass has blended the pointers in
+		LevelGoalNode.s_bGlobalActive = true;
 		return Scenes.make<LevelGoalNode>("GoalNode", n =>
 		{
 			n.transform.position = _v3Pos;
@@ -91,6 +93,32 @@ public class J24GoalPointerTest : GameTest
 		Quaternion quatBefore = compass.transform.rotation;
 		Engine.Frame();
 		Assert.Equal(quatBefore, compass.transform.rotation);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void thePointerHidesOnceWhenBlendedOutAndASwitchedOffGoalGoesWhenFaded()
+	{
+		LevelGoalNode node = goalNode(new Vector3(300f, -100f, 40f));
+		CountReaction show = Scenes.make<CountReaction>("Show"), hide = Scenes.make<CountReaction>("Hide");
+		node.m_arReactionsOnShow = new Reaction[] { show };
+		node.m_arReactionsOnHide = new Reaction[] { hide };
+		Engine.Frame();
+		Assert.True(node.bVisible);
+
+		LevelGoalNode.s_bGlobalActive = false;
+		Engine.Frames(3);
+		Assert.False(node.bVisible);
+		Assert.Equal(new[] { 0, 1 }, new[] { show.m_iCount, hide.m_iCount });
+
+		// blended in again, then switched off while shown: hidden once, gone once faded
+		LevelGoalNode.s_bGlobalActive = true;
+		Engine.Frame();
+		Assert.True(node.bVisible);
+		Scenes.make<ReactionDisableLevelGoal>("Off", r => r.m_levelGoalNode = node).react();
+		Engine.Frames(2);
+		Assert.False(node.gameObject.activeSelf || node.transPointer.gameObject.activeSelf);
+		Assert.Equal(new[] { 1, 2 }, new[] { show.m_iCount, hide.m_iCount });
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -133,6 +133,7 @@ public class LevelGoalNode : GameMonoBehaviour {
 					if(bVisible) {
 						onHide();
 						m_fadeStateCurrent = FadeState.OutToDisabled;
+						m_bVisible = false;
 					} else {
 						m_goPointer.SetActive(false);
 						m_goThis.SetActive(false);
@@ -167,7 +168,9 @@ public class LevelGoalNode : GameMonoBehaviour {
 			return m_location;
 		}
 		set {
-			if(value == Location.InsideScreen) {
+			if(!bActive || !s_bGlobalActive) {
+				bVisible = false;
+			} else if(value == Location.InsideScreen) {
 				bVisible = m_visibilityMode == VisibilityMode.AlwaysVisible || 
 						   m_visibilityMode == VisibilityMode.HideOutsideScreen || 
 						   m_visibilityMode == VisibilityMode.HideOutsideNearScreen;
