@@ -206,4 +206,23 @@ public class J22ReactionsTest : GameTest
 		Assert.Equal(2, countEnabled.m_iCount);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void moveToPosMovesToItsTargetAndStops()
+	{
+		ReactionMoveToPos move = Scenes.make<ReactionMoveToPos>("Lift", r =>
+		{
+			r.m_enumPosType = ReactionMoveToPos.enumPosType.Pos;
+			r.m_v3Target = new Vector3(10f, 0f, 0f);
+			r.m_fSpeed = 0.5f;
+		});
+		Flight.camera();
+		move.react();
+		Engine.Frames(15);
+		Assert.InRange(move.transform.position.x, 5f, 7f);
+		Engine.Frames(15);
+		Assert.Equal(new Vector3(10f, 0f, 0f), move.transform.position);
+		Assert.False(move.enabled);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

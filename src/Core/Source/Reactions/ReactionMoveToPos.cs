@@ -31,6 +31,7 @@ public class ReactionMoveToPos : Reaction
 		if (!enabled)
 		{
 			enabled = true;
+			m_fCurrenTime = 0;
 		
 			v3StartPos = m_transThis.position;
 			
@@ -39,6 +40,11 @@ public class ReactionMoveToPos : Reaction
 			l_v3Target.z = -s_iDepthOfPlayer;
 			
 			v3TargetPos = m_camMain.ViewportToWorldPoint(l_v3Target);
+			
+			if (m_enumPosType == enumPosType.Pos)
+			{
+				v3TargetPos = m_v3Target;
+			}
 		}
 	}
 	
@@ -46,16 +52,13 @@ public class ReactionMoveToPos : Reaction
 	{
 		m_fCurrenTime += Time.deltaTime;
 		
-		if (m_enumPosType == enumPosType.PlayerHeight)
+		float l_fProgress = m_fCurrenTime / m_fSpeed;
+		
+		m_transThis.position = Vector3.Lerp(v3StartPos, v3TargetPos, l_fProgress);
+		
+		if (l_fProgress >= 1.0f)
 		{
-			float l_fProgress = m_fCurrenTime / m_fSpeed;
-			
-			m_transThis.position = Vector3.Lerp(v3StartPos, v3TargetPos, l_fProgress);
-			
-			if (l_fProgress >= 1.0f)
-			{
-				enabled = false;
-			}
+			enabled = false;
 		}
 	}
 }
