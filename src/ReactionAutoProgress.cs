@@ -52,6 +52,10 @@ public class ReactionAutoProgress : Reaction
             enabled = true;
             m_fCurrentTime = 0f;
         }
+        else if (!m_bIncrease)
+        {
+            m_fCurrentTime = (1f - m_fCurrentTime / m_fDecreaseTime) * m_fIncreaseTime;
+        }
         if (m_bWaitForDelay)
         {
             StopAllCoroutines();

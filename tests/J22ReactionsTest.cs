@@ -208,6 +208,58 @@ public class J22ReactionsTest : GameTest
 	}
 
 	[Fact]
+	public void openAndStepTurnFromTheirStartRotationAndAProgressTurnedBackGoesOnFromWhereItIs()
+	{
+		// a lid given to turn around x, and a door turned around y, both set at 30 degrees around y
+		Transform transLid = new GameObject("Lid").transform;
+		transLid.localRotation = Quaternion.Euler(0f, 30f, 0f);
+		ReactionOpen openLid = Scenes.make<ReactionOpen>("Chest", r =>
+		{
+			r.m_transRotate = transLid;
+			r.m_enumAxis = ReactionOpen.enumAxis.X;
+			r.m_arrayReactionsOnTrue = r.m_arrayReactionsOnFalse = new Reaction[0];
+		});
+		ReactionOpen openDoor = Scenes.make<ReactionOpen>("Door", r =>
+		{
+			r.transform.localRotation = Quaternion.Euler(0f, 30f, 0f);
+			r.m_arrayReactionsOnTrue = r.m_arrayReactionsOnFalse = new Reaction[0];
+		});
+		openLid.m_reactionData.m_fValue = 0.5f;
+		openLid.react();
+		openDoor.m_reactionData.m_fValue = 1f;
+		openDoor.react();
+		Assert.True(Vector3.Angle(transLid.forward, Quaternion.Euler(0f, 30f, 0f) * Quaternion.Euler(45f, 0f, 0f) * Vector3.forward) < 0.1f);
+		Assert.Equal(Quaternion.identity, openLid.transform.localRotation);
+		Assert.Equal(120f, openDoor.transform.localEulerAngles.y, 1);
+
+		// a step turn goes 90 degrees on from where the object stands, each time
+		ReactionRotSteps steps = Scenes.make<ReactionRotSteps>("Wheel", r => r.transform.localRotation = Quaternion.Euler(0f, 30f, 0f));
+		steps.m_reactionData.m_fValue = 1f;
+		steps.react();
+		Engine.Frames(60);
+		Assert.Equal(120f, steps.transform.localEulerAngles.y, 1);
+		steps.react();
+		Engine.Frames(60);
+		Assert.Equal(210f, steps.transform.localEulerAngles.y, 1);
+
+		// fired again while it falls back, an automatic progress rises from where it is
+		ReactionProgressScale scale = Scenes.make<ReactionProgressScale>("Scale");
+		ReactionAutoProgress progress = Scenes.make<ReactionAutoProgress>("Progress", r =>
+		{
+			r.m_arrayReactions = new Reaction[] { scale };
+			r.m_fDecreaseDelay = 0.1f;
+		});
+		progress.react();
+		Assert.True(Engine.RunUntil(() => scale.m_reactionData.m_fValue >= 0.99f, 100));
+		Assert.True(Engine.RunUntil(() => scale.m_reactionData.m_fValue < 0.8f, 100));
+		float fFallen = scale.m_reactionData.m_fValue;
+		progress.react();
+		Engine.Frame();
+		Assert.InRange(scale.m_reactionData.m_fValue, fFallen, fFallen + 0.05f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void moveToPosMovesToItsTargetAndStops()
 	{
 		ReactionMoveToPos move = Scenes.make<ReactionMoveToPos>("Lift", r =>

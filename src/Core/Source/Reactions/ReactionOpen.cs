@@ -36,9 +36,9 @@ public class ReactionOpen : DataReaction
 			m_transRotate = m_transThis;
 		}
 		
-		m_fStartAngle = m_transThis.localEulerAngles.y;
+		m_fStartAngle = m_transRotate.localEulerAngles.y;
 		
-		m_quatStart = m_transThis.localRotation;
+		m_quatStart = m_transRotate.localRotation;
 	}
 	
 	public override void react()
@@ -50,7 +50,7 @@ public class ReactionOpen : DataReaction
 	{
 		if (m_fOldProgress != _fProgress)
 		{
-			float l_fRotation = Mathf.Lerp(m_fStartAngle, m_fMaxAngle + m_fStartAngle, _fProgress);
+			float l_fRotation = Mathf.Lerp(0, m_fMaxAngle, _fProgress);
 			
 			Quaternion l_quat;
 			l_quat = new Quaternion();
@@ -68,7 +68,7 @@ public class ReactionOpen : DataReaction
 			}
 			l_quat = m_quatStart * l_quat;
 
-			m_transThis.localRotation = l_quat;
+			m_transRotate.localRotation = l_quat;
 			
 			m_fOldProgress = _fProgress;
 			if (_fProgress >= 1)

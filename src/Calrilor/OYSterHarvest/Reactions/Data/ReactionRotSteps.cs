@@ -18,7 +18,7 @@ public class ReactionRotSteps : DataReaction {
         base.Awake();
 
         m_fStartAngle = m_transThis.localEulerAngles.y;
-        m_quatStart = m_transThis.rotation;
+        m_quatStart = Quaternion.AngleAxis(-m_fStartAngle, Vector3.up) * m_transThis.localRotation;
 
         m_fStepAngleTemp = m_fStepAngle;
         m_fSpeedTemp = m_fSpeed;
