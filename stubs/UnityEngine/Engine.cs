@@ -314,7 +314,7 @@ namespace UnityEngine
 				else if (go == null)
 					c.gameObject.m_listComps.RemoveAll(x => (object)x == c);
 			}
-			if (go != null && go.transform.m_transParent != null)
+			if ((object)go != null && go.transform.m_transParent != null)
 			{
 				go.transform.m_transParent.m_listChildren.RemoveAll(t => (object)t == go.transform);
 				go.transform.m_transParent = null;
