@@ -18,12 +18,10 @@ public class J25NatureTest : GameTest
 		return Engine.Prefab(go);
 	}
 
-	[Fact]
-	public void rainOnThePlantFiresItsReactionAndThePlantGrowsItsBranches()
+	private static PlantGrow plant()
 	{
-		Flight.player(new Vector3(0f, -100f, 0f));
 		Transform transContainer = new GameObject("PlantContainer").transform;
-		PlantGrow plant = Scenes.make<PlantGrow>("Plant", p =>
+		return Scenes.make<PlantGrow>("Plant", p =>
 		{
 			p.transform.parent = transContainer;
 			p.m_transColliders = new GameObject("Colliders").transform;
@@ -36,6 +34,13 @@ public class J25NatureTest : GameTest
 			p.m_audioSource = p.gameObject.AddComponent<AudioSource>();
 			p.m_fHeight = 6f;
 		});
+	}
+
+	[Fact]
+	public void rainOnThePlantFiresItsReactionAndThePlantGrowsItsBranches()
+	{
+		Flight.player(new Vector3(0f, -100f, 0f));
+		PlantGrow plant = J25NatureTest.plant();
 		ReactionPlant grow = Scenes.make<ReactionPlant>("Grow", r => r.m_plantGrow = plant);
 		J19LightningTest.boxAt<ReactOnRain>("Soil", Vector3.zero, Vector3.one * 4f, 0, r => { r.m_arrayReactions = new Reaction[] { grow }; r.m_arrayReactionsOnTrue = new Reaction[0]; });
 		BoxCollider colRain = J19LightningTest.boxAt<BoxCollider>("Rain", new Vector3(0f, 50f, 0f), Vector3.one * 4f, c_iLayerRain);
@@ -56,6 +61,27 @@ public class J25NatureTest : GameTest
 		Engine.Frames(250);
 		Assert.Contains(Object.FindObjectsOfType(typeof(GrowPoint)).Cast<GrowPoint>(), g => g.name.StartsWith("Leaf") && g.transform.localScale.x >= 2f);
 		Assert.False(plant.m_rigidbodyCollider.isKinematic);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void aPlantGrownAgainAfterItDiedGrowsAsItDidTheFirstTime()
+	{
+		Flight.player(new Vector3(0f, -100f, 0f));
+		PlantGrow plant = J25NatureTest.plant();
+		int[] arBranches = new int[2];
+		for (int i = 0; i < 2; i++)
+		{
+			// the same random numbers each time
+			typeof(Random).GetField("s_random", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, new System.Random(7));
+			plant.StartGrow();
+			Assert.True(Engine.RunUntil(() => plant.m_transColliders.GetComponent<ConfigurableJoint>() != null, 5000));
+			arBranches[i] = Object.FindObjectsOfType(typeof(GrowPoint)).Count(g => g.name.StartsWith("Branch"));
+			plant.StartDie();
+			Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType(typeof(GrowPoint)).Length == 0, 5000));
+		}
+		Assert.True(arBranches[0] > 6);
+		Assert.Equal(arBranches[0], arBranches[1]);
 		Assert.Empty(Engine.Exceptions);
 	}
 

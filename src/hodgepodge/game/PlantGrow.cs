@@ -365,6 +365,7 @@ public class PlantGrow : GameMonoBehaviour {
 					m_arrayTargetPositions[i].localScale = Vector3.zero;
 				}
 
+				m_listTargets.Clear();
 				for(int i=0; i<m_arrayTargetPositions.Length; i++)
 				{
 					m_listTargets.Add(new Target());
@@ -448,6 +449,7 @@ public class PlantGrow : GameMonoBehaviour {
 			m_transPlantContainer.gameObject.layer = 12;
 			m_transPlantContainer.localScale = Vector3.one;
 			m_growStatePlant = growState.Growing;
+			m_iBranchCount = 0;
 			addNewBranch(m_transThis.position, m_transThis.rotation, 0, m_transThis);
 			m_fActualHeight = m_transThis.position.y;
 			m_gobjBoxCollider.layer = 12;
@@ -492,8 +494,9 @@ public class PlantGrow : GameMonoBehaviour {
 			m_iBranchCount++;
 			return;
 		}
-		catch(Exception)
+		catch(Exception _exception)
 		{
+			Debug.LogError("PlantGrow: a branch could not be added: " + _exception.Message);
 		}
 	}
 
