@@ -148,4 +148,21 @@ public class J23PathsTest : GameTest
 		Assert.True(Vector3.Distance(mover.transform.position, s_arPoints[2]) < 0.5f);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void aSeekerAtTheOriginFindsItsNearestTimePosAndBiasWeighsTheTangentsHalves()
+	{
+		MiPath miPath = path("Path", go => go.transform.position = new Vector3(-40f, 100f, 0f));
+		SetPathToNearestTimePos nearest = Scenes.make<SetPathToNearestTimePos>("Seeker", s => s.sourcePath = miPath);
+		Engine.Frames(2);
+		Assert.InRange(miPath.ActualTimePos, 0.6f, 0.73f);
+		Assert.True(nearest.DistanceToNearestTimePos < 0.5f);
+
+		// bias 0.5: three quarters of the way in, a quarter of the way out
+		WayPoint wp = miPath.WayPoints[1];
+		wp.bias = 0.5f;
+		Vector3 v3Expected = (wp.Position - miPath.WayPoints[0].Position) * 0.75f + (miPath.WayPoints[2].Position - wp.Position) * 0.25f;
+		Assert.True(Vector3.Distance(v3Expected, PathUtils.CalculateTangent(miPath.WayPoints, 1)) < 0.001f);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

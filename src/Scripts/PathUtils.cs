@@ -140,7 +140,7 @@ public static class PathUtils
 			preTangent = (actualWp.Position - prevWp.Position) * ((1 - actualWp.tension) * (1 + actualWp.bias) / 2f);
 		}
 		if (nextWp) {
-			postTangent = (nextWp.Position - actualWp.Position) * ((1 - actualWp.tension) * (1 + actualWp.bias) / 2f);
+			postTangent = (nextWp.Position - actualWp.Position) * ((1 - actualWp.tension) * (1 - actualWp.bias) / 2f);
 		}
 		return preTangent + postTangent;
 	}

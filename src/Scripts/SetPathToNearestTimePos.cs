@@ -30,7 +30,7 @@ public class SetPathToNearestTimePos : DependencyBehaviour {
 			Debug.LogError("maxCalculatedPoints needs to be 2 or above");
 		}
         checkPoints = new Vector3[maxCalculatedPoints];
-		lastTransformPos = transform.position * 2f;
+		lastTransformPos = Vector3.one * float.MaxValue;
 		
 		if (showGizmos) {
 			gizmoPosCheckedPoints = new Vector3[maxCalculatedPoints * (adaptiveSearching ? 2 : 1)]; // do debug drawing after maxCalculated is assigned
