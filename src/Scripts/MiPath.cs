@@ -95,7 +95,7 @@ public class MiPath : MonoBehaviour
 		
 		//fill new wayPoints Array with properties determined by hierarchy positions
 		for (int i=0; i<wayPoints.Length; i++) {
-			wayPoints[i].TimePos = (i * (1.0f / (wayPoints.Length-1))); //timePos will be fraction of the single waypoint content if where already 10 content waypoints before this one
+			wayPoints[i].TimePos = (wayPoints.Length > 1) ? (i * (1.0f / (wayPoints.Length-1))) : 0f; //timePos will be fraction of the single waypoint content if where already 10 content waypoints before this one
 			wayPoints[i].ArrayPos = i;
 		}
 		

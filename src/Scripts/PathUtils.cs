@@ -55,7 +55,7 @@ public static class PathUtils
         }
 
         float loopingPos = timePosStart;
-        float stepSize = (Mathf.Abs(timePosEnd - timePosStart)) / (float)(count - 1);
+        float stepSize = (timePosEnd - timePosStart) / (float)(count - 1);
         for (int i = 0; i < count; i++)
         {
             points[i] = path.BezierObject.CreateBezierForTimePos(loopingPos, true);

@@ -21,8 +21,9 @@ public class SetMovingObjectToNearestPath : DependencyBehaviour {
 	public override void Start() {
 		nearestPaths = GetComponents<SetPathToNearestTimePos>();
 		
-		if (nearestPaths == null || movingOnPathObject == null) {
+		if (nearestPaths.Length == 0 || movingOnPathObject == null) {
 			Debug.LogError("Cant find SetPathToNearestTimePos Components or movingOnPathObject!");
+			enabled = false;
 			return;
 		}
 		

@@ -48,7 +48,7 @@ public class SetPathToNearestTimePos : DependencyBehaviour {
 			if (maxCalculatedPoints <= 1) {
 				maxCalculatedPoints = 2;
 			}
-			if (gizmoPosCheckedPoints.Length != maxCalculatedPoints * (adaptiveSearching ? 2 : 1)) {
+			if (gizmoPosCheckedPoints == null || gizmoPosCheckedPoints.Length != maxCalculatedPoints * (adaptiveSearching ? 2 : 1)) {
 				gizmoPosCheckedPoints = new Vector3[maxCalculatedPoints * (adaptiveSearching ? 2 : 1)];
 			}
 			gizmoCount = 0; //reset gizmo count for current debug run
@@ -169,7 +169,7 @@ public class SetPathToNearestTimePos : DependencyBehaviour {
 				return;
 			}
 			
-			if (checkPoints == null || checkPoints.Length != maxCalculatedPoints) {
+			if (checkPoints == null || checkPoints.Length != maxCalculatedPoints || gizmoPosCheckedPoints == null) {
 				Start();
 			}
 			
