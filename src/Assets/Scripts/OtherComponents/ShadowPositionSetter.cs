@@ -67,7 +67,7 @@ public class ShadowPositionSetter : Reaction
 
     private void Update()
     {
-        if (!m_rigidThis.IsSleeping())
+        if (m_rigidThis == null || !m_rigidThis.IsSleeping())
         {
             if (m_iCurrentUpdate >= m_iUpdates)
             {

@@ -51,6 +51,7 @@ public class ReactionInterval : Reaction
 		switch(m_enumDo)
 		{
 		case enumDo.Start:
+			StopAllCoroutines();
 			StartCoroutine(timerOn(m_fTimeOn));
 			break;
 		case enumDo.Stop:

@@ -75,7 +75,7 @@ public class ReactionRainAnim : Reaction{
 				scale ();
 			}
 		} else {
-			if (m_fCurrentTime < m_fScaleTime) {
+			if (m_fCurrentTime < m_fMoveTime) {
 				m_fCurrentTime += Time.deltaTime;
 				move ();
 			} else {
@@ -87,7 +87,7 @@ public class ReactionRainAnim : Reaction{
 	
 	private void scale() {
 		m_transToScale.localScale = Vector3.Lerp( m_v3StartScale, m_v3Scale, m_fCurrentTime / m_fScaleTime );
-        m_matAnim.color = Color.Lerp(m_color, Color.white, m_fCurrentTime / m_fMoveTime);
+        m_matAnim.color = Color.Lerp(m_color, Color.white, m_fCurrentTime / m_fScaleTime);
 	}
 	
 	

@@ -49,7 +49,7 @@ public class ReactionProgressMove : DataReaction{
 	{
 		float yNew = Mathf.Lerp( m_fMinY, m_fMaxY, _fProgress );
 
-		m_transThis.position=new Vector3(m_transThis.position.x, yNew, m_transThis.position.z);
+		m_transRotate.position=new Vector3(m_transRotate.position.x, yNew, m_transRotate.position.z);
         
 	}
 	
