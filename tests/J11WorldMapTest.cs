@@ -270,6 +270,29 @@ public class J11WorldMapTest : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void theSecondStickMovesTheCameraAndAfterAStopAtAPointContinueGivesTheControlBack()
+	{
+		bootWithLevelsPlayed(4, 6);
+		PlayerProfile.setLastLevel(2);
+		Application.LoadLevel("WorldMap");
+		Engine.Frames(3);
+		MapCamController cam = MapCamController.s_instance;
+		Vector3 v3Cam = cam.transform.position;
+		Engine.SetAxis("Horizontal2", 1f);
+		Engine.Frames(10);
+		Engine.SetAxis("Horizontal2", 0f);
+		Assert.True(cam.transform.position.x > v3Cam.x + 1f);	// the stick to the right, no finger on the screen
+		Assert.Equal(v3Cam.z, cam.transform.position.z, 2);
+
+		cam.bStopAfterReachedPOI = true;
+		cam.moveCamToPOI(button(1).transform);
+		Assert.True(Engine.RunUntil(() => cam.eCamMode == MiCamController.enumMode.stop, 200));
+		cam.continueCam();
+		Assert.Equal(MiCamController.enumMode.userControlls, cam.eCamMode);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// the map of two areas: 20 buttons in place of the 12
 	private static void twoAreaMap()
 	{

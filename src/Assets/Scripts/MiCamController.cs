@@ -386,6 +386,10 @@ public class MiCamController : MiBehaviour
             {
                 // do nothing - obviousely
             }
+            if (moveCamInput())
+            {
+                pos = moveCam(m_transThis.position, m_v3CamStartMovePos, m_v3MouseMoveOffset);
+            }
         }
 
         pos = userControlledClamped(pos);
@@ -431,6 +435,7 @@ public class MiCamController : MiBehaviour
                     -m_v2InputAxis.x * Screen.height * 0.5f * m_fAxisSpeed,
                     (-m_v2InputAxis.y * Screen.width) * 0.5f * m_fAxisSpeed,
                     m_fDisToBoard));
+                m_v3MouseMoveOffset = m_cam.ScreenToWorldPoint(new Vector3(0f, 0f, m_fDisToBoard)) - v3Destination + m_v3CamStartMovePos - m_transThis.position;
 
                 bIsMoving = true;
             }
@@ -693,7 +698,7 @@ public class MiCamController : MiBehaviour
         Vector3 v3MidNewPosWithDistance = v3Mid;
 
         // move cam above POI
-        v3MidNewPosWithDistance.y = fZoomDistanceForBounds(v3Min, v3Max, BoundType.Min, 0.2f);
+        v3MidNewPosWithDistance.y = m_transNotZoomedArea.position.y + fZoomDistanceForBounds(v3Min, v3Max, BoundType.Min, 0.2f);
 
         Transform tr1 = new GameObject("Center").transform;
         tr1.position = v3MidNewPosWithDistance;
@@ -767,6 +772,7 @@ public class MiCamController : MiBehaviour
         }
         if (m_bStopAfterReachedPOI)
         {
+            m_eCamMode = enumMode.userControlls;
             stopCam();
         }
         else
@@ -822,7 +828,7 @@ public class MiCamController : MiBehaviour
             v3SpeedMultiPos = v3End;
         }
 
-        v3SpeedMultiPos = clampToBounds(v3SpeedMultiPos, Mathf.Abs(m_transNotZoomedArea.position.y) - v3SpeedMultiPos.y);
+        v3SpeedMultiPos = clampToBounds(v3SpeedMultiPos, -Mathf.Abs(m_transNotZoomedArea.position.y - v3SpeedMultiPos.y));
 
         if (_v3StartPos.x > v3End.x)
         {
@@ -874,7 +880,7 @@ public class MiCamController : MiBehaviour
 
         Vector3 center = new Vector3(0.5f, 0f, 0.5f);
         Vector3 d = (v3ScreenPoint - center).normalized;
-        float f1 = Mathf.InverseLerp(Mathf.Abs(m_transNotZoomedArea.position.y) + m_fMaxDis, fMinHeight(), _v3StartPos.y);
+        float f1 = Mathf.InverseLerp(m_transNotZoomedArea.position.y + m_fMaxDis, fMinHeight(), _v3StartPos.y);
 
         float x = Mathf.Abs(center.x - v3ScreenPoint.x);
         float xadd = 0f;
