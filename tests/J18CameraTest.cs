@@ -34,6 +34,8 @@ public class J18CameraTest : GameTest
 		player.rigidbody.velocity = new Vector3(2f, 0f, 1f);
 		Engine.Frames(100);
 		Assert.InRange(InGameStats.m_fTotalDistance, 4.3f, 4.7f);	// 2 s at 2.24 a second
+		Assert.Equal(0f, cam.transform.position.x, 3);	// still within 50 px of the screen's middle: the camera stays
+		Engine.Frames(100);
 		Vector3 v3Cam = cam.transform.position;
 		Assert.True(v3Cam.x > player.transform.position.x && v3Cam.x < rect.m_rectCam.xMax && v3Cam.z > player.transform.position.z && v3Cam.z < rect.m_rectCam.yMin);	// looking ahead
 		Vector3 v3Screen = cam.WorldToScreenPoint(player.transform.position);

@@ -92,7 +92,7 @@ public class KeepOnScreen : GameMonoBehaviour
 			m_camMain.fieldOfView = m_acCamStartZoom.Evaluate(m_fCamStartZoomTime/m_v2CamStartZoomScale.x)  
 				* (m_v2CamStartZoomScale.y - m_fCamZoomInFOV) + m_fCamZoomInFOV;
 		}
-		if (Vector3.Distance(m_v3ThisOnScreenPos, m_v3ScreenMiddlePointWorld) > m_fSizeOfScreenScroll ) // if target is too close to middle point, ignore	 
+		if (Vector2.Distance(m_v3ThisOnScreenPos, m_v3ScreenMiddlePoint) > m_fSizeOfScreenScroll ) // if target is too close to middle point, ignore	 
 		{
 			if(((m_transCam.position.x > m_rectCam.xMin + 0.001f) && (m_v3ThisOnScreenPos.x < m_rectKeepScreen.xMax)) ||
 				((m_transCam.position.x < m_rectCam.xMax - 0.001f) && (m_v3ThisOnScreenPos.x > m_rectKeepScreen.xMin )))
