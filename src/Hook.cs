@@ -186,6 +186,7 @@ public class Hook : GameMonoBehaviour
 
             if (m_reactOnHookForcedTarget == _reactOnHook)
             {
+                releaseItem();
                 m_reactOnHookTarget = _reactOnHook;
                 m_transTarget = _transTarget;
                 m_jointTarget = _jointTarget;

@@ -11,6 +11,21 @@ public class J21HookTest : GameTest
 		return Flight.prefab<Transform>(_strName, t => { t.gameObject.AddComponent<Rigidbody>(); t.gameObject.AddComponent<ConfigurableJoint>(); });
 	}
 
+	static ReactOnHook eyeletAt(string _strName, CountReaction _counterOn, CountReaction _counterOff)
+	{
+		return Scenes.make<ReactOnHook>(_strName, r =>
+		{
+			r.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+			r.gameObject.AddComponent<BoxCollider>();
+			r.transform.position = new Vector3(0f, -110f, 0f);
+			r.m_JointConnect = r.gameObject.AddComponent<ConfigurableJoint>();
+			r.m_enumType = Hook.enumTargetType.EYELET;
+			r.m_arrayReactions = new Reaction[0];
+			r.m_arrayReactionsOnConnect = new Reaction[] { _counterOn };
+			r.m_arrayReactionsOnDisconnect = new Reaction[] { _counterOff };
+		});
+	}
+
 	[Fact]
 	public void theHookConnectsToTheEyeletAndLetsGo()
 	{
@@ -20,17 +35,7 @@ public class J21HookTest : GameTest
 		Transform transSegment = segment("Chain"), transHookSegment = segment("HookSegment");
 		Hook hook = Scenes.make<Hook>("Hook", h => { h.m_transChainSegment = transSegment; h.m_transChainSegmentHook = transHookSegment; h.m_audioSource = h.gameObject.AddComponent<AudioSource>(); h.gameObject.AddComponent<SphereCollider>().radius = 2f; h.transform.position = new Vector3(0f, -110f, 0f); h.enabled = false; });
 		CountReaction counterOn = Scenes.make<CountReaction>("OnConnect"), counterOff = Scenes.make<CountReaction>("OnDisconnect");
-		ReactOnHook eyelet = Scenes.make<ReactOnHook>("Eyelet", r =>
-		{
-			r.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-			r.gameObject.AddComponent<BoxCollider>();
-			r.transform.position = new Vector3(0f, -110f, 0f);
-			r.m_JointConnect = r.gameObject.AddComponent<ConfigurableJoint>();
-			r.m_enumType = Hook.enumTargetType.EYELET;
-			r.m_arrayReactions = new Reaction[0];
-			r.m_arrayReactionsOnConnect = new Reaction[] { counterOn };
-			r.m_arrayReactionsOnDisconnect = new Reaction[] { counterOff };
-		});
+		ReactOnHook eyelet = eyeletAt("Eyelet", counterOn, counterOff);
 		ReactionHook reactionHook = Scenes.make<ReactionHook>("UseHook", r => r.m_reactOnHook = eyelet);
 		Engine.Frames(2);
 		Assert.Same(hook, ObjectManager.m_reactionHook);
@@ -49,6 +54,21 @@ public class J21HookTest : GameTest
 		Assert.Equal(ConfigurableJointMotion.Free, eyelet.m_JointConnect.xMotion);
 		Assert.True(Engine.RunUntil(() => !hook.enabled, 50));
 		Assert.Equal(Hook.enumState.FREE, hook.react(null));	// free again: a new throw starts
+
+		// hooked to the eyelet, a reaction for a second eyelet moves the hook there and lets the first go
+		Engine.Frames(1);
+		reactionHook.react();
+		Flight.trigger("OnTriggerEnter", hook.GetComponent<Collider>());
+		Engine.Frames(1);
+		Assert.Equal(2, counterOn.m_iCount);
+		ReactOnHook eyeletTwo = eyeletAt("EyeletTwo", counterOn, Scenes.make<CountReaction>("OffTwo"));
+		Scenes.make<ReactionHook>("UseHookTwo", r => r.m_reactOnHook = eyeletTwo).react();
+		Flight.trigger("OnTriggerEnter", hook.GetComponent<Collider>());
+		Engine.Frames(1);
+		Assert.Equal(3, counterOn.m_iCount);
+		Assert.NotNull(eyeletTwo.m_JointConnect.connectedBody);
+		Assert.Null(eyelet.m_JointConnect.connectedBody);
+		Assert.Equal(2, counterOff.m_iCount);
 		Assert.Empty(Engine.Exceptions);
 	}
 
