@@ -121,6 +121,21 @@ public class J19LightningTest : GameTest
 	}
 
 	[Fact]
+	public void aBurnedMeshTargetIsWholeAgainWhenEnabledAgain()
+	{
+		Transform transWhole = new GameObject("Whole").transform, transBurned = new GameObject("Burned").transform;
+		transBurned.gameObject.SetActive(false);
+		BoltTarget target = boxAt<BoltTarget>("Tree", new Vector3(0f, -150f, 0f), Vector3.one * 4f, (int)GameLayer.BoltTarget, t => { t.m_transFirst = transWhole; t.m_transBurned = transBurned; t.m_scriptsToStop = new MonoBehaviour[0]; });
+		Engine.Frame();
+		target.hitByBolt(Vector3.zero);
+		Assert.True(transBurned.gameObject.activeSelf && !transWhole.gameObject.activeSelf);
+		target.gameObject.SetActive(false);
+		target.gameObject.SetActive(true);
+		Assert.True(transWhole.gameObject.activeSelf && !transBurned.gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void staticLightningSwitchedOnStartsAfterItsDelayWithItsPiecesFromStartToEnd()
 	{
 		Flight.camera();

@@ -173,6 +173,10 @@ public class BoltTarget : GameMonoBehaviour
 		case enumSettings.Color:
 			m_rendererToChange.material.color = m_colorStart;
 			break;
+		case enumSettings.Mesh:
+			m_transBurned.gameObject.SetActive(false);
+			m_transFirst.gameObject.SetActive(true);
+			break;
 		}
 		//don't reset scripts
 	}
