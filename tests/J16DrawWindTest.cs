@@ -153,6 +153,11 @@ public class J16DrawWindTest : GameTest
 		Assert.Equal(LiftableObject.enumState.Lift, liftable.m_iState);
 		Assert.True(Engine.RunUntil(() => liftable.m_iState == LiftableObject.enumState.InAir, 100));
 		Assert.True(liftable.transform.position.y > -100f);
+		liftable.rigidbody.velocity = new Vector3(60f, 0f, 0f);	// out of the twister, drifting along x alone: held at the enemies' depth
+		liftable.exitWindCylinder();
+		Engine.Frames(5);
+		Assert.Equal(LiftableObject.enumState.InAir, liftable.m_iState);
+		Assert.Equal(GameMonoBehaviour.s_iDepthOfEnemies, liftable.transform.position.y, 3);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -52,6 +52,7 @@ public class LiftableObject : SpawnableObject
 	{
 		m_iState = enumState.Grounded;
 		m_bHitByCylinder = false;
+		m_bOnceLifted = false;
 		m_rigidThis.useGravity = false;
 	}
 	#endregion
@@ -105,7 +106,7 @@ public class LiftableObject : SpawnableObject
 	private void inAir()
 	{
 		//if moving sideways or upwards
-		if(((int)m_v3CurrentPosition.x != (int)m_v3LastPosition.x && (int)m_v3CurrentPosition.z != (int)m_v3LastPosition.z) || m_v3CurrentPosition.y > m_v3LastPosition.y + c_fUpMovementTolerance)
+		if(((int)m_v3CurrentPosition.x != (int)m_v3LastPosition.x || (int)m_v3CurrentPosition.z != (int)m_v3LastPosition.z) || m_v3CurrentPosition.y > m_v3LastPosition.y + c_fUpMovementTolerance)
 		{
 			//reset to enemy depth
 			m_transThis.position = new Vector3(m_transThis.position.x,s_iDepthOfEnemies,m_transThis.position.z);
