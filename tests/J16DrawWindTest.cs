@@ -216,6 +216,17 @@ public class J16DrawWindTest : GameTest
 			listHold.Add(v2Balloon);
 		touch(listHold, false);
 		Assert.True(player.rigidbody.velocity.x < 3f);
+
+		// down to the leftmost point, then a spiral inwards: the twister stands under the middle of its bounds (x 350 to 636, y 257 to 528)
+		Object[] arTwisters = Object.FindObjectsOfType(typeof(Twister));
+		List<Vector2> listSpiral = line(new Vector2(350f, 430f), new Vector2(350f, 400f), 3);
+		for (int i = 1; i <= 60; i++)
+			listSpiral.Add(new Vector2(500f, 400f) + new Vector2(Mathf.Cos(Mathf.PI * (1f + i / 24f)), Mathf.Sin(Mathf.PI * (1f + i / 24f))) * (150f - i * 0.6f));
+		touch(listSpiral, false);
+		Twister twister = (Twister)System.Array.Find(Object.FindObjectsOfType(typeof(Twister)), t => System.Array.IndexOf(arTwisters, t) < 0);
+		Vector3 v3Middle = Camera.main.ScreenToWorldPoint(new Vector3(493f, 392.5f, 195f));
+		Assert.InRange(twister.transform.position.x - v3Middle.x, -1f, 1f);
+		Assert.InRange(twister.transform.position.z - v3Middle.z, -1f, 1f);
 		Assert.Empty(Engine.Exceptions);
 	}
 

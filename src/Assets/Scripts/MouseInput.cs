@@ -717,7 +717,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
 				xMax = m_arrayMousePosTexture[_iIndex, i].x;
 				iXMaxIndex = i;
 			}
-			else if(m_arrayMousePosTexture[_iIndex, i].x < xMin)
+			if(m_arrayMousePosTexture[_iIndex, i].x < xMin)
 			{
 				xMin = m_arrayMousePosTexture[_iIndex, i].x;
 				iXMinIndex = i;
@@ -728,7 +728,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
 				yMax = m_arrayMousePosTexture[_iIndex, i].y;
 				iYMaxIndex = i;
 			}
-			else if(m_arrayMousePosTexture[_iIndex, i].y < yMin)
+			if(m_arrayMousePosTexture[_iIndex, i].y < yMin)
 			{
 				yMin = m_arrayMousePosTexture[_iIndex, i].y;
 				iYMinIndex = i;

@@ -993,7 +993,7 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 				fMaxX = m_arMousePosTexture[_iIndex,i].x;
 				iMaxX = i;		
 			}
-			else if(m_arMousePosTexture[_iIndex,i].x < fMinX)
+			if(m_arMousePosTexture[_iIndex,i].x < fMinX)
 			{
 				fMinX = m_arMousePosTexture[_iIndex,i].x;
 				iMinX = i;
@@ -1004,7 +1004,7 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 				fMaxY = m_arMousePosTexture[_iIndex,i].y;
 				iMaxY = i;		
 			}
-			else if(m_arMousePosTexture[_iIndex,i].y < fMinY)
+			if(m_arMousePosTexture[_iIndex,i].y < fMinY)
 			{
 				fMinY = m_arMousePosTexture[_iIndex,i].y;
 				iMinY = i;

@@ -781,7 +781,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 				fMaxX = m_arrayMousePosTexture[_iIndex, i].x;
 				iMaxX = i;
 			}
-			else if(m_arrayMousePosTexture[_iIndex, i].x < fMinX)
+			if(m_arrayMousePosTexture[_iIndex, i].x < fMinX)
 			{
 				fMinX = m_arrayMousePosTexture[_iIndex, i].x;
 				iMinX = i;
@@ -792,7 +792,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 				fMaxY = m_arrayMousePosTexture[_iIndex, i].y;
 				iMaxY = i;
 			}
-			else if(m_arrayMousePosTexture[_iIndex, i].y < fMinY)
+			if(m_arrayMousePosTexture[_iIndex, i].y < fMinY)
 			{
 				fMinY = m_arrayMousePosTexture[_iIndex, i].y;
 				iMinY = i;
