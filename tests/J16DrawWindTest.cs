@@ -233,7 +233,7 @@ public class J16DrawWindTest : GameTest
 	[Fact]
 	public void aFingerOnThePortraitInputDrawsVisualizedWind()
 	{
-		level();
+		Player player = level();
 		Transform transWind = windPrefab(), transTwister = twisterPrefab();
 		Transform transVisualizer = Flight.prefab<Transform>("WindVisualizer", t =>
 		{
@@ -255,6 +255,21 @@ public class J16DrawWindTest : GameTest
 		Assert.All(arWinds, w => Assert.True((w.m_v3Direction.x > 0.99f || w.m_v3Direction == Vector3.zero) && w.sphericalWindVisualizer != null));	// the first one from the touch-down point to itself
 		Engine.Frames(300);
 		Assert.Empty(activeWinds());
+
+		// a second finger, alone on the screen, held on the balloon brakes it until lifted
+		Vector2 v2Balloon = Camera.main.WorldToScreenPoint(player.transform.position);
+		player.rigidbody.velocity = new Vector3(3f, 0f, 0f);
+		Engine.SetTouches(new Touch(1, v2Balloon, TouchPhase.Began));
+		Engine.Frame();
+		Engine.SetTouches(new Touch(1, v2Balloon, TouchPhase.Stationary));
+		Engine.Frames(20);
+		Assert.True(player.rigidbody.velocity.x < 3f);
+		Engine.SetTouches(new Touch(1, v2Balloon, TouchPhase.Ended));
+		Engine.Frame();
+		Engine.SetTouches();
+		player.rigidbody.velocity = new Vector3(3f, 0f, 0f);
+		Engine.Frames(10);
+		Assert.Equal(3f, player.rigidbody.velocity.x, 3);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -380,9 +380,9 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
                     // artifical ground bounce for player hit by wind
                     if (hitsBallon(m_v3MouseScreenPosClickStart[i]))
                     {
-                        if(Input.touches.Length > i)
+                        if(Input.touches.Length > 0)
                         {
-                            m_iBrakeFingerID = Input.touches[i].fingerId;
+                            m_iBrakeFingerID = i;
                         }
                         m_bBrake = true;
                     }
@@ -394,7 +394,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
             {
                 if (m_bMouseButtonLeftUp[i] && !m_bWasPause)
                 {
-                    if ((Input.touches.Length > i && m_iBrakeFingerID == Input.touches[i].fingerId) || Input.touches.Length == 0)
+                    if ((Input.touches.Length > 0 && m_iBrakeFingerID == i) || Input.touches.Length == 0)
                     {
                         m_bBrake = false;
                     }

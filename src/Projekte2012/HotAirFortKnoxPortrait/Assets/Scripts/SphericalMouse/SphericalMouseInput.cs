@@ -271,7 +271,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 				{
 					//spherical
 					//if finger id is the same we can brake
-					if(Input.touches.Length > i && m_iBrakeFingerID == Input.touches[i].fingerId)
+					if(Input.touches.Length > 0 && m_iBrakeFingerID == i)
 					{
 						if(m_fBrakeMaxScreenCurrentTime[i] <= 0)
 						{
@@ -446,9 +446,9 @@ public class SphericalMouseInput : GameMonoBehaviour
 					if(hitsBallon(m_v3MouseScreenPosClickStart[i]))
 					{
 						//store finger id
-						if(Input.touches.Length > i)
+						if(Input.touches.Length > 0)
 						{
-							m_iBrakeFingerID = Input.touches[i].fingerId;
+							m_iBrakeFingerID = i;
 						}
 						m_pairBrake.first = true;
 						m_pairBrake.second = false;
@@ -464,7 +464,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 				if(m_bMouseButtonLeftUp[i] && !m_bWasPause)
 				{
 					//release brake
-					if(Input.touches.Length > i && m_iBrakeFingerID == Input.touches[i].fingerId)
+					if(Input.touches.Length > 0 && m_iBrakeFingerID == i)
 					{
 						m_pairBrake.first = false;
 						m_pairBrake.second = false;
