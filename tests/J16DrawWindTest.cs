@@ -307,9 +307,9 @@ public class J16DrawWindTest : GameTest
 		}
 
 		Assert.True(InGameStats.m_fTotalWind > 4);
-		Assert.Equal(4, ObjectManager.WindQueue.Count);	// no more than m_iMaxWinds + 1 queued
+		Assert.Equal(3, ObjectManager.WindQueue.Count);	// no more than m_iMaxWinds queued
 		Engine.Frames(20);
-		Assert.Equal(4, activeWinds().Length);	// the oldest faded fast
+		Assert.Equal(3, activeWinds().Length);	// the oldest faded fast
 		Engine.Frames(300);
 		Assert.Empty(Object.FindObjectsOfType(typeof(SphericalWindVisualizerEx)));
 		Assert.Empty(activeWinds());

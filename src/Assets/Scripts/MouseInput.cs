@@ -510,7 +510,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
 		}
 		
 		// DEQUEUE least elapsed cuboid-wind by destroying the last element of the wind queue
-		if (ObjectManager.WindQueue.Count > m_iMaxWinds)
+		if (ObjectManager.WindQueue.Count >= m_iMaxWinds)
         {
             ObjectManager.WindQueue.Dequeue().fadeFastOut();
 		} 

@@ -725,7 +725,7 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 	//
 	WindBlowDraw createSphericalWind(Vector3 _v3LastMouseWorldPos, Vector3 _v3CurrentMouseWorldPos, float _fMouseDownTime, int _iIndex)
 	{	
-		if(ObjectManager.WindQueue.Count > m_iMaxWinds)
+		if(ObjectManager.WindQueue.Count >= m_iMaxWinds)
 		{
 			ObjectManager.WindQueue.Dequeue().fadeFastOut();
 		}

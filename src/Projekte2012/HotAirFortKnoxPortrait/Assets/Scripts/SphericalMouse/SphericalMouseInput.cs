@@ -570,7 +570,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 			return null;
 		}
 		//get last wind and fade it out if cap is going to exceed
-		if( ObjectManager.WindQueue.Count > m_iMaxWinds)
+		if( ObjectManager.WindQueue.Count >= m_iMaxWinds)
 		{
 			//fade out
 			ObjectManager.WindQueue.Dequeue().fadeFastOut();
