@@ -428,11 +428,11 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
                         rayCastScreen(m_v3MouseScreenPosClickStart[i]);
                     }
                 }
-                // if game was paused befor and mouse still pressed counst as click in (!m_bWasPause) before
-                m_bWasPause = false;
                 // increase counter on every update
                 m_fMouseDownTime[i] += Time.deltaTime;
             }
+            // if game was paused befor and mouse still pressed counst as click in (!m_bWasPause) before
+            m_bWasPause = false;
 
 			// apply brake if wind was touched
 			if(m_bBrake)

@@ -474,7 +474,6 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 						m_sphericalWindVisualizerCurrentTarget[i] = transNewSphericalWindVisualizer.GetComponent<SphericalWindVisualizerEx>();
 						
 						int iNumberSaves = (int)(m_fMouseDownDistance[i]/m_fSphericalWindMinDistance);
-						m_fMouseDownDistance[i] -= iNumberSaves * m_fSphericalWindMinDistance;
 						
 						Vector3 direction = (m_v3MouseWorldPos[i] - m_v3StartDownPos[i]).normalized;
 						
@@ -486,6 +485,7 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 						//
 						//
 						int iDrawnWinds = Mathf.Max(1,(int)(m_fMouseDownDistance[i]/m_fSphericalWindSpawnDistance));
+						m_fMouseDownDistance[i] -= iNumberSaves * m_fSphericalWindMinDistance;
 						m_fSphericalWindCurrentDistance[i] -= iDrawnWinds * m_fSphericalWindSpawnDistance;
 						
 						for(int j = 0; j < iDrawnWinds;++j)

@@ -323,7 +323,7 @@ public class Twister : GameMonoBehaviour {
 
             Twister scriptTwister = _collider.GetComponent<Twister>();
             if (scriptTwister.fCurrentTime < m_fCurrentTime) {
-                m_fCurrentTime = m_fFadeOutBlowTime;
+                m_fCurrentTime = Mathf.Max(m_fCurrentTime, m_fFadeOutBlowTime);
             }
         } else if (_collider.gameObject.layer == (int)enumLayer.water) {
             m_miAudioSource.PlayOneShot(m_audioClipWaterHit);

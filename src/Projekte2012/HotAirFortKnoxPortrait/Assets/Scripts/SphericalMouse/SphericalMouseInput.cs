@@ -378,7 +378,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 							{
 								float backDistance = Vector3.Distance(m_v3LastMouseScreenPos[i],m_v3MouseScreenPos[i]);
 								m_fMouseDownDistance[i]+= backDistance;
-								if(backDistance/m_fMouseDeltaTime[i]>c_fMinTwisterSpeed)//minimum twisterspeed
+								if(backDistance/Time.deltaTime>c_fMinTwisterSpeed)//minimum twisterspeed
 								{
 									saveMousePos(m_v3MouseScreenPos[i],i);
 									m_iMouseSaveCount[i]++;
@@ -496,9 +496,9 @@ public class SphericalMouseInput : GameMonoBehaviour
 					}
 
 				}
-				m_bWasPause = false;
 				m_fMouseDownTime[i] += Time.deltaTime;
 			}
+			m_bWasPause = false;
 
 			//brake
 			if(m_pairBrake.first && m_pairBrake.second)
