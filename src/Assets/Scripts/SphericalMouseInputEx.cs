@@ -839,8 +839,8 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 		//
 		//	set texture scale values
 		//
-		float m_fCurrentMouseX;
-		float m_fCurrentMouseY;
+		float fCurrentMouseX;
+		float fCurrentMouseY;
 		
 		int texMaxX = 127; // maximum border x
 		int texMinX = 1; // minimum border x
@@ -868,10 +868,10 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 		//
 		//	set start position
 		//
-		m_fCurrentMouseX = Mathf.Lerp(texMinX, texMaxX, (m_arMousePosTexture[_iIndex,0].x-fMinX)/fTexDimensionX);
-		m_fCurrentMouseY = Mathf.Lerp(texMinY, texMaxY, (m_arMousePosTexture[_iIndex,0].y-fMinY)/fTexDimensionY);
+		fCurrentMouseX = Mathf.Lerp(texMinX, texMaxX, (m_arMousePosTexture[_iIndex,0].x-fMinX)/fTexDimensionX);
+		fCurrentMouseY = Mathf.Lerp(texMinY, texMaxY, (m_arMousePosTexture[_iIndex,0].y-fMinY)/fTexDimensionY);
 		
-		int iCurrentQuad = getTextureQuadrant((int)m_fCurrentMouseX, (int)m_fCurrentMouseY);
+		int iCurrentQuad = getTextureQuadrant((int)fCurrentMouseX, (int)fCurrentMouseY);
 		int iCurrentQuad_old = iCurrentQuad;
 		int iCurrentQuadChanges = 0; //count for the quadrant-changes (>= 4 needed for circle)
 		float fCurrentTwisterDirection = 0; // if quadrant-changes say "circle", then save the direction (for twister-rotation)
@@ -881,14 +881,14 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 		//
 		for(int i = 0; i < m_iCircleMouseSaveCount[_iIndex]; ++i)
 		{
-			m_fCurrentMouseX = Mathf.Lerp(texMinX, texMaxX, (m_arMousePosTexture[_iIndex,i].x-fMinX)/fTexDimensionX);
-			m_fCurrentMouseY = Mathf.Lerp(texMinY, texMaxY, (m_arMousePosTexture[_iIndex,i].y-fMinY)/fTexDimensionY);
+			fCurrentMouseX = Mathf.Lerp(texMinX, texMaxX, (m_arMousePosTexture[_iIndex,i].x-fMinX)/fTexDimensionX);
+			fCurrentMouseY = Mathf.Lerp(texMinY, texMaxY, (m_arMousePosTexture[_iIndex,i].y-fMinY)/fTexDimensionY);
 		
 			if(isAValidCircle)
 			{
 				        				
 				// CHECK CIRCLE TEXTURE FIRST
-				Color pixelColor = m_tex2DCircle.GetPixel((int)m_fCurrentMouseX, (int)m_fCurrentMouseY);
+				Color pixelColor = m_tex2DCircle.GetPixel((int)fCurrentMouseX, (int)fCurrentMouseY);
 				
 				// SAME FOR THE WINDING / QUAD CHANGE
 				
@@ -896,7 +896,7 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 				iCurrentQuad_old = iCurrentQuad;
 				
 				// set new current Quadrant
-				iCurrentQuad = getTextureQuadrant((int)m_fCurrentMouseX,(int)m_fCurrentMouseY);
+				iCurrentQuad = getTextureQuadrant((int)fCurrentMouseX,(int)fCurrentMouseY);
 				
 				
 				// calc quadrant "changes"

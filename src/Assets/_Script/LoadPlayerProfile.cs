@@ -53,8 +53,8 @@ public class LoadPlayerProfile : MonoBehaviour
 	public static void processCloudDataLoaded(SaveDataPlayer _saveDataCloud){
         SaveDataPlayer saveDataDevice = PlayerProfile.copyData();
 
-        bool b2014 = false;
-        SaveDataPlayer mergedSaveData = MergeHelper.getMergedSaveDataPlayer(saveDataDevice, _saveDataCloud, ref b2014);
+        bool bMerged = false;
+        SaveDataPlayer mergedSaveData = MergeHelper.getMergedSaveDataPlayer(saveDataDevice, _saveDataCloud, ref bMerged);
 
 		GPGSSaveLoad.Save<SaveDataPlayer>(mergedSaveData, "PlayerProfile", _bNoMerge:true);
 		PlayerProfile.pasteData(mergedSaveData);

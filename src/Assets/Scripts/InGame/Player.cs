@@ -434,8 +434,8 @@ public class Player : GameMonoBehaviour
         col = Color.Lerp(m_coColorDamage, new Color(1, 1, 1, 0.5f), _fValue);
         m_matDamage.SetColor("_Color", col);
 
-        float line = Mathf.Lerp(m_fRimPowerDamage, m_fRimPowerStart, _fValue);
-        m_matDamage.SetFloat("_RimPower", line);
+        float fRimPower = Mathf.Lerp(m_fRimPowerDamage, m_fRimPowerStart, _fValue);
+        m_matDamage.SetFloat("_RimPower", fRimPower);
     }
 
     IEnumerator stopParticle(float _fParticelTime)

@@ -29,8 +29,8 @@ public class DrawMapButtonLines : MonoBehaviour {
 			m_transLine = (Transform) Instantiate(_transPrefab, m_v3Start + line/2, Quaternion.identity);
 			m_transLine.parent = _transParent;
 			m_transLine.localRotation = Quaternion.identity;
-			float dot = Mathf.Rad2Deg * Mathf.Atan2((m_v3End.z - m_v3Start.z), (m_v3End.x - m_v3Start.x));
-			m_transLine.Rotate(Vector3.forward, dot, Space.Self);
+			float fAngle = Mathf.Rad2Deg * Mathf.Atan2((m_v3End.z - m_v3Start.z), (m_v3End.x - m_v3Start.x));
+			m_transLine.Rotate(Vector3.forward, fAngle, Space.Self);
 
 			int iAreaOfLevel = LevelOrder.iAreaOfLevel(_iNumber);
 			

@@ -179,21 +179,21 @@ public class ShopSaveLoad : MonoBehaviour
 	{
 		yield return null;
 		
-		Color[] m_arColorsBalloon = ShopManager.instance.arColorsBalloon;
-		Material[] m_arrayMatBasket = ShopManager.instance.arBasketMaterials;
+		Color[] arColorsBalloon = ShopManager.instance.arColorsBalloon;
+		Material[] arMatBasket = ShopManager.instance.arBasketMaterials;
 		
 		if(m_bBalloonNotApplied)
 		{
 			if(ShopManager.instance.m_shopCapsuleManager.m_shopCapsuleSaveLoadTemp.m_arBalloonSkins[ShopManager.instance.m_shopCapsuleManager.iCurrentSkinIndex].eBuyStatus == ShopSelectBalloonSkin.LockStatus.Unlocked ||
 			   ShopManager.instance.m_shopCapsuleManager.m_shopCapsuleSaveLoadTemp.m_arBalloonSkins[ShopManager.instance.m_shopCapsuleManager.iCurrentSkinIndex].eBuyStatus == ShopSelectBalloonSkin.LockStatus.Unlock)
 			{
-				texCreateTexture(ShopManager.instance.texBaloonBakeLoaded, m_texBalloonLight, m_arColorsBalloon[0], m_arColorsBalloon[1], m_arColorsBalloon[2], m_arColorsBalloon[3]);
+				texCreateTexture(ShopManager.instance.texBaloonBakeLoaded, m_texBalloonLight, arColorsBalloon[0], arColorsBalloon[1], arColorsBalloon[2], arColorsBalloon[3]);
 				m_bBalloonNotApplied = false;
 			}
 		}
 		if(m_bBasketNotApplied)
 		{
-			texCreateTextureBasket(m_texBasketMask, m_arrayMatBasket[4].mainTexture, m_arrayMatBasket[0].color, m_arrayMatBasket[1].color, m_arrayMatBasket[2].color, m_arrayMatBasket[3].color);
+			texCreateTextureBasket(m_texBasketMask, arMatBasket[4].mainTexture, arMatBasket[0].color, arMatBasket[1].color, arMatBasket[2].color, arMatBasket[3].color);
 			m_bBasketNotApplied = false;
 		}
 		

@@ -217,32 +217,32 @@ public static class GameCircleSaveLoad {
         
         private void mergeAndSave(T _cloudData)
         {
-            T foreback;
+            T mergedData;
             IMergeable<T> mergedataOnBack = (m_localData as IMergeable<T>);
             bool bDoReload = false;
 
             if(mergedataOnBack != null){
-                foreback = mergedataOnBack.mergeData(_cloudData, ref bDoReload);
+                mergedData = mergedataOnBack.mergeData(_cloudData, ref bDoReload);
             }
             else
             {
                 Debug.Log("???????????LOCAL DATA IS NULL???????????");
                 mergedataOnBack = (Activator.CreateInstance<T>() as IMergeable<T>);
-                foreback = mergedataOnBack.getDefaultData();
+                mergedData = mergedataOnBack.getDefaultData();
                 //RESTORE DEFAULT PLAYER PROFILE
             }
 
             if ((bDoReload) || (m_bForceSync))
             {
-                Save<T>(foreback, m_strName, false);
+                Save<T>(mergedData, m_strName, false);
             }
 
             Debug.Log("=====Save the File Localy=====");
-            SaveLoad.Save<T>(foreback, m_strName, true);
+            SaveLoad.Save<T>(mergedData, m_strName, true);
 
             if (m_delAfterMerge != null)
             {
-                m_delAfterMerge(foreback);
+                m_delAfterMerge(mergedData);
             }
         }
     }

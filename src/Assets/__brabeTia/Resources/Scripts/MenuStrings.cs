@@ -147,15 +147,15 @@ public static class MenuStrings {
 
 		Debug.Log (strCurrentLanguage);
 		
-		int l = 0;
+		int iColumn = 0;
 		for (int i=0; i<languageArray.Length; i++) {
 			if (languageArray[i].ToLower() == strCurrentLanguage.ToLower ()) {
-				l = i;
+				iColumn = i;
 				Debug.Log ("found language");
 			}
 		}	
 		
-		m_iLanguageColumn = l;
+		m_iLanguageColumn = iColumn;
 		m_iCurrentRow = 1;
 		
 		strWebsiteURL = strLocalized(recordArray);

@@ -114,8 +114,8 @@ public class FlyToAI : GameMonoBehaviour {
 	{
 		if((c_flagHitDamage & (1 << _collision.gameObject.layer)) != 0)
 		{
-			float verticalSpeed = _collision.relativeVelocity.magnitude; 
-			if (verticalSpeed > m_fMinCollision  && Vector3.Angle(m_v3OldVelocity, m_rigidThis.velocity) > m_fDamgeVelocityAngle)
+			float fCollisionSpeed = _collision.relativeVelocity.magnitude; 
+			if (fCollisionSpeed > m_fMinCollision  && Vector3.Angle(m_v3OldVelocity, m_rigidThis.velocity) > m_fDamgeVelocityAngle)
 			{
                 execute();
 			}
