@@ -71,8 +71,8 @@ public class J10AchievementsTest : GameTest
 	{
 		bootToStartMenu();
 		makeUpdateAchievements();
-		InGameStats.m_fTotalWind = 1000;
-		InGameStats.m_fTotalTornados = 99;
+		InGameStats.m_iTotalWind = 1000;
+		InGameStats.m_iTotalTornados = 99;
 		Engine.Frames(55);
 		Assert.True(PlayerProfile.m_arrayAchievements[10].bAchieved);
 		Assert.False(PlayerProfile.m_arrayAchievements[11].bAchieved);
@@ -80,7 +80,7 @@ public class J10AchievementsTest : GameTest
 		Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_13" }, reported().Select(a => a.id).ToArray());
 
 		// one more twister reaches the next; the one reached before is not reported again
-		InGameStats.m_fTotalTornados = 1;
+		InGameStats.m_iTotalTornados = 1;
 		Engine.Frames(50);
 		Assert.True(PlayerProfile.m_arrayAchievements[11].bAchieved);
 		Assert.Equal(1, Engine.Log.Count(s => s == "Report Achievment YOUR_ACHIEVEMENT_ID_13"));

@@ -145,8 +145,8 @@ public class J16DrawWindTest : GameTest
 		Vector3 v3Center = Camera.main.ScreenToWorldPoint(new Vector3(700f, 400f, 200f));	// the ground under the circle
 		Assert.True(Vector2.Distance(new Vector2(v3Center.x, v3Center.z), new Vector2(arTwisters[0].transform.position.x, arTwisters[0].transform.position.z)) < 3f);
 		Assert.Single(activeWinds());	// the circle made no new wind
-		Assert.Equal(2, InGameStats.m_fTotalWind);
-		Assert.Equal(1, InGameStats.m_fTotalTornados);
+		Assert.Equal(2, InGameStats.m_iTotalWind);
+		Assert.Equal(1, InGameStats.m_iTotalTornados);
 
 		LiftableObject liftable = Scenes.make<LiftableObject>("Sheep", l => { l.gameObject.layer = (int)GameLayer.Liftable; l.gameObject.AddComponent<Rigidbody>(); l.gameObject.AddComponent<BoxCollider>(); l.transform.position = arTwisters[0].transform.position + Vector3.up * 10f; l.m_arrayReactionsOnLift = new Reaction[0]; });
 		Flight.trigger("OnTriggerEnter", liftable.GetComponent<Collider>());
@@ -306,7 +306,7 @@ public class J16DrawWindTest : GameTest
 			Assert.True(i == 0 || arVertices[i].z < arVertices[i - 2].z);
 		}
 
-		Assert.True(InGameStats.m_fTotalWind > 4);
+		Assert.True(InGameStats.m_iTotalWind > 4);
 		Assert.Equal(3, ObjectManager.WindQueue.Count);	// no more than m_iMaxWinds queued
 		Engine.Frames(20);
 		Assert.Equal(3, activeWinds().Length);	// the oldest faded fast

@@ -8,8 +8,8 @@ public static class InGameStats
 	public static float m_fLevelTimeStart;
 	public static float m_fLevelTimeNeeded;
 	public static float m_fTotalDistance;
-	public static int m_fTotalWind;
-	public static int m_fTotalTornados;
+	public static int m_iTotalWind;
+	public static int m_iTotalTornados;
 	public static int iDamage;
 
 	private static int s_iCollectedBonusCount;
@@ -34,8 +34,8 @@ public static class InGameStats
 		m_fLevelTimeStart = Time.timeSinceLevelLoad;
 		m_fLevelTimeNeeded = 0f;
 		m_fTotalDistance = 0f;
-		m_fTotalWind = 0;
-		m_fTotalTornados = 0;
+		m_iTotalWind = 0;
+		m_iTotalTornados = 0;
 		iDamage = 0;
 		s_iCollectedBonusCount = 0;
 	}

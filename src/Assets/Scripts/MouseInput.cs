@@ -514,7 +514,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
         {
             ObjectManager.WindQueue.Dequeue().fadeFastOut();
 		} 
-		InGameStats.m_fTotalWind++;
+		InGameStats.m_iTotalWind++;
 		// create cuboid-wind object dynamically in context of the mouse positions in world space
         Transform transWindHelpVar = (Transform)Instantiate(m_transWind, (_v3LastMouseWorldPos + _v3CurrentMouseWorldPos) / 2, Quaternion.identity);
 		WindBlowDraw windBlowDraw = transWindHelpVar.GetComponent<WindBlowDraw>();
@@ -771,7 +771,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
 		if(ObjectManager.CylinderStack.Count > 0)
 		{
 			i = ObjectManager.CylinderStack.Pop();
-			InGameStats.m_fTotalTornados++;
+			InGameStats.m_iTotalTornados++;
 		}
 		else
 		{	// no more twisters left

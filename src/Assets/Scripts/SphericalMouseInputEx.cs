@@ -731,7 +731,7 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 		}
 		
 		
-		InGameStats.m_fTotalWind++;	
+		InGameStats.m_iTotalWind++;	
 		
 		// create spherical wind
 		Transform transSphericalWind = m_sphericalWinds[m_currentWind];
@@ -1050,7 +1050,7 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 		if(ObjectManager.CylinderStack.Count > 0)
 		{
 			iIndex = ObjectManager.CylinderStack.Pop();
-			InGameStats.m_fTotalTornados++;
+			InGameStats.m_iTotalTornados++;
 		}
 		else
 		{

@@ -30,7 +30,7 @@ public static class PlayerProfile
 	public static int m_iTotalWind = 0;
 	public static int m_iTotalTornados = 0;
 	public static float m_fTotalPlayTime = 0.0f;
-	public static int m_fTotalDeaths = 0;
+	public static int m_iTotalDeaths = 0;
     public static SaveDataLvl[] m_arraySaveDataLevel = null;
 	public static SaveDataAchievement[] m_arraySaveDataAchievements = null;
 	public static AchievementBrabeTia[] m_arrayAchievements = null;
@@ -75,7 +75,7 @@ public static class PlayerProfile
 		m_iTotalWind = 0;
 		m_iTotalTornados = 0;
 		m_fTotalPlayTime = 0.0f;
-		m_fTotalDeaths = 0;
+		m_iTotalDeaths = 0;
 		m_arraySaveDataLevel = null;
         m_arraySaveDataAchievements = null;
 		m_arrayAchievements = null;
@@ -208,7 +208,7 @@ public static class PlayerProfile
 		m_iTotalWind = _saveDataPlayer.m_iTotalWind; 
 		m_iTotalTornados = _saveDataPlayer.m_iTotalTornados;
 		m_fTotalPlayTime = _saveDataPlayer.m_fTotalPlayTime; 
-		m_fTotalDeaths = _saveDataPlayer.m_iTotalDeaths;
+		m_iTotalDeaths = _saveDataPlayer.m_iTotalDeaths;
 		m_arraySaveDataLevel = _saveDataPlayer.m_arraySaveDataLevel;
 		m_arraySaveDataAchievements = _saveDataPlayer.m_arraySaveDataAchievements;
 		m_strVersion = _saveDataPlayer.m_strVersion;
@@ -232,7 +232,7 @@ public static class PlayerProfile
 			m_iTotalWind		= m_iTotalWind,								// int		m_iTotalWind;
 			m_iTotalTornados	= m_iTotalTornados,							// int		m_iTotalTornados;
 			m_fTotalPlayTime	= m_fTotalPlayTime,							// float	m_fTotalPlayTime
-			m_iTotalDeaths		= m_fTotalDeaths,
+			m_iTotalDeaths		= m_iTotalDeaths,
 			m_arraySaveDataLevel = m_arraySaveDataLevel,					// SaveDataLvl	m_arraySaveDataLevel
 			m_arraySaveDataAchievements = m_arraySaveDataAchievements,
 			m_strVersion		= m_strVersion,

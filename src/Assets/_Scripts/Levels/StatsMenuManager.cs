@@ -112,8 +112,8 @@ public class StatsMenuManager : MonoBehaviour {
 	{
 		PlayerProfile.m_fTotalDistance += InGameStats.m_fTotalDistance;
 		PlayerProfile.m_fTotalPlayTime += InGameStats.m_fLevelTimeNeeded;
-		PlayerProfile.m_iTotalTornados += InGameStats.m_fTotalTornados;
-		PlayerProfile.m_iTotalWind += InGameStats.m_fTotalWind;
+		PlayerProfile.m_iTotalTornados += InGameStats.m_iTotalTornados;
+		PlayerProfile.m_iTotalWind += InGameStats.m_iTotalWind;
 
 		if(PlayerProfile.m_arrayIntLevelProgress[InGameStats.m_levelID.iWorldNumber] <= InGameStats.m_levelID.iLevelNumber
 		   && PlayerProfile.bLevelOptional(InGameStats.m_levelID.iLevelNumber) == false)

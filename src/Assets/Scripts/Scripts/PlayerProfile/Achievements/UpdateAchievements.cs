@@ -43,12 +43,12 @@ public class UpdateAchievements : MonoBehaviour
             m_fTimer -= m_fUpdateTime;
 
             PlayerProfile.m_fTotalDistance += InGameStats.m_fTotalDistance;
-            PlayerProfile.m_iTotalTornados += InGameStats.m_fTotalTornados;
-            PlayerProfile.m_iTotalWind += InGameStats.m_fTotalWind;
+            PlayerProfile.m_iTotalTornados += InGameStats.m_iTotalTornados;
+            PlayerProfile.m_iTotalWind += InGameStats.m_iTotalWind;
 
             InGameStats.m_fTotalDistance = 0f;
-            InGameStats.m_fTotalTornados = 0;
-            InGameStats.m_fTotalWind = 0;
+            InGameStats.m_iTotalTornados = 0;
+            InGameStats.m_iTotalWind = 0;
 
             PlayerProfile.m_iTotalStars = Mathf.Max(PlayerProfile.m_iTotalStars, PlayerProfile.m_iStars);
 

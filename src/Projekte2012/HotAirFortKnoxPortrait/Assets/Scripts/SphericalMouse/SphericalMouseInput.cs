@@ -576,7 +576,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 			ObjectManager.WindQueue.Dequeue().fadeFastOut();
 		}
 
-		InGameStats.m_fTotalWind++;
+		InGameStats.m_iTotalWind++;
 		UnityEngine.Transform wind = m_sphericalWinds[m_currentWind];
 		m_currentWind = (m_currentWind+1) % (m_iMaxWinds*c_iMaxFingers);
 
@@ -839,7 +839,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 		if(ObjectManager.CylinderStack.Count > 0)
 		{
 			iRefCyl = ObjectManager.CylinderStack.Pop();
-			InGameStats.m_fTotalTornados++;
+			InGameStats.m_iTotalTornados++;
 		}
 		else
 		{
