@@ -646,7 +646,7 @@ public class MiCamController : MiBehaviour
         }
         return Mathf.Min(fZoomDistHeight, fZoomDistWidth);
     }
-    float maxDistancePOI(Vector3 _v2BoundsSize, float _fAspect, bool _bInvert = false)
+    float maxDistancePOI(Vector3 _v3BoundsSize, float _fAspect, bool _bInvert = false)
     {
         float fHalfVFov = m_cam.fieldOfView * 0.5f; // half vFOV in deg  
         float fHalfVFovRads = Mathf.Deg2Rad * fHalfVFov; // half vFOV in Radians  
@@ -654,13 +654,13 @@ public class MiCamController : MiBehaviour
         float fZoomDistHeight, fZoomDistWidth;
         if (_bInvert == false)
         {
-            fZoomDistHeight = (_v2BoundsSize.z) / (Mathf.Tan(fHalfVFovRads) * 2f);
-            fZoomDistWidth = (_v2BoundsSize.x) / (Mathf.Tan(fHalfVFovRads) * 2f * _fAspect);
+            fZoomDistHeight = (_v3BoundsSize.z) / (Mathf.Tan(fHalfVFovRads) * 2f);
+            fZoomDistWidth = (_v3BoundsSize.x) / (Mathf.Tan(fHalfVFovRads) * 2f * _fAspect);
         }
         else
         {
-            fZoomDistHeight = (_v2BoundsSize.z) / (Mathf.Tan(fHalfVFovRads) * 2f * _fAspect);
-            fZoomDistWidth = (_v2BoundsSize.x) / (Mathf.Tan(fHalfVFovRads) * 2f);
+            fZoomDistHeight = (_v3BoundsSize.z) / (Mathf.Tan(fHalfVFovRads) * 2f * _fAspect);
+            fZoomDistWidth = (_v3BoundsSize.x) / (Mathf.Tan(fHalfVFovRads) * 2f);
         }
 
         if (fZoomDistHeight < fZoomDistWidth)

@@ -67,7 +67,7 @@ public class MouseInput : GameMonoBehaviour
 
     const float c_f30fps = 1f / 30f;
     private const float c_fCheckShapeInterval = 0.2f;
-    private const float c_iTimeToCheckShapeAgain = 0.3f;
+    private const float c_fTimeToCheckShapeAgain = 0.3f;
 	private float[] m_fCheckAgainCounter;
 
 private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
@@ -78,7 +78,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
 	private bool[] m_bCircleDetected; // has painted circle been detected? -> can be used as rayCasting score multiplication
 	private bool[] m_bCircleWasDetected; // should not call wind event if circle was detected
 	private Vector3[] m_v3MouseScreenPosClickStart;
-	private Vector3[] v3LastMouseScreenPos;
+	private Vector3[] m_v3LastMouseScreenPos;
     private System.Collections.Generic.List<int> m_listTouchIDs;
     private bool m_bWasPause = false;
     #endregion
@@ -205,10 +205,10 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
         {
             m_v3MouseScreenPosClickStart[i] = Vector3.zero;
         }
-        v3LastMouseScreenPos = new Vector3[c_iMaxFingers];
+        m_v3LastMouseScreenPos = new Vector3[c_iMaxFingers];
         for (int i = 0; i < c_iMaxFingers; ++i)
         {
-            v3LastMouseScreenPos[i] = Vector3.zero;
+            m_v3LastMouseScreenPos[i] = Vector3.zero;
         }
         m_bCircleDetected = new bool[c_iMaxFingers];
         for (int i = 0; i < c_iMaxFingers; ++i)
@@ -243,7 +243,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
     {
         if (Time.timeScale != 0)
         {
-            v3LastMouseScreenPos = m_v3MouseScreenPos.Clone() as Vector3[];
+            m_v3LastMouseScreenPos = m_v3MouseScreenPos.Clone() as Vector3[];
             // get touch positions for all fingers
             for (int i = 0; i < Input.touches.Length; i++)
             {
@@ -319,7 +319,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
                             // now save position every n secs to stay efficient because this method is O(n²) when we have n mouse positions stored
                             if (m_iMouseSaveCount[i] < c_iMaxMouseSaves)
                             {
-                                m_fMouseDownDistance[i] += Vector3.Distance(v3LastMouseScreenPos[i], m_v3MouseScreenPos[i]);
+                                m_fMouseDownDistance[i] += Vector3.Distance(m_v3LastMouseScreenPos[i], m_v3MouseScreenPos[i]);
 
                                 saveMousePos(m_v3MouseScreenPos[i], i);
                                 m_iMouseSaveCount[i]++;
@@ -355,7 +355,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
                     else // wait till 0.3sec have passed to detect another time, to have enough time to vanish previous detected shape
                     {
                         m_fCheckAgainCounter[i] += Time.deltaTime;
-                        if (m_fCheckAgainCounter[i] > c_iTimeToCheckShapeAgain)
+                        if (m_fCheckAgainCounter[i] > c_fTimeToCheckShapeAgain)
                         {
                             m_bCircleDetected[i] = false;
                             // clear everything if wind was not caused by this last event

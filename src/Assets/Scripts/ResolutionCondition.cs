@@ -29,30 +29,30 @@ public class ResolutionCondition : PlatformCondition
 		m_bIsTrue = m_bIsTrue && bWidth && bHeight;
 	}
 
-	public static bool bCheckCondition(float _iA, ConditionOperator _condition, float _iB)
+	public static bool bCheckCondition(float _fA, ConditionOperator _condition, float _fB)
 	{
 		bool bResult = false;
 
 		switch(_condition)
 		{
 		case ConditionOperator.Smaller:
-			bResult = _iA < _iB;
+			bResult = _fA < _fB;
 			break;
 		case ConditionOperator.SmallerEqual:
-			bResult = _iA <= _iB;
+			bResult = _fA <= _fB;
 			break;
 		case ConditionOperator.Equal:
-			bResult = _iA == _iB;
+			bResult = _fA == _fB;
 			break;
 		case ConditionOperator.GreaterEqual:
-			bResult = _iA >= _iB;
+			bResult = _fA >= _fB;
 			break;
 		case ConditionOperator.Greater:
-			bResult = _iA > _iB;
+			bResult = _fA > _fB;
 			break;
 		case ConditionOperator.NotEqual:
 		default:
-			bResult = _iA != _iB;
+			bResult = _fA != _fB;
 			break;
 		}
 
