@@ -93,7 +93,7 @@ public class LiftableObject : SpawnableObject
 		{
 			m_iState = enumState.InAir;
 			m_fStopTime = Time.time + m_fInAirTime;
-			if(gameObject.layer == 9)
+			if(gameObject.layer == (int)GameLayer.Liftable)
 			{
 				Vector3 v3CrossedDirection = new Vector3(m_transThis.position.x,0,m_transThis.position.z) - new Vector3(m_v3WindCylinderPos.x,0,m_v3WindCylinderPos.z);
 				v3CrossedDirection = v3CrossedDirection.normalized;

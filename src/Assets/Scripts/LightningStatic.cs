@@ -67,15 +67,15 @@ public class LightningStatic : GameMonoBehaviour
 		if(enabled)
 		{
 			gameObject.layer = 15;
-			m_goCollFirst.layer = 24;
+			m_goCollFirst.layer = (int)GameLayer.Damage;
 			m_goCollSecond.layer = 15;
 			m_miAudioSource.play();
 		}
 		else
 		{
-			gameObject.layer = 31;
-			m_goCollFirst.layer = 31;
-			m_goCollSecond.layer = 31;
+			gameObject.layer = (int)enumLayer.IgnoreAll;
+			m_goCollFirst.layer = (int)enumLayer.IgnoreAll;
+			m_goCollSecond.layer = (int)enumLayer.IgnoreAll;
 			m_bAnimate = false;
 		}
 		
@@ -162,9 +162,9 @@ public class LightningStatic : GameMonoBehaviour
 			m_audioSource.Stop();		
 		}
 		
-		gameObject.layer = 31;
-		m_goCollFirst.layer = 31;
-		m_goCollSecond.layer = 31;
+		gameObject.layer = (int)enumLayer.IgnoreAll;
+		m_goCollFirst.layer = (int)enumLayer.IgnoreAll;
+		m_goCollSecond.layer = (int)enumLayer.IgnoreAll;
 		//redundancy
 		if(enabled)
 		{
@@ -298,7 +298,7 @@ public class LightningStatic : GameMonoBehaviour
 		}
 		m_bWaitforStart = false;
 		gameObject.layer = 15;
-		m_goCollFirst.layer = 24;
+		m_goCollFirst.layer = (int)GameLayer.Damage;
 		m_goCollSecond.layer = 15;
 	}
 #endregion	

@@ -61,7 +61,7 @@ public class LightningX : GameMonoBehaviour
 		base.Awake();
 		m_miAudioSource = MiAudioSource.miAudioSource(gameObject,m_audioSource);
 		//disable mesh rendering
-		gameObject.layer = 31;
+		gameObject.layer = (int)enumLayer.IgnoreAll;
 		
 		ObjectManager.s_lightningX = this;
 		m_bLocked = false;
@@ -146,7 +146,7 @@ public class LightningX : GameMonoBehaviour
 	{
 		//Wait a frame, thank you
 		yield return new WaitForFixedUpdate();
-		gameObject.layer = 31;
+		gameObject.layer = (int)enumLayer.IgnoreAll;
 		//finished hitting, let's go on
 		//halt everything, since we have added all midpoints to the list
 		m_bGetTargets = false;

@@ -43,7 +43,7 @@ public class Mine : GameMonoBehaviour
 		
 		if(m_bMoveUp)
 		{
-			gameObject.layer = 31;
+			gameObject.layer = (int)enumLayer.IgnoreAll;
 		}
 		m_transThis = m_rigidThis.transform;
 		m_transShockwave.parent = null;
@@ -123,13 +123,13 @@ public class Mine : GameMonoBehaviour
 	{
 		yield return new WaitForFixedUpdate (); 
 		//activate explosion collider
-		m_goDamage.layer = 24;
+		m_goDamage.layer = (int)GameLayer.Damage;
 		
 		yield return new WaitForFixedUpdate ();
 		
 		//reset activated collider
-		m_goDamage.layer = 31;
-		gameObject.layer = 31;
+		m_goDamage.layer = (int)enumLayer.IgnoreAll;
+		gameObject.layer = (int)enumLayer.IgnoreAll;
 		
 		//reset mine to default state
 		m_bExplode = false;

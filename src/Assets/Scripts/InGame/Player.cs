@@ -387,7 +387,7 @@ public class Player : GameMonoBehaviour
                 m_bDead = true;
                 m_rigidThis.constraints = RigidbodyConstraints.None;
                 m_rigidThis.useGravity = true; //let that break that ballon
-                m_transBasket.gameObject.layer = 16;
+                m_transBasket.gameObject.layer = (int)GameLayer.Player;
                 m_rigidThis.AddForce(Vector3.down * c_fDownSpeed, ForceMode.Impulse); //again to be sure to have an impact that breaks that ballon apart!
 
 
