@@ -137,7 +137,7 @@ public class SphericalMouseInputEx : GameMonoBehaviour {
 			}
 		}
 				
-		m_arTwister = new Transform[6];
+		m_arTwister = new Transform[c_iMaxTwister];
 		for (int i = 0; i < c_iMaxTwister; ++i)
 		{
 				m_arTwister[i]	= (Transform) Instantiate(m_transTwister, new Vector3(0, 1000, 0), Quaternion.identity);
