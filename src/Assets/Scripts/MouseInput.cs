@@ -502,7 +502,7 @@ private bool[] m_bMouseButtonLeft; // : Input.GetMouseButton(0)
     private void createWind(Vector3 _v3LastMouseWorldPos, Vector3 _v3CurrentMouseWorldPos, float _fMouseDownTime, int _iIndex)
     {
 		// calculate distance for wind strength
-		float fDistance = (float)Vector3.Distance(_v3LastMouseWorldPos,_v3CurrentMouseWorldPos);
+		float fDistance = Vector3.Distance(_v3LastMouseWorldPos,_v3CurrentMouseWorldPos);
 		
 		if(fDistance < c_fMinWindDistance || _fMouseDownTime <= 0)
 		{	// it's just a click or minimum distance not reached

@@ -37,7 +37,7 @@ public class MoveWithPlayer : GameMonoBehaviour {
 		m_iScreenHeight = Screen.height;
 		
 		m_rectScreen = createOnScreenRect( m_fSizeOfScreenX, m_fSizeOfScreenY );
-		m_v3ScreenMiddlePoint = new Vector3( (int)(m_iScreenWidth/2), (int)(m_iScreenHeight/2), 0.0f );
+		m_v3ScreenMiddlePoint = new Vector3( m_iScreenWidth/2, m_iScreenHeight/2, 0.0f );
 	}
 	
 	void LateUpdate () {
@@ -45,7 +45,7 @@ public class MoveWithPlayer : GameMonoBehaviour {
 			m_iScreenWidth = Screen.width;
 			m_iScreenHeight = Screen.height;
 			m_rectScreen = createOnScreenRect( m_fSizeOfScreenX, m_fSizeOfScreenY );
-			m_v3ScreenMiddlePoint = new Vector3( (int)(m_iScreenWidth/2), (int)(m_iScreenHeight/2), 0.0f );
+			m_v3ScreenMiddlePoint = new Vector3( m_iScreenWidth/2, m_iScreenHeight/2, 0.0f );
 		}
 		
 		moveCam();
