@@ -140,8 +140,7 @@ public static class PlayerProfile
 
 		if (levelID.iWorldNumber < m_arrayIntLevelProgress.Length)
 		{
-			bool b = m_iStars >= m_arraySaveDataLevel[levelID.iLevelNumber].m_iUnlockValue;
-			return b;
+			return m_iStars >= m_arraySaveDataLevel[levelID.iLevelNumber].m_iUnlockValue;
 		}
 		return false;
 	}
@@ -152,8 +151,7 @@ public static class PlayerProfile
 
 		if (levelID.iWorldNumber < m_arrayIntLevelProgress.Length)
 		{
-			bool b = m_arrayIntLevelProgress[levelID.iWorldNumber] >= levelID.iLevelNumber;
-			return b;
+			return m_arrayIntLevelProgress[levelID.iWorldNumber] >= levelID.iLevelNumber;
 		}
 		return false;
 	}
