@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 public class SaveDataAchievement : ISerializable
 {
 	public bool				m_bAchieved;
-	public DateTime         m_dateTime = default(DateTime);
+	public DateTime         m_dateTime;
 
 	public SaveDataAchievement(SerializationInfo _info, StreamingContext _context)
 	{

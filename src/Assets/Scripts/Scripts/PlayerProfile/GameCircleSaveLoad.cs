@@ -201,7 +201,7 @@ public static class GameCircleSaveLoad {
     //this one is used to surely put a file in cloud and overriding it in the local file
     public class MergeHelper<T>
     {
-        private T m_localData = default(T);
+        private T m_localData;
         private string m_strName;
         private bool m_bForceSync;
         private DelAfterMerge<T> m_delAfterMerge;
