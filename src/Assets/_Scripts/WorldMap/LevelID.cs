@@ -31,7 +31,7 @@ public class LevelID
 	// _bOnlyLevelName: take "level_WW_NN" names only, don't look up scene names in LevelOrder
 	public LevelID(string _strName, bool _bOnlyLevelName)
 	{
-		if(!bParseLevelName(_strName) && !_bOnlyLevelName && MiSingletonKeeper<LevelOrder>.instance != null)
+		if(!bParseLevelName(_strName) && !_bOnlyLevelName && LevelOrder.instance != null)
 		{
 			m_iWorldNumber = (int)eLevelWorld.enumMainMap;
 			m_iLevelNumber = LevelOrder.iLevelNumberFromScene(_strName);

@@ -8,12 +8,12 @@ public class LevelOrder : MiSingletonKeeper<LevelOrder> {
 
 	public static string strLevelOrderName(string _strScene)
 	{
-		int iOrderIndex = MiSingletonKeeper<LevelOrder>.instance.m_arStrLevels.IndexOf(_strScene);
+		int iOrderIndex = instance.m_arStrLevels.IndexOf(_strScene);
 		return ("level_00_" + strLevelNumber(iOrderIndex));
 	}
 	public static int iLevelNumberFromScene(string _strScene)
 	{
-		return MiSingletonKeeper<LevelOrder>.instance.m_arStrLevels.IndexOf(_strScene);
+		return instance.m_arStrLevels.IndexOf(_strScene);
 	}
 	private static string strLevelNumber(int _iLevelNumber)
 	{
@@ -28,7 +28,7 @@ public class LevelOrder : MiSingletonKeeper<LevelOrder> {
 	{
 		if(_instance == null)
 		{
-			_instance = MiSingletonKeeper<LevelOrder>.instance;
+			_instance = instance;
 		}
 		
 		int iArea = 0;
@@ -43,10 +43,10 @@ public class LevelOrder : MiSingletonKeeper<LevelOrder> {
 	public static int iAreaOfLevel(int _indexOfLevel)
 	{
 		int iArea = 0;
-		while(iArea < MiSingletonKeeper<LevelOrder>.instance.m_arIntAreaLength.Length
-		      && _indexOfLevel >= MiSingletonKeeper<LevelOrder>.instance.m_arIntAreaLength[iArea])
+		while(iArea < instance.m_arIntAreaLength.Length
+		      && _indexOfLevel >= instance.m_arIntAreaLength[iArea])
 		{
-			_indexOfLevel -= MiSingletonKeeper<LevelOrder>.instance.m_arIntAreaLength[iArea];
+			_indexOfLevel -= instance.m_arIntAreaLength[iArea];
 			++iArea;
 		}
 		return iArea;
