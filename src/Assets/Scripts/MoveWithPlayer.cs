@@ -51,9 +51,9 @@ public class MoveWithPlayer : GameMonoBehaviour {
 		moveCam();
 	}
 	
-	Rect createOnScreenRect( float m_fSizeOfScreenX, float m_fSizeOfScreenY ) {
-		int iWidth = Mathf.RoundToInt( m_iScreenWidth * m_fSizeOfScreenX );
-		int iHeight = Mathf.RoundToInt( m_iScreenHeight * m_fSizeOfScreenY );
+	Rect createOnScreenRect( float _fSizeOfScreenX, float _fSizeOfScreenY ) {
+		int iWidth = Mathf.RoundToInt( m_iScreenWidth * _fSizeOfScreenX );
+		int iHeight = Mathf.RoundToInt( m_iScreenHeight * _fSizeOfScreenY );
 		int iPosx = (m_iScreenWidth - iWidth)/2;
 		int iPosy = (m_iScreenHeight - iHeight)/2;
 	
