@@ -228,7 +228,7 @@ public class LevelGoalNode : GameMonoBehaviour {
 		
 		m_transPointer.localScale = new Vector3(0.03f, 0.03f, 0.03f);
 		
-		m_levelGoalPointer = (LevelGoalPointer)m_goPointer.GetComponent<LevelGoalPointer>();
+		m_levelGoalPointer = m_goPointer.GetComponent<LevelGoalPointer>();
 		
 		m_goPointer.SetActive(m_bActiveOnStart);
 		m_goThis.SetActive(m_bActiveOnStart);

@@ -24,7 +24,7 @@ public class ButtonAnimSpeedToggle : MonoBehaviour
 	{
         m_bStateA = !m_bStateA;
 
-        if ( (bool)m_uispriteAnimation )
+        if ( m_uispriteAnimation )
             m_uispriteAnimation.framesPerSecond = ( m_bStateA ) ? m_fFPSA : m_fFPSB;
 	}
 

@@ -79,7 +79,7 @@ public static class PathUtils
 		for (int i=0; i < arrayObject.Length; i++) {
 			
 			nextWpId = i;
-			nextWp = (T)arrayObject[i];
+			nextWp = arrayObject[i];
 			
 			//find first time over gone timePos between waypoints
 			if (prevWp != null && nextWp != null && nextWp.TimePos > timePos) {

@@ -29,7 +29,7 @@ public class UISelectable : MiBehaviour {
 		
 		//Find nearby gameObjects
 		Collider[] colliders =  Physics.OverlapSphere(m_transThis.position, m_fRange);
-		m_arUISelectablesNear = colliders.FindElementsOfType<UISelectable>(this) as UISelectable[];
+		m_arUISelectablesNear = colliders.FindElementsOfType<UISelectable>(this);
 		
 		
 	}
@@ -70,7 +70,7 @@ public class UISelectable : MiBehaviour {
 	private void selectInDirection(Vector3 _v3Direction) {
 		if(m_fLastSelect + m_fSelectTime < Time.realtimeSinceStartup) {
 			
-			var target = (MiExtensions.FindClosestToDirection<UISelectable>(m_transThis, m_arUISelectablesNear, _v3Direction, m_fMaxAngle)) as UISelectable;
+			var target = MiExtensions.FindClosestToDirection<UISelectable>(m_transThis, m_arUISelectablesNear, _v3Direction, m_fMaxAngle);
 			
 			if(target) {
 				selected = false;

@@ -86,7 +86,7 @@ public class WindStatic : ReactOn
         m_v3Direction = transform.right;
 
 		// material animation
-		m_matWindBlow = ((MeshRenderer)gameObject.GetComponent<MeshRenderer>()).material;
+		m_matWindBlow = gameObject.GetComponent<MeshRenderer>().material;
 
         if(m_enumState == enumState.Off || !m_bActive) {
             renderer.enabled = false;

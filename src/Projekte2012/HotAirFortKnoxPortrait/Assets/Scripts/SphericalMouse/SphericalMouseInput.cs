@@ -279,7 +279,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 							m_v2CurrentBrakeMaxScreenPosition[i] = m_camProvided.ScreenToViewportPoint(new UnityEngine.Vector3(m_v3MouseScreenPos[i].x, m_v3MouseScreenPos[i].y, s_iDepthOfWind));
 							m_fBrakeMaxScreenCurrentTime[i] += m_fBrakeMaxScreenTimestep;
 							//too much movement, so we can not brake
-							if(((UnityEngine.Vector2)m_v2CurrentBrakeMaxScreenPosition[i] - m_v2PreviousBrakeMaxScreenPosition[i]).sqrMagnitude > (m_fBrakeMaxScreenDistance * m_fBrakeMaxScreenDistance))
+							if((m_v2CurrentBrakeMaxScreenPosition[i] - m_v2PreviousBrakeMaxScreenPosition[i]).sqrMagnitude > (m_fBrakeMaxScreenDistance * m_fBrakeMaxScreenDistance))
 							{
 								m_pairBrake.first = false;
 							}
@@ -315,18 +315,18 @@ public class SphericalMouseInput : GameMonoBehaviour
 					if(m_sphericalWindVisualizerCurrentTarget[i]!=null && m_pairPreviousSphericalMousePosition[i].first == true)
 					{
 						//minimum screen to world distance check
-						if(((UnityEngine.Vector2)m_v2CurrentSphericalScreenPosition[i] - m_v2PreviousSphericalScreenPosition[i]).sqrMagnitude > 0)
+						if((m_v2CurrentSphericalScreenPosition[i] - m_v2PreviousSphericalScreenPosition[i]).sqrMagnitude > 0)
 						{
 							//brakestuff
-							if(!(m_pairBrake.second) || (!((UnityEngine.Vector2)m_v2PreviousSphericalScreenPosition[i]).Equals(m_v2CurrentSphericalScreenPosition) && ((UnityEngine.Vector2)m_v2CurrentSphericalScreenPosition[i] - m_v2PreviousSphericalScreenPosition[i]).sqrMagnitude > (m_fSphericalWindMinScreenDistance * m_fSphericalWindMinScreenDistance)))
+							if(!(m_pairBrake.second) || (!m_v2PreviousSphericalScreenPosition[i].Equals(m_v2CurrentSphericalScreenPosition) && (m_v2CurrentSphericalScreenPosition[i] - m_v2PreviousSphericalScreenPosition[i]).sqrMagnitude > (m_fSphericalWindMinScreenDistance * m_fSphericalWindMinScreenDistance)))
 							{
 								bSphericalWindHandled = true;
-								m_fCurrentSphericalSpawnDistance[i] = Mathf.Clamp(m_fSphericalSpawnDistanceMultiplier * ((UnityEngine.Vector3)m_v3CurrentSphericalMousePosition[i] - m_pairPreviousSphericalMousePosition[i].second).magnitude / m_fLastSphericalDeltaTime[i], m_fSphericalSpawnDistanceMinMax.x, m_fSphericalSpawnDistanceMinMax.y);
-								if(!m_pairPreviousSphericalMousePosition[i].second.Equals(m_v3CurrentSphericalMousePosition[i]) && ((UnityEngine.Vector3)m_v3CurrentSphericalMousePosition[i] - m_pairPreviousSphericalMousePosition[i].second).sqrMagnitude > (m_fCurrentSphericalSpawnDistance[i] * m_fCurrentSphericalSpawnDistance[i]))
+								m_fCurrentSphericalSpawnDistance[i] = Mathf.Clamp(m_fSphericalSpawnDistanceMultiplier * (m_v3CurrentSphericalMousePosition[i] - m_pairPreviousSphericalMousePosition[i].second).magnitude / m_fLastSphericalDeltaTime[i], m_fSphericalSpawnDistanceMinMax.x, m_fSphericalSpawnDistanceMinMax.y);
+								if(!m_pairPreviousSphericalMousePosition[i].second.Equals(m_v3CurrentSphericalMousePosition[i]) && (m_v3CurrentSphericalMousePosition[i] - m_pairPreviousSphericalMousePosition[i].second).sqrMagnitude > (m_fCurrentSphericalSpawnDistance[i] * m_fCurrentSphericalSpawnDistance[i]))
 								{
-									UnityEngine.Vector3 v3Direction = (UnityEngine.Vector3)(m_v3CurrentSphericalMousePosition[i] - m_pairPreviousSphericalMousePosition[i].second).normalized;
+									UnityEngine.Vector3 v3Direction = (m_v3CurrentSphericalMousePosition[i] - m_pairPreviousSphericalMousePosition[i].second).normalized;
 									UnityEngine.Vector3 v3LocalCurrentMovePoint = m_pairPreviousSphericalMousePosition[i].second;
-									for(int j = 0; j < (int)(((UnityEngine.Vector3)m_v3CurrentSphericalMousePosition[i] - m_pairPreviousSphericalMousePosition[i].second).magnitude / m_fCurrentSphericalSpawnDistance[i]); ++j)
+									for(int j = 0; j < (int)((m_v3CurrentSphericalMousePosition[i] - m_pairPreviousSphericalMousePosition[i].second).magnitude / m_fCurrentSphericalSpawnDistance[i]); ++j)
 									{
 										if( !m_bFirstSphericalWindCreated[i] )
 										{
@@ -580,7 +580,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 		UnityEngine.Transform wind = m_sphericalWinds[m_currentWind];
 		m_currentWind = (m_currentWind+1) % (m_iMaxWinds*c_iMaxFingers);
 
-		wind.position = (UnityEngine.Vector3)(_v3LastMouseWorldPos + _v3CurrentMouseWorldPos) / 2f;
+		wind.position = (_v3LastMouseWorldPos + _v3CurrentMouseWorldPos) / 2f;
 		
 		WindBlowDraw windDraw = wind.GetComponent<WindBlowDraw>();
 		windDraw.reset();
@@ -595,7 +595,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 
 	private UnityEngine.Vector3 calculateSphericalMouseRotation(int _iIndex)
 	{
-		float angle = Mathf.Atan2((float)m_v3CurrentSphericalMousePosition[_iIndex].z - m_pairPreviousSphericalMousePosition[_iIndex].second.z, (float)m_v3CurrentSphericalMousePosition[_iIndex].x - m_pairPreviousSphericalMousePosition[_iIndex].second.x);
+		float angle = Mathf.Atan2(m_v3CurrentSphericalMousePosition[_iIndex].z - m_pairPreviousSphericalMousePosition[_iIndex].second.z, m_v3CurrentSphericalMousePosition[_iIndex].x - m_pairPreviousSphericalMousePosition[_iIndex].second.x);
 		UnityEngine.Vector3 v3Angle = new UnityEngine.Vector3(0f, 57.29578f * -angle, 0f);
 		return v3Angle;
 	}
