@@ -141,8 +141,8 @@ public class PlantGrow : GameMonoBehaviour {
 
 		m_transPlantContainer = m_transThis.parent;
 		
-		m_gobjBoxCollider.layer = 31;
-		m_gobjCylinderCollider.layer = 31;
+		m_gobjBoxCollider.layer = (int)enumLayer.IgnoreAll;
+		m_gobjCylinderCollider.layer = (int)enumLayer.IgnoreAll;
 		m_transParent = m_transThis.parent;
 
 		m_miAudioSource = MiAudioSource.miAudioSource(gameObject, m_audioSource);
@@ -375,8 +375,8 @@ public class PlantGrow : GameMonoBehaviour {
 
 				m_growStatePlant = growState.Dead;
 				
-				m_gobjBoxCollider.layer = 31;
-				m_gobjCylinderCollider.layer = 31;
+				m_gobjBoxCollider.layer = (int)enumLayer.IgnoreAll;
+				m_gobjCylinderCollider.layer = (int)enumLayer.IgnoreAll;
 			}
 
 			m_transColliders.position = new Vector3(m_transColliders.position.x, m_fActualHeight, m_transColliders.position.z);
@@ -446,14 +446,14 @@ public class PlantGrow : GameMonoBehaviour {
 			{
 				m_miAudioSource.play();
 			}
-			m_transPlantContainer.gameObject.layer = 12;
+			m_transPlantContainer.gameObject.layer = (int)enumLayer.plant;
 			m_transPlantContainer.localScale = Vector3.one;
 			m_growStatePlant = growState.Growing;
 			m_iBranchCount = 0;
 			addNewBranch(m_transThis.position, m_transThis.rotation, 0, m_transThis);
 			m_fActualHeight = m_transThis.position.y;
-			m_gobjBoxCollider.layer = 12;
-			m_gobjCylinderCollider.layer = 12;
+			m_gobjBoxCollider.layer = (int)enumLayer.plant;
+			m_gobjCylinderCollider.layer = (int)enumLayer.plant;
 		}
 		else
 		{
@@ -470,7 +470,7 @@ public class PlantGrow : GameMonoBehaviour {
 			m_listCurrentGrowingLeafCaps.Clear();
 			m_listCurrentGrowingBranches.Clear();
 			m_listCurrentGrowingTargets.Clear();
-			m_transPlantContainer.gameObject.layer = 31;
+			m_transPlantContainer.gameObject.layer = (int)enumLayer.IgnoreAll;
 			m_growStatePlant = growState.Dieing;
 			return;
 		}

@@ -227,7 +227,7 @@ public class Twister : GameMonoBehaviour {
 
                 switch (m_rayHitGround.transform.gameObject.layer) {
                     // ground - low y-scale
-                    case 11:
+                    case (int)GameLayer.Ground:
                         // position and scale because of Ground - y = y + 5 for heightmap
                         m_transThis.position = new Vector3(m_transThis.position.x, m_rayHitGround.point.y + 5f, m_transThis.position.z);
                         m_transThis.localScale = new Vector3(m_transThis.localScale.x, (m_rayHitGround.point.y - s_iDepthOfPlayer) / (s_iDepthOfTerrain - s_iDepthOfPlayer), m_transThis.localScale.z);
