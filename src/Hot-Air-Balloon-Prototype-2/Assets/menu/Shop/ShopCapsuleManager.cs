@@ -254,7 +254,7 @@ public class ShopCapsuleManager : MonoBehaviour
 	{
 		int iRealSelectedCapsuleIndex = m_iSelectedCapsuleIndex;
 		
-		for (int i = 0; i < 4; i++) 
+		for (int i = 0; i < c_iCapsuleCount; i++) 
 		{
 			m_iSelectedCapsuleIndex = i;
 			
@@ -266,7 +266,7 @@ public class ShopCapsuleManager : MonoBehaviour
 	public void loadAllCapsuleValuesToBasket()
 	{
 		int iRealSelectedCapsuleIndex = m_iSelectedCapsuleIndex;
-		for (int i = 0; i < 4; i++) 
+		for (int i = 0; i < c_iCapsuleCount; i++) 
 		{
 			m_iSelectedCapsuleIndex = i;
 			

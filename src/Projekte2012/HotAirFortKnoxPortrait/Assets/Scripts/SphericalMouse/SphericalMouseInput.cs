@@ -596,7 +596,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 	private UnityEngine.Vector3 calculateSphericalMouseRotation(int _iIndex)
 	{
 		float angle = Mathf.Atan2(m_v3CurrentSphericalMousePosition[_iIndex].z - m_pairPreviousSphericalMousePosition[_iIndex].second.z, m_v3CurrentSphericalMousePosition[_iIndex].x - m_pairPreviousSphericalMousePosition[_iIndex].second.x);
-		UnityEngine.Vector3 v3Angle = new UnityEngine.Vector3(0f, 57.29578f * -angle, 0f);
+		UnityEngine.Vector3 v3Angle = new UnityEngine.Vector3(0f, Mathf.Rad2Deg * -angle, 0f);
 		return v3Angle;
 	}
 
@@ -662,7 +662,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 			{
 				float fDistanceSum = fmaxx - fminx;
 				float fDistanceSumy = fmaxy - fminy;
-				float fMul = 128.0f/fDistanceSum;
+				float fMul = c_itexSize/fDistanceSum;
 				if(fDistanceSum>fDistanceSumy)
 				{
 					iNewMaxY = (int)(fDistanceSumy * fMul);
@@ -671,7 +671,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 				}
 				else
 				{
-					fMul = 128.0f/fDistanceSumy;
+					fMul = c_itexSize/fDistanceSumy;
 					iNewMaxX = (int)(fDistanceSum * fMul);
 					iNewMinX = (c_itexSize - iNewMaxX)/2;
 					iNewMaxX += iNewMinX;
