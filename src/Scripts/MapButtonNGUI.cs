@@ -129,7 +129,7 @@ public class MapButtonNGUI : MonoBehaviour
             bool startAnimation = PlayerProfile.bCanAccessLevel( LevelID.strNextLevelName( strLevelName ) );
             startAnimation &= !PlayerProfile.bCanAccessLevel( LevelID.strNextLevelName( LevelID.strNextLevelName( strLevelName ) ) );
             startAnimation &= PlayerProfile.m_strLastLevelWorldMap == strLevelName || PlayerProfile.m_strLastLevelBonusMap == strLevelName;
-            startAnimation &= PlayerProfile.m_strLastLevelWorldMap != "level_00_49";
+            startAnimation &= PlayerProfile.m_strLastLevelWorldMap != PlayerProfile.c_strLastNormalLevel;
 
             // is at the unreachable end of an available path
             if ( startAnimation )

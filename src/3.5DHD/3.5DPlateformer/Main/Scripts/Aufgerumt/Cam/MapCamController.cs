@@ -23,7 +23,7 @@ public class MapCamController : MiCamController {
 
         if(LevelID.levelIDFromString(l_strLast).iLevelNumber > 49)
         {
-            l_strLast = "level_00_49";
+            l_strLast = PlayerProfile.c_strLastNormalLevel;
         }
                 
 		GameObject l_GOLastLevel     = GameObject.Find (l_strLast);
