@@ -596,8 +596,7 @@ public class SphericalMouseInput : GameMonoBehaviour
 	private UnityEngine.Vector3 calculateSphericalMouseRotation(int _iIndex)
 	{
 		float angle = Mathf.Atan2(m_v3CurrentSphericalMousePosition[_iIndex].z - m_pairPreviousSphericalMousePosition[_iIndex].second.z, m_v3CurrentSphericalMousePosition[_iIndex].x - m_pairPreviousSphericalMousePosition[_iIndex].second.x);
-		UnityEngine.Vector3 v3Angle = new UnityEngine.Vector3(0f, Mathf.Rad2Deg * -angle, 0f);
-		return v3Angle;
+		return new UnityEngine.Vector3(0f, Mathf.Rad2Deg * -angle, 0f);
 	}
 
 	//spherical end
