@@ -28,10 +28,10 @@ public class LanguageButton : MonoBehaviour
         MenuStrings.bReadLocalizedStrings( PlayerProfile.m_strLanguage );
 
         // update labels
-        MenuStringLabel[] m_arLabels = GameObject.FindObjectsOfType( typeof( MenuStringLabel ) ) as MenuStringLabel[];
-        for ( int i = 0; i < m_arLabels.Length; i++ )
+        MenuStringLabel[] arLabels = GameObject.FindObjectsOfType( typeof( MenuStringLabel ) ) as MenuStringLabel[];
+        for ( int i = 0; i < arLabels.Length; i++ )
         {
-            m_arLabels[ i ].updateLabelText();
+            arLabels[ i ].updateLabelText();
         }
 
         adaptSpriteToLanguage();

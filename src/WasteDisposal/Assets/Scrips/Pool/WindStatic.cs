@@ -217,8 +217,8 @@ public class WindStatic : ReactOn
                     // player
                     s_Player.m_fResetReceivedStaticWindTime = c_fDisableBrakeTime;
 
-                    Vector3 normalized = new Vector3(rb.velocity.x, 0f, rb.velocity.z).normalized;
-                    if(Vector3.Angle(m_transThis.right, normalized) > 45f) {
+                    Vector3 v3VelocityDirection = new Vector3(rb.velocity.x, 0f, rb.velocity.z).normalized;
+                    if(Vector3.Angle(m_transThis.right, v3VelocityDirection) > 45f) {
                         if(rb.velocity.magnitude < s_Player.m_fMaxSpeed*2f) {
                             m_iHits++;
                             rb.AddForce(m_v3Direction * m_fStrength * m_fForceFactor * (float)m_iHits * m_fSecondHitsStrenghMul, ForceMode.VelocityChange);
