@@ -51,7 +51,7 @@ public class Hook : GameMonoBehaviour
         base.Awake();
         m_miAudioSource = MiAudioSource.miAudioSource(gameObject , m_audioSource);
         ObjectManager.m_reactionHook = this;
-        m_transThis.gameObject.layer = 31;
+        m_transThis.gameObject.layer = (int)enumLayer.IgnoreAll;
         if (m_transChainSegment == null)
             Debug.Log("m_transChainSegment is not set (most likely the chainsegment prefab");
         if (m_transChainStartPos == null && s_Player != null)
@@ -168,7 +168,7 @@ public class Hook : GameMonoBehaviour
     private IEnumerator waitForHits()
     {
         yield return new WaitForFixedUpdate();
-        m_transThis.gameObject.layer = 31;
+        m_transThis.gameObject.layer = (int)enumLayer.IgnoreAll;
         if (m_reactOnHookForcedTarget != null && !m_bForcedConnection)
         {
             m_reactOnHookForcedTarget = null;

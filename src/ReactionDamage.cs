@@ -11,7 +11,7 @@ public class ReactionDamage : Reaction
     {
         base.Awake();
         m_iLayer = gameObject.layer;
-        gameObject.layer = 31;
+        gameObject.layer = (int)enumLayer.IgnoreAll;
     }
 
     public override void react()
@@ -23,6 +23,6 @@ public class ReactionDamage : Reaction
     private IEnumerator waitForHits()
     {
         yield return new WaitForFixedUpdate();
-        gameObject.layer = 31;
+        gameObject.layer = (int)enumLayer.IgnoreAll;
     }
 }

@@ -9,7 +9,7 @@ public class ReactionIgnoreCol : Reaction
 
 	public override void  react()
 	{
-		gameObject.layer = 31;
+		gameObject.layer = (int)enumLayer.IgnoreAll;
 	}
 	
 }

@@ -10,7 +10,7 @@ public class ReactOnDamage : ReactOn
 
     void OnTriggerEnter(Collider _colliderEnter)
     {
-        if (_colliderEnter.gameObject.layer == 24)
+        if (_colliderEnter.gameObject.layer == (int)GameLayer.Damage)
         {
             execute();
         }

@@ -12,7 +12,7 @@ public class ReactOnPlayer : ReactOn
     {
         if (m_bIsValue == true)
         {
-            if (_colliderEnter.gameObject.layer == 16)
+            if (_colliderEnter.gameObject.layer == (int)GameLayer.Player)
             {
                 execute();
             }
@@ -23,7 +23,7 @@ public class ReactOnPlayer : ReactOn
     {
         if (m_bIsValue == false)
         {
-            if (_colliderEnter.gameObject.layer == 16)
+            if (_colliderEnter.gameObject.layer == (int)GameLayer.Player)
             {
                 execute();
             }

@@ -12,7 +12,7 @@ public class ReactOnPlayerCollision : ReactOn
     {
         if (m_bIsValue == true)
         {
-            if (_collision.gameObject.layer == 16)
+            if (_collision.gameObject.layer == (int)GameLayer.Player)
             {
                 execute();
             }
@@ -23,7 +23,7 @@ public class ReactOnPlayerCollision : ReactOn
     {
         if (m_bIsValue == false)
         {
-            if (_collision.gameObject.layer == 16)
+            if (_collision.gameObject.layer == (int)GameLayer.Player)
             {
                 execute();
             }

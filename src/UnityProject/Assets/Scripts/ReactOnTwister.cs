@@ -27,7 +27,7 @@ public class ReactOnTwister : ReactOn
 
     void OnTriggerEnter(Collider _colliderEnter)
     {
-        if (_colliderEnter.gameObject.layer == 20)
+        if (_colliderEnter.gameObject.layer == (int)enumLayer.twister)
         {
             if (m_bOneTimeOnly && m_bOnceFired)
             {
@@ -55,7 +55,7 @@ public class ReactOnTwister : ReactOn
 
     void OnTriggerExit(Collider _colliderEnter)
     {
-        if (_colliderEnter.gameObject.layer == 20)
+        if (_colliderEnter.gameObject.layer == (int)enumLayer.twister)
         {
             if (!m_bOneTimeOnly)
             {

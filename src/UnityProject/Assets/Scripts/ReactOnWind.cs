@@ -52,7 +52,7 @@ public class ReactOnWind : ReactOn
             return;
         }
 
-        if (_colliderEnter.gameObject.layer == 21)
+        if (_colliderEnter.gameObject.layer == (int)GameLayer.Wind)
         {
             if (Vector3.Angle(-_colliderEnter.transform.right, m_transWindDirection.forward) < m_fMaxAngle)
             {
