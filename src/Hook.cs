@@ -59,31 +59,31 @@ public class Hook : GameMonoBehaviour
         m_arrayConfigurableJoint = new ConfigurableJoint[m_iChainSegements];
         for (int i = 0; i < m_iChainSegements; i++)
         {
-            Transform parent;
+            Transform segment;
             if (i == m_iChainSegements - 1)
             {
-                parent = (Transform)Instantiate(m_transChainSegmentHook, Vector3.zero, Quaternion.identity);
-                m_v3HookStartScal = parent.localScale;
+                segment = (Transform)Instantiate(m_transChainSegmentHook, Vector3.zero, Quaternion.identity);
+                m_v3HookStartScal = segment.localScale;
                 m_fHookOffsetAnchor *= m_v3HookStartScal.y;
             }
             else
             {
-                parent = (Transform)Instantiate(m_transChainSegment, Vector3.zero, Quaternion.identity);
+                segment = (Transform)Instantiate(m_transChainSegment, Vector3.zero, Quaternion.identity);
             }
-            parent.gameObject.name = "chain segment " + i;
-            parent.gameObject.SetActive(false);
-            ConfigurableJoint component = parent.GetComponent<ConfigurableJoint>();
-            if (component != null)
+            segment.gameObject.name = "chain segment " + i;
+            segment.gameObject.SetActive(false);
+            ConfigurableJoint joint = segment.GetComponent<ConfigurableJoint>();
+            if (joint != null)
             {
                 if (i == 0)
                 {
-                    component.connectedBody = m_transChainStartPos.rigidbody;
+                    joint.connectedBody = m_transChainStartPos.rigidbody;
                 }
                 else
                 {
-                    component.connectedBody = m_arrayConfigurableJoint[i - 1].rigidbody;
+                    joint.connectedBody = m_arrayConfigurableJoint[i - 1].rigidbody;
                 }
-                m_arrayConfigurableJoint[i] = component;
+                m_arrayConfigurableJoint[i] = joint;
             }
             else
             {
@@ -241,41 +241,41 @@ public class Hook : GameMonoBehaviour
 
     private void createChain(Vector3 _v3TargetPos)
     {
-        Vector3 vector = _v3TargetPos;
-        Vector3 normalized = (m_transChainStartPos.position - vector).normalized;
-        Quaternion quaternion = Quaternion.FromToRotation(Vector3.up , normalized);
-        vector += normalized * m_fHookOffsetAnchor;
-        float num = (float)(m_iChainSegements - 1);
-        float num2 = Vector3.Distance(vector , m_transChainStartPos.position);
-        num2 /= num * 2f;
-        float num3 = 0.5f / num;
-        Transform transform = m_arrayConfigurableJoint[0].transform;
-        transform.gameObject.SetActive(false);
-        Vector3 vt = Vector3.Lerp(m_transChainStartPos.position , vector , num3);
-        transform.position = vt;
-        transform.rotation = quaternion;
-        transform.localScale = new Vector3(m_fChainScale , num2 , m_fChainScale);
-        transform.gameObject.SetActive(true);
+        Vector3 anchorPos = _v3TargetPos;
+        Vector3 direction = (m_transChainStartPos.position - anchorPos).normalized;
+        Quaternion rotation = Quaternion.FromToRotation(Vector3.up , direction);
+        anchorPos += direction * m_fHookOffsetAnchor;
+        float linkCount = (float)(m_iChainSegements - 1);
+        float halfLength = Vector3.Distance(anchorPos , m_transChainStartPos.position);
+        halfLength /= linkCount * 2f;
+        float halfStep = 0.5f / linkCount;
+        Transform segment = m_arrayConfigurableJoint[0].transform;
+        segment.gameObject.SetActive(false);
+        Vector3 segmentPos = Vector3.Lerp(m_transChainStartPos.position , anchorPos , halfStep);
+        segment.position = segmentPos;
+        segment.rotation = rotation;
+        segment.localScale = new Vector3(m_fChainScale , halfLength , m_fChainScale);
+        segment.gameObject.SetActive(true);
         for (int i = 1; i < m_arrayConfigurableJoint.Length - 1; i++)
         {
-            transform = m_arrayConfigurableJoint[i].transform;
-            transform.gameObject.SetActive(false);
-            vt = Vector3.Lerp(m_transChainStartPos.position , vector , (float)i / num + num3);
-            transform.position = vt;
-            transform.rotation = quaternion;
-            transform.localScale = new Vector3(m_fChainScale , num2 , m_fChainScale);
-            transform.gameObject.SetActive(true);
+            segment = m_arrayConfigurableJoint[i].transform;
+            segment.gameObject.SetActive(false);
+            segmentPos = Vector3.Lerp(m_transChainStartPos.position , anchorPos , (float)i / linkCount + halfStep);
+            segment.position = segmentPos;
+            segment.rotation = rotation;
+            segment.localScale = new Vector3(m_fChainScale , halfLength , m_fChainScale);
+            segment.gameObject.SetActive(true);
         }
-        transform = m_arrayConfigurableJoint[m_arrayConfigurableJoint.Length - 1].transform;
-        transform.gameObject.SetActive(false);
-        transform.localScale = m_v3HookStartScal;
-        transform.rotation = quaternion;
-        transform.position = _v3TargetPos;
-        transform.gameObject.SetActive(true);
+        segment = m_arrayConfigurableJoint[m_arrayConfigurableJoint.Length - 1].transform;
+        segment.gameObject.SetActive(false);
+        segment.localScale = m_v3HookStartScal;
+        segment.rotation = rotation;
+        segment.position = _v3TargetPos;
+        segment.gameObject.SetActive(true);
         if (m_enumTargetType == enumTargetType.EYELET)
             m_transTarget.rigidbody.isKinematic = false;
         if (m_jointTarget)
-            m_jointTarget.connectedBody = transform.rigidbody;
+            m_jointTarget.connectedBody = segment.rigidbody;
     }
 
     private void scaleChain()
@@ -301,32 +301,32 @@ public class Hook : GameMonoBehaviour
             selectedSegment.gameObject.SetActive(false);
             selectedSegment.localScale = new Vector3(selectedSegment.localScale.x , selectedSegment.localScale.y - m_fChainScaleSpeed , selectedSegment.localScale.z);
             Rigidbody connectedBody = m_arrayConfigurableJoint[i].connectedBody;
-            Transform transform2 = connectedBody.transform;
-            Vector3 position;
+            Transform connectedSegment = connectedBody.transform;
+            Vector3 jointPos;
             if (i == 0)
             {
-                position = transform2.position;
+                jointPos = connectedSegment.position;
             }
             else
             {
-                position = transform2.position - transform2.up * transform2.localScale.y;
+                jointPos = connectedSegment.position - connectedSegment.up * connectedSegment.localScale.y;
             }
-            selectedSegment.position = position - selectedSegment.up * selectedSegment.localScale.y;
+            selectedSegment.position = jointPos - selectedSegment.up * selectedSegment.localScale.y;
             selectedSegment.gameObject.SetActive(true);
         }
         selectedSegment = m_arrayConfigurableJoint[m_arrayConfigurableJoint.Length - 1].transform;
         selectedSegment.gameObject.SetActive(false);
         selectedSegment.localScale = new Vector3(selectedSegment.localScale.x * m_fHookScaleReduce , selectedSegment.localScale.y * m_fHookScaleReduce , selectedSegment.localScale.z * m_fHookScaleReduce);
-        Rigidbody connectedBody2 = m_arrayConfigurableJoint[m_arrayConfigurableJoint.Length - 1].connectedBody;
-        Transform transform3 = connectedBody2.transform;
-        Vector3 position2 = transform3.position - transform3.up * transform3.localScale.y;
-        selectedSegment.position = position2 - selectedSegment.up * selectedSegment.localScale.y;
+        Rigidbody hookConnectedBody = m_arrayConfigurableJoint[m_arrayConfigurableJoint.Length - 1].connectedBody;
+        Transform hookConnectedSegment = hookConnectedBody.transform;
+        Vector3 hookJointPos = hookConnectedSegment.position - hookConnectedSegment.up * hookConnectedSegment.localScale.y;
+        selectedSegment.position = hookJointPos - selectedSegment.up * selectedSegment.localScale.y;
         selectedSegment.gameObject.SetActive(true);
         if (m_jointTarget != null)
         {
             m_jointTarget.gameObject.SetActive(false);
-            Vector3 position3 = selectedSegment.position - selectedSegment.up * selectedSegment.localScale.y;
-            m_transTarget.position = position3 - m_transTarget.up * m_transTarget.transform.localScale.y;
+            Vector3 hookEndPos = selectedSegment.position - selectedSegment.up * selectedSegment.localScale.y;
+            m_transTarget.position = hookEndPos - m_transTarget.up * m_transTarget.transform.localScale.y;
             m_jointTarget.gameObject.SetActive(true);
         }
     }
