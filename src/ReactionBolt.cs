@@ -15,20 +15,20 @@ public class ReactionBolt : Reaction
 
     private void createBolt()
     {
-        Vector3 vector = ActivateCorrectMainCamera.cameraMain.WorldToScreenPoint(m_transThis.position);
-        Vector3 vector2 = ActivateCorrectMainCamera.cameraMain.ScreenToWorldPoint(new Vector3(vector.x , vector.y , (float)(-(float)s_iDepthOfTerrain - 20f)));
-        Vector3 vector3 = new Vector3(-300f , -300f , 10f);
-        if (vector.x > Screen.width / 2)
+        Vector3 v3ScreenPos = ActivateCorrectMainCamera.cameraMain.WorldToScreenPoint(m_transThis.position);
+        Vector3 v3BoltEndPos = ActivateCorrectMainCamera.cameraMain.ScreenToWorldPoint(new Vector3(v3ScreenPos.x , v3ScreenPos.y , (float)(-(float)s_iDepthOfTerrain - 20f)));
+        Vector3 v3ScreenRimPos = new Vector3(-300f , -300f , 10f);
+        if (v3ScreenPos.x > Screen.width / 2)
         {
-            vector3.x = 300 + Screen.width;
+            v3ScreenRimPos.x = 300 + Screen.width;
         }
-        if (vector.y > Screen.height / 2)
+        if (v3ScreenPos.y > Screen.height / 2)
         {
-            vector3.y = 300 + Screen.height;
+            v3ScreenRimPos.y = 300 + Screen.height;
         }
-        Vector3 vector4 = ActivateCorrectMainCamera.cameraMain.ScreenToWorldPoint(vector3);
-        Vector3 normalized = (-1f * (vector2 - m_transThis.position)).normalized;
-        if (!ObjectManager.s_lightningX.createBolt(m_transThis.position , vector2 , vector4 , normalized))
+        Vector3 v3WorldRimPos = ActivateCorrectMainCamera.cameraMain.ScreenToWorldPoint(v3ScreenRimPos);
+        Vector3 v3Direction = (-1f * (v3BoltEndPos - m_transThis.position)).normalized;
+        if (!ObjectManager.s_lightningX.createBolt(m_transThis.position , v3BoltEndPos , v3WorldRimPos , v3Direction))
         {
             enabled = true;
         }
