@@ -12,7 +12,7 @@ public class ReactionAddFixedJoint : Reaction
 
     public override void react()
     {
-        FixedJoint fixedJoint = gameObject.AddComponent<FixedJoint>() as FixedJoint;
+        FixedJoint fixedJoint = gameObject.AddComponent<FixedJoint>();
         if (m_rigidToConnect != null)
         {
             fixedJoint.connectedBody = m_rigidToConnect;

@@ -16,7 +16,7 @@ public class ReactionBolt : Reaction
     private void createBolt()
     {
         Vector3 v3ScreenPos = ActivateCorrectMainCamera.cameraMain.WorldToScreenPoint(m_transThis.position);
-        Vector3 v3BoltEndPos = ActivateCorrectMainCamera.cameraMain.ScreenToWorldPoint(new Vector3(v3ScreenPos.x , v3ScreenPos.y , (float)(-(float)s_iDepthOfTerrain - 20f)));
+        Vector3 v3BoltEndPos = ActivateCorrectMainCamera.cameraMain.ScreenToWorldPoint(new Vector3(v3ScreenPos.x , v3ScreenPos.y , -s_iDepthOfTerrain - 20f));
         Vector3 v3ScreenRimPos = new Vector3(-300f , -300f , 10f);
         if (v3ScreenPos.x > Screen.width / 2)
         {
