@@ -14,7 +14,7 @@ public class ReactionPlatformSwitch : Reaction
 	
 	public override void  react()
 	{
-		bool b = false;
+		bool l_bOnPlatform = false;
 		foreach (PlatformSwitch.Platform l_platform in Enum.GetValues(typeof(PlatformSwitch.Platform)))
 		{
 			if ((m_platform & l_platform) == l_platform)
@@ -22,17 +22,17 @@ public class ReactionPlatformSwitch : Reaction
 				switch (l_platform)
 				{
 				case PlatformSwitch.Platform.Android:
-					b = true;
+					l_bOnPlatform = true;
 					break;
 				}
 			}
 		}		
 		
-		if (b && m_reactionOnTrue != null)
+		if (l_bOnPlatform && m_reactionOnTrue != null)
 		{
 			m_reactionOnTrue.react();
 		}
-		else if (!b && m_reactionOnFalse != null)
+		else if (!l_bOnPlatform && m_reactionOnFalse != null)
 		{
 			m_reactionOnFalse.react();
 		}

@@ -22,16 +22,16 @@ public class ReactOnCollision : ReactOn
     {
         if (!m_bIgnorePlayer && s_Player != null && _collision.transform == s_Player.m_transPlayer)
         {
-            float fVelocityDot = _collision.relativeVelocity.magnitude;
-            if (fVelocityDot > m_fMinCollision)
+            float fImpactSpeed = _collision.relativeVelocity.magnitude;
+            if (fImpactSpeed > m_fMinCollision)
             {
                 execute();
             }
         }
         else if((c_flagHitDamage & (1 << _collision.gameObject.layer)) != 0)
         {
-            float fVelocityDot = _collision.relativeVelocity.magnitude;
-            if (fVelocityDot > m_fMinCollision)
+            float fImpactSpeed = _collision.relativeVelocity.magnitude;
+            if (fImpactSpeed > m_fMinCollision)
             {
                 execute();
             }

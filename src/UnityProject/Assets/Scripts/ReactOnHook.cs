@@ -40,7 +40,7 @@ public class ReactOnHook : ReactOn
         }
     }
 
-    public void connectedToHook(Hook _reactionHook)
+    public void connectedToHook(Hook _hook)
     {
         m_JointConnect.xMotion = ConfigurableJointMotion.Locked;
         m_JointConnect.yMotion = ConfigurableJointMotion.Locked;
