@@ -168,7 +168,7 @@ public class MapButtonNGUI : MonoBehaviour
         {
             PlayerProfile.m_buttonClickSound.click();
             // level number
-            PlayerProfile.m_loadingHandler.load( MiSingletonKeeper<LevelOrder>.instance.m_arStrLevels[ LevelID.levelIDFromString( strLevelName ).iLevelNumber ], false ); 
+            PlayerProfile.m_loadingHandler.load( LevelOrder.instance.m_arStrLevels[ LevelID.levelIDFromString( strLevelName ).iLevelNumber ], false ); 
         }
         // CLOSED
         else
@@ -275,7 +275,7 @@ public class MapButtonNGUI : MonoBehaviour
     private void setAreaColor()
     {
         int iArea = LevelOrder.iAreaOfLevel( LevelID.levelIDFromString( strLevelName ).iLevelNumber );
-        Color color = MiSingletonMortal<AreaColors>.instance.m_arColors[ iArea ];
+        Color color = AreaColors.instance.m_arColors[ iArea ];
         m_uiButton.GetComponent< UISprite >().color = color;
         m_uiButton.defaultColor                     = color;
         m_particleUnlock.startColor                 = color;
