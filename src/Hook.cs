@@ -50,7 +50,7 @@ public class Hook : GameMonoBehaviour
     {
         base.Awake();
         m_miAudioSource = MiAudioSource.miAudioSource(gameObject , m_audioSource);
-        ObjectManager.m_reactionHook = this;
+        ObjectManager.m_hook = this;
         m_transThis.gameObject.layer = (int)enumLayer.IgnoreAll;
         if (m_transChainSegment == null)
             Debug.Log("m_transChainSegment is not set (most likely the chainsegment prefab");

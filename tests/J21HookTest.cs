@@ -38,7 +38,7 @@ public class J21HookTest : GameTest
 		ReactOnHook eyelet = eyeletAt("Eyelet", counterOn, counterOff);
 		ReactionHook reactionHook = Scenes.make<ReactionHook>("UseHook", r => r.m_reactOnHook = eyelet);
 		Engine.Frames(2);
-		Assert.Same(hook, ObjectManager.m_reactionHook);
+		Assert.Same(hook, ObjectManager.m_hook);
 
 		reactionHook.react();
 		Assert.Equal(c_iLayerHook, hook.gameObject.layer);

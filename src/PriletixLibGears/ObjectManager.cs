@@ -8,7 +8,7 @@ public static class ObjectManager
 	
 	public static LightningX s_lightningX = null;
 	
-	public static Hook m_reactionHook = null;
+	public static Hook m_hook = null;
 	
 	public static void clearAll() {
 		CylinderStack.Clear();

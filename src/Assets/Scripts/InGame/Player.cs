@@ -271,7 +271,7 @@ public class Player : GameMonoBehaviour
     /// <param name="_bOn"></param>
     private void useHook(bool _bOn)
     {
-        ObjectManager.m_reactionHook.useHook(_bOn);
+        ObjectManager.m_hook.useHook(_bOn);
     }
 
 

@@ -6,9 +6,9 @@ public class ReactionHook : Reaction
 	
 	public override void  react()
 	{
-		if (ObjectManager.m_reactionHook != null)
+		if (ObjectManager.m_hook != null)
 		{
-			ObjectManager.m_reactionHook.react(m_reactOnHook);
+			ObjectManager.m_hook.react(m_reactOnHook);
 		}
 	}
 	
