@@ -36,15 +36,15 @@ namespace UnityEngine
 		// 8 bits a channel; no alpha channel for RGB24
 		private Color store(Color c)
 		{
-			return new Color(q(c.r), q(c.g), q(c.b), m_bAlpha ? q(c.a) : 1f);
+			return new Color(quantize(c.r), quantize(c.g), quantize(c.b), m_bAlpha ? quantize(c.a) : 1f);
 		}
 
-		private static float q(float f)
+		private static float quantize(float f)
 		{
-			return b(f) / 255f;
+			return toByte(f) / 255f;
 		}
 
-		private static byte b(float f)
+		private static byte toByte(float f)
 		{
 			return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
 		}
@@ -90,7 +90,7 @@ namespace UnityEngine
 				for (int x = 0; x < m_iWidth; x++)
 				{
 					Color c = m_arrPixels[y * m_iWidth + x];
-					builder.SetPixel(new Pixel(b(c.r), b(c.g), b(c.b), b(c.a), false), x, m_iHeight - 1 - y);
+					builder.SetPixel(new Pixel(toByte(c.r), toByte(c.g), toByte(c.b), toByte(c.a), false), x, m_iHeight - 1 - y);
 				}
 			}
 			return builder.Save();
