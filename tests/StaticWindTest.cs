@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J17StaticWindTest : GameTest
+public class StaticWindTest : GameTest
 {
 	[Fact]
 	public void anOperatedFanStartsTheStaticWindThatPushesAlongItsDirection()

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J05LocalisationTest : GameTest
+public class LocalisationTest : GameTest
 {
 	// a locdata with the columns en, de and pt (row i of language xx reads "xx\n" + i) and the system language,
 	// given to the game through Application.dataPath and Application.systemLanguage
@@ -34,7 +34,7 @@ public class J05LocalisationTest : GameTest
 	{
 		withLocdata("Portuguese", () =>
 		{
-			J02StartMenuManagerTest.boot();
+			StartMenuManagerTest.boot();
 			Assert.Equal("Portuguese", PlayerProfile.m_strLanguage);
 			MenuStringLabel label = Scenes.make<MenuStringLabel>("Yes", l =>
 			{

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J04LogoCheatTest : GameTest
+public class LogoCheatTest : GameTest
 {
 	const string c_strGod = "BBSSTWTW", c_strLevels = "BWBWTTTT", c_strStars = "BSTWBSTW", c_strArea = "TTTTTTTT";
 
@@ -11,14 +11,14 @@ public class J04LogoCheatTest : GameTest
 	static void pressLogo(string _strSequence)
 	{
 		foreach (char c in _strSequence)
-			J03StartMenuTest.click(new Vector2("SBWT".IndexOf(c) * 150f - 300f, 200f));
-		J03StartMenuTest.click(new Vector2(-152f, 0f));
+			StartMenuTest.click(new Vector2("SBWT".IndexOf(c) * 150f - 300f, 200f));
+		StartMenuTest.click(new Vector2(-152f, 0f));
 	}
 
 	[Fact]
 	public void logoSequencesCheatOnlyWhileTheShopMaterialIsRed()
 	{
-		J02StartMenuManagerTest.boot();
+		StartMenuManagerTest.boot();
 		Texture2D tex = new Texture2D(100, 50);
 		Texture2D[] arTex = new[] { tex, tex };
 		Logo logo = Scenes.make<Logo>("Logo", l =>
@@ -72,7 +72,7 @@ public class J04LogoCheatTest : GameTest
 	[Fact]
 	public void cheatMenuSequencesAndTheirGate()
 	{
-		J02StartMenuManagerTest.boot();
+		StartMenuManagerTest.boot();
 		int iSounds = clickSound().oneShotCount;
 		tryCheatMenu(c_strGod, Color.white);
 		Assert.False(PlayerProfile.m_bGodMode);

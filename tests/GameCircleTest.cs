@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class J09GameCircleTest : GameTest
+public class GameCircleTest : GameTest
 {
 	static string xml(SaveDataPlayer _data)
 	{

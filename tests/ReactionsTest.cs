@@ -13,7 +13,7 @@ public class CountReaction : Reaction
 	}
 }
 
-public class J22ReactionsTest : GameTest
+public class ReactionsTest : GameTest
 {
 	private static GameObject inactive(string _strName)
 	{

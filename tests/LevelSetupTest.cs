@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J12LevelSetupTest : GameTest
+public class LevelSetupTest : GameTest
 {
 	private static ReactOnPlayer s_reactOnPlayer;
 

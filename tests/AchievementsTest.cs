@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
 
-public class J10AchievementsTest : GameTest
+public class AchievementsTest : GameTest
 {
 	// the scene's show / hide reaction of the pop-up (a tween in the game), counting its calls
 	CountReaction m_reactionShow, m_reactionHide;

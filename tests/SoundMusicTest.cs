@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J06SoundMusicTest : GameTest
+public class SoundMusicTest : GameTest
 {
 	// the clips the music plays, in order, over _iFrames frames
 	static List<string> tracks(PreserveMusic _music, int _iFrames)
@@ -22,22 +22,22 @@ public class J06SoundMusicTest : GameTest
 	[Fact]
 	public void soundsFollowTheSoundSwitchAndTheMusicIsKeptOnce()
 	{
-		J02StartMenuManagerTest.boot();
+		StartMenuManagerTest.boot();
 		AudioSource audioSource = clickSound();
 		ButtonClickSoundS reaction = Scenes.make<ButtonClickSoundS>("ClickReaction");
 		int iCount = audioSource.oneShotCount;
-		J02StartMenuManagerTest.click("loadWebsite");
+		StartMenuManagerTest.click("loadWebsite");
 		reaction.react();
 		Assert.Equal(iCount + 2, audioSource.oneShotCount);
 		Assert.Equal("click", audioSource.lastOneShotClip.name);
 
-		J02StartMenuManagerTest.click("Sound");
+		StartMenuManagerTest.click("Sound");
 		Assert.False(PlayerProfile.m_bSoundOn);
-		J02StartMenuManagerTest.click("loadFacebook");
+		StartMenuManagerTest.click("loadFacebook");
 		reaction.react();
 		PlayerProfile.m_buttonClickSound.error();
 		Assert.Equal(iCount + 2, audioSource.oneShotCount);
-		J02StartMenuManagerTest.click("Sound");
+		StartMenuManagerTest.click("Sound");
 		PlayerProfile.m_buttonClickSound.cheat();
 		Assert.Equal("cheat", audioSource.lastOneShotClip.name);
 

@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J20HazardsTest : GameTest
+public class HazardsTest : GameTest
 {
 	[Fact]
 	public void mineTriggeredByThePlayerDamagesItAfterTheDelay()
@@ -10,7 +10,7 @@ public class J20HazardsTest : GameTest
 		Flight.camera();
 		Player balloon = Flight.player(new Vector3(0f, -100f, 0f));
 		CountReaction probeRange = Scenes.make<CountReaction>("Beep"), probeExplosion = Scenes.make<CountReaction>("Boom");
-		Mine mine = J19LightningTest.boxAt<Mine>("Mine", new Vector3(30f, -110f, 0f), Vector3.one * 6f, (int)GameLayer.Enemy, m =>
+		Mine mine = LightningTest.boxAt<Mine>("Mine", new Vector3(30f, -110f, 0f), Vector3.one * 6f, (int)GameLayer.Enemy, m =>
 		{
 			m.m_rigidThis = m.gameObject.AddComponent<Rigidbody>();
 			m.m_acSpeedCurve = AnimationCurve.Linear(0f, 20f, 1f, 20f);
@@ -23,7 +23,7 @@ public class J20HazardsTest : GameTest
 			m.m_arrayRangeReactions = new Reaction[] { probeRange };
 			m.m_arrayExplosionReactions = new Reaction[] { probeExplosion };
 		});
-		J19LightningTest.physics();
+		LightningTest.physics();
 
 		// the mine rises to the enemies' depth, hidden from triggers until it is there
 		Assert.Equal(31, mine.gameObject.layer);
@@ -53,7 +53,7 @@ public class J20HazardsTest : GameTest
 		Player balloon = Flight.player(new Vector3(0f, -100f, 0f));
 		System.Func<Vector3, Bullet> shoot = v3 =>
 		{
-			Bullet b = J19LightningTest.boxAt<Bullet>("Bullet", v3, Vector3.one, 0, c =>
+			Bullet b = LightningTest.boxAt<Bullet>("Bullet", v3, Vector3.one, 0, c =>
 			{
 				c.gameObject.AddComponent<MeshRenderer>();
 				c.m_particleEmitter = new GameObject("Sparks").AddComponent<ParticleEmitter>();
@@ -70,7 +70,7 @@ public class J20HazardsTest : GameTest
 		};
 		Bullet bullet = shoot(new Vector3(-20f, -100f, 0f));
 		Bullet bulletAway = shoot(new Vector3(20f, -100f, 30f));
-		FlyToAI flyer = J19LightningTest.boxAt<FlyToAI>("Flyer", new Vector3(40f, -105f, 40f), Vector3.one, (int)GameLayer.Enemy, f =>
+		FlyToAI flyer = LightningTest.boxAt<FlyToAI>("Flyer", new Vector3(40f, -105f, 40f), Vector3.one, (int)GameLayer.Enemy, f =>
 		{
 			f.gameObject.AddComponent<Rigidbody>().useGravity = false;
 			f.m_rigidTentacle = new GameObject("Tentacle").AddComponent<Rigidbody>();
@@ -78,7 +78,7 @@ public class J20HazardsTest : GameTest
 			f.m_audioSource = f.gameObject.AddComponent<AudioSource>();
 			f.m_arrayReactionsOnCol = new Reaction[0];
 		});
-		J19LightningTest.physics();
+		LightningTest.physics();
 
 		Assert.True(Engine.RunUntil(() => balloon.m_fHealth < 500f, 100));
 		Assert.Equal(480f, balloon.m_fHealth);

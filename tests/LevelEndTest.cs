@@ -3,15 +3,15 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class J14LevelEndTest : GameTest
+public class LevelEndTest : GameTest
 {
 	private static DockingStation s_dock;
 
 	// the scenes of J13, each level with the balloon and a docking station; the result menu; the credits
 	private static void createScene(string _strScene)
 	{
-		J13InGameMenuTest.createScene(_strScene);
-		if (System.Array.IndexOf(J11WorldMapTest.s_arStrLevels, _strScene) >= 0)
+		InGameMenuTest.createScene(_strScene);
+		if (System.Array.IndexOf(WorldMapTest.s_arStrLevels, _strScene) >= 0)
 		{
 			Flight.player(new Vector3(12f, -100f, 0f));
 			ReactionStopTime stopTime = Scenes.make<ReactionStopTime>("StopTime");
@@ -38,7 +38,7 @@ public class J14LevelEndTest : GameTest
 		goPopup.SetActive(false);
 		ReactionEnableGameObject show = Scenes.make<ReactionEnableGameObject>("ShowPopup", r => r.m_gameObject = goPopup);
 		ReactionDisableGameObject hide = Scenes.make<ReactionDisableGameObject>("HidePopup", r => r.m_gameObject = goPopup);
-		J13InGameMenuTest.uiCamera();
+		InGameMenuTest.uiCamera();
 		StatsMenuManager menu = Scenes.make<StatsMenuManager>("StatsMenu", m =>
 		{
 			m.gameObject.AddComponent<AudioSource>();
@@ -53,7 +53,7 @@ public class J14LevelEndTest : GameTest
 		});
 		string[] arStrMethods = { "loadWorldMap", "gotoShop", "restartLevel", "loadAchievements" };
 		for (int i = 0; i < arStrMethods.Length; ++i)
-			J13InGameMenuTest.hudButton<UIButton>(arStrMethods[i], i * 2f - 3f, menu, arStrMethods[i]);
+			InGameMenuTest.hudButton<UIButton>(arStrMethods[i], i * 2f - 3f, menu, arStrMethods[i]);
 	}
 
 	private static StatsMenuManager statsMenuManager()
@@ -77,16 +77,16 @@ public class J14LevelEndTest : GameTest
 	private static void collectStar()
 	{
 		GameObject goBalloon = GameMonoBehaviour.s_Player.gameObject;
-		J13InGameMenuTest.s_triggerStar.gameObject.SendMessage("OnTriggerEnter", goBalloon.GetComponent<Collider>());
+		InGameMenuTest.s_triggerStar.gameObject.SendMessage("OnTriggerEnter", goBalloon.GetComponent<Collider>());
 		Engine.Frame();
-		J13InGameMenuTest.s_triggerStar.gameObject.SendMessage("OnTriggerExit", goBalloon.GetComponent<Collider>());
+		InGameMenuTest.s_triggerStar.gameObject.SendMessage("OnTriggerExit", goBalloon.GetComponent<Collider>());
 		Engine.Frame();
 	}
 
 	[Fact]
 	public void dockingLoadsTheResultWhichRaisesStarsAndProgressSavesUnlocksASkinAndReturnsToTheMap()
 	{
-		J13InGameMenuTest.playCanyon(createScene);
+		InGameMenuTest.playCanyon(createScene);
 		Engine.Frames(60);
 		collectStar();
 		collectStar();
@@ -107,24 +107,24 @@ public class J14LevelEndTest : GameTest
 		Assert.True(File.Exists(Path.Combine(m_strData, "PlayerProfile.sav")));
 
 		// the stars reach the price of the second skin: the first press shows it, the second goes to the map
-		J13InGameMenuTest.click("loadWorldMap");
+		InGameMenuTest.click("loadWorldMap");
 		Assert.True(GameObject.Find("SkinsPopup") != null);
 		Assert.Equal(new[] { 1 }, PlayerProfile.m_lUnlockedSkins.ToArray());
 		Assert.Equal(0, PlayerProfile.m_arrayIntPrice[1]);
-		J13InGameMenuTest.click("loadWorldMap");
+		InGameMenuTest.click("loadWorldMap");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "WorldMap", 10));
 
 		// the map places the balloon at the level just played and opens the path to the next one
-		Assert.True(J11WorldMapTest.button(2).m_gobjBalloon.activeSelf);
+		Assert.True(WorldMapTest.button(2).m_gobjBalloon.activeSelf);
 		Engine.Frames(150);
-		Assert.Equal(J11WorldMapTest.button(3).transform.position.x, J11WorldMapTest.button(3).m_gobjBalloon.transform.position.x, 2);
+		Assert.Equal(WorldMapTest.button(3).transform.position.x, WorldMapTest.button(3).m_gobjBalloon.transform.position.x, 2);
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
 	public void aReplayWithFewerStarsKeepsTheHighscoreAndTheButtonsLoadShopLevelAndAchievements()
 	{
-		J13InGameMenuTest.playCanyon(createScene);
+		InGameMenuTest.playCanyon(createScene);
 		PlayerProfile.m_arrayIntLevelProgress[0] = 5;
 		PlayerProfile.m_arraySaveDataLevel[2].m_iHighscore = 3;
 		PlayerProfile.m_iStars = 8;
@@ -136,16 +136,16 @@ public class J14LevelEndTest : GameTest
 		Assert.Equal(3, PlayerProfile.m_arraySaveDataLevel[2].m_iHighscore);
 		Assert.Equal(5, PlayerProfile.m_arrayIntLevelProgress[0]);
 
-		J13InGameMenuTest.click("restartLevel");
+		InGameMenuTest.click("restartLevel");
 		Assert.True(Engine.RunUntil(() => Engine.LoadedScenes.FindAll(s => s == "Canyon").Count == 2, 10));
 		dock();
-		J13InGameMenuTest.click("gotoShop");
+		InGameMenuTest.click("gotoShop");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Shop", 10));
 		Assert.True(PlayerProfile.m_pairGotoWorldMapForce.first);
 		Assert.Equal("level_00_02", PlayerProfile.m_pairGotoWorldMapForce.second);
 		Application.LoadLevel("LevelStatsMenu");
 		Engine.Frames(3);
-		J13InGameMenuTest.click("loadAchievements");
+		InGameMenuTest.click("loadAchievements");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "AchievementsMenu", 10));
 		Assert.True(PlayerProfile.m_bWasInStatsMenu);
 		Assert.Empty(Engine.Exceptions);
@@ -184,7 +184,7 @@ public class J14LevelEndTest : GameTest
 		InGameStats.m_strCurrentLevel = "Land49";
 		PlayerProfile.m_loadingHandler.load("LevelStatsMenu", false);
 		Engine.Frames(3);
-		J13InGameMenuTest.click("loadWorldMap");
+		InGameMenuTest.click("loadWorldMap");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Credits", 10));
 		Assert.Equal(50, PlayerProfile.m_arrayIntLevelProgress[0]);
 		Assert.True(PlayerProfile.m_arrayAchievements[3].bAchieved);

@@ -38,7 +38,7 @@ public class TriggerHost : MonoBehaviour
 	}
 }
 
-public class J19LightningTest : GameTest
+public class LightningTest : GameTest
 {
 	// the host's physics, made after the scene so that it steps after every FixedUpdate (as Unity's physics)
 	internal static void physics()

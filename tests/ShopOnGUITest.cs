@@ -4,20 +4,20 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class J27ShopOnGUITest : GameTest
+public class ShopOnGUITest : GameTest
 {
 	private GUIShop m_guiShop;
 
 	// the Shop scene's one object, with its inspector values: 64 px buttons laid out on a 1024 x 768 screen
 	private void shopScene()
 	{
-		J26ShopNGUITest.skinArt();
+		ShopNGUITest.skinArt();
 		Texture2D tex64 = tex(64, (x, y) => Color.white);
 		GameObject go = new GameObject("Shop");
 		go.SetActive(false);
 		m_guiShop = go.AddComponent<GUIShop>();
-		m_guiShop.m_transBallon = J26ShopNGUITest.renderer("Balloon", 4, null).transform;
-		m_guiShop.m_transBasket = J26ShopNGUITest.renderer("Basket", 5, tex(128, (x, y) => Color.clear)).transform;
+		m_guiShop.m_transBallon = ShopNGUITest.renderer("Balloon", 4, null).transform;
+		m_guiShop.m_transBasket = ShopNGUITest.renderer("Basket", 5, tex(128, (x, y) => Color.clear)).transform;
 		m_guiShop.m_arrayTexPatternsPrev = new Texture[] { tex64, tex64, tex64 };
 		m_guiShop.m_arrayIntPrice = new[] { 0, 5, 10 };
 		m_guiShop.m_arrayIntSkinProgress = new[] { 0, 0, 2 };
@@ -119,7 +119,7 @@ public class J27ShopOnGUITest : GameTest
 		Assert.False(m_guiShop.m_bBuy);
 		Assert.Equal(Color.blue, mat(m_guiShop.m_transBallon, 1));
 		Assert.Equal(Color.yellow, mat(m_guiShop.m_transBasket, 0));
-		J26ShopNGUITest.assertPlayerWears(arBalloon, Color.yellow, Color.blue);
+		ShopNGUITest.assertPlayerWears(arBalloon, Color.yellow, Color.blue);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J25NatureTest : GameTest
+public class NatureTest : GameTest
 {
 	const int c_iLayerRain = 14;
 
@@ -40,11 +40,11 @@ public class J25NatureTest : GameTest
 	public void rainOnThePlantFiresItsReactionAndThePlantGrowsItsBranches()
 	{
 		Flight.player(new Vector3(0f, -100f, 0f));
-		PlantGrow plant = J25NatureTest.plant();
+		PlantGrow plant = NatureTest.plant();
 		ReactionPlant grow = Scenes.make<ReactionPlant>("Grow", r => r.m_plantGrow = plant);
-		J19LightningTest.boxAt<ReactOnRain>("Soil", Vector3.zero, Vector3.one * 4f, 0, r => { r.m_arrayReactions = new Reaction[] { grow }; r.m_arrayReactionsOnTrue = new Reaction[0]; });
-		BoxCollider colRain = J19LightningTest.boxAt<BoxCollider>("Rain", new Vector3(0f, 50f, 0f), Vector3.one * 4f, c_iLayerRain);
-		J19LightningTest.physics();
+		LightningTest.boxAt<ReactOnRain>("Soil", Vector3.zero, Vector3.one * 4f, 0, r => { r.m_arrayReactions = new Reaction[] { grow }; r.m_arrayReactionsOnTrue = new Reaction[0]; });
+		BoxCollider colRain = LightningTest.boxAt<BoxCollider>("Rain", new Vector3(0f, 50f, 0f), Vector3.one * 4f, c_iLayerRain);
+		LightningTest.physics();
 		Engine.Frames(5);
 		Assert.Empty(Object.FindObjectsOfType(typeof(GrowPoint)));
 
@@ -68,7 +68,7 @@ public class J25NatureTest : GameTest
 	public void aPlantGrownAgainAfterItDiedGrowsAsItDidTheFirstTime()
 	{
 		Flight.player(new Vector3(0f, -100f, 0f));
-		PlantGrow plant = J25NatureTest.plant();
+		PlantGrow plant = NatureTest.plant();
 		int[] arBranches = new int[2];
 		for (int i = 0; i < 2; i++)
 		{
@@ -88,8 +88,8 @@ public class J25NatureTest : GameTest
 	[Fact]
 	public void shadowsLieOnTheGroundTurnedOnlyAroundY()
 	{
-		J19LightningTest.boxAt<BoxCollider>("Ground", new Vector3(0f, -195f, 0f), new Vector3(1000f, 10f, 1000f), (int)GameLayer.Ground);
-		J19LightningTest.boxAt<BoxCollider>("Rock", new Vector3(100f, -170f, 0f), Vector3.one * 20f, (int)GameLayer.Environment);
+		LightningTest.boxAt<BoxCollider>("Ground", new Vector3(0f, -195f, 0f), new Vector3(1000f, 10f, 1000f), (int)GameLayer.Ground);
+		LightningTest.boxAt<BoxCollider>("Rock", new Vector3(100f, -170f, 0f), Vector3.one * 20f, (int)GameLayer.Environment);
 		ShadowPositionSetter once = Scenes.make<ShadowPositionSetter>("Once", s => { s.m_bStartOnly = true; s.transform.position = new Vector3(100f, -100f, 0f); s.transform.rotation = Quaternion.Euler(20f, 30f, 10f); });
 		Transform transShadow = new GameObject("Shadow").transform;
 		ShadowPositionSetter item = Scenes.make<ShadowPositionSetter>("Item", s =>

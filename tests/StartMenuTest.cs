@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J03StartMenuTest : GameTest
+public class StartMenuTest : GameTest
 {
 	static readonly Texture2D s_tex = new Texture2D(100, 50);
 

@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J24GoalPointerTest : GameTest
+public class GoalPointerTest : GameTest
 {
 	private Camera m_cam, m_camUI;
 

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J26ShopNGUITest : GameTest
+public class ShopNGUITest : GameTest
 {
 	// what the shop scene holds that a player clicks or a test looks at
 	private class Shop

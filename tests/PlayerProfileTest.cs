@@ -37,7 +37,7 @@ public static class ProfileHost
 	}
 }
 
-public class J07PlayerProfileTest : GameTest
+public class PlayerProfileTest : GameTest
 {
 	[Fact]
 	public void profileSavedBySaveToDiscIsWhatTheNextStartLoads()

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J23PathsTest : GameTest
+public class PathsTest : GameTest
 {
 	private static readonly Vector3[] s_arPoints = { new Vector3(0f, -100f, 0f), new Vector3(20f, -100f, 10f), new Vector3(40f, -100f, 0f), new Vector3(60f, -100f, 10f) };
 

@@ -5,7 +5,7 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
-public class J08CloudSaveTest : GameTest
+public class CloudSaveTest : GameTest
 {
 	static string s_strSlot { get { return PlayGamesPlatform.SlotPath(0); } }
 

@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J29TrackingTest : GameTest
+public class TrackingTest : GameTest
 {
 	[Fact]
 	public void trackBuildsTheRequestUrl()

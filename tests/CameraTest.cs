@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J18CameraTest : GameTest
+public class CameraTest : GameTest
 {
 	static Transform point(string _strName, Vector3 _v3Pos)
 	{

@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J28CrackDetectorTest : GameTest
+public class CrackDetectorTest : GameTest
 {
 	private void startScene()
 	{

@@ -2,17 +2,17 @@
 using UnityEngine;
 using Xunit;
 
-public class J13InGameMenuTest : GameTest
+public class InGameMenuTest : GameTest
 {
 	public static ReactOnTrigger s_triggerStar;
 
 	// the map and the boot chain of J11; a level scene (any name of the level order) and the additive in-game menu
 	internal static void createScene(string _strScene)
 	{
-		J11WorldMapTest.createScene(_strScene);
+		WorldMapTest.createScene(_strScene);
 		if (_strScene == "InGameMenu")
 			inGameMenu();
-		else if (System.Array.IndexOf(J11WorldMapTest.s_arStrLevels, _strScene) >= 0)
+		else if (System.Array.IndexOf(WorldMapTest.s_arStrLevels, _strScene) >= 0)
 			level();
 	}
 
@@ -107,11 +107,11 @@ public class J13InGameMenuTest : GameTest
 	// into the third level from the map, through the map button
 	internal static void playCanyon(System.Action<string> _sceneLoader = null)
 	{
-		J11WorldMapTest.bootWithLevelsPlayed(2, 5, 3, 2);
+		WorldMapTest.bootWithLevelsPlayed(2, 5, 3, 2);
 		Engine.SceneLoader = _sceneLoader ?? createScene;
 		Application.LoadLevel("WorldMap");
 		Engine.Frames(3);
-		J11WorldMapTest.click(J11WorldMapTest.button(2).transform.position);
+		WorldMapTest.click(WorldMapTest.button(2).transform.position);
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Canyon" && GameObject.Find("InGameMenu") != null, 10));
 		Engine.Frame();
 	}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J16DrawWindTest : GameTest
+public class DrawWindTest : GameTest
 {
 	// the level's drawn-wind parts as their prefabs hold them
 	static Transform windPrefab()

@@ -81,7 +81,7 @@ public static class Flight
 	}
 }
 
-public class J15PlayerTest : GameTest
+public class PlayerTest : GameTest
 {
 	[Fact]
 	public void hitsLowerHealthAndDeathReloadsTheLevel()

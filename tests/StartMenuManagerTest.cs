@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J02StartMenuManagerTest : GameTest
+public class StartMenuManagerTest : GameTest
 {
 	// the boot of the example up to its start menu
 	internal static StartMenuManager boot()

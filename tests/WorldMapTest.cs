@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J11WorldMapTest : GameTest
+public class WorldMapTest : GameTest
 {
 	public static readonly string[] s_arStrLevels = { "Tutorial", "Meadow", "Canyon", "Forest", "River", "Hills", "Lake", "Village", "Mill", "Castle", "Storm", "Peak" };
 

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class J01BootTest : GameTest
+public class BootTest : GameTest
 {
 	[Fact]
 	public void bootLoadsTheChainAndKeepsTheProfileAndMusic()

@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J30LeftoversTest : GameTest
+public class LeftoversTest : GameTest
 {
 	[Fact]
 	public void debugAidsToggleWindBlowHideTheCursorAndKeepTraces()

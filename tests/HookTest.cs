@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J21HookTest : GameTest
+public class HookTest : GameTest
 {
 	const int c_iLayerHook = 19;
 
