@@ -1,4 +1,4 @@
-// J10: achievements: UpdateAchievements moves the flight totals into the profile, marks, reports, saves and pops them up; the screens list them.
+// achievements: UpdateAchievements moves the flight totals into the profile, marks, reports, saves and pops them up; the screens list them.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J1: boot to the start menu through the StartScreen scene, as the example starts the game.
+// boot to the start menu through the StartScreen scene, as the example starts the game.
 using System.IO;
 using UnityEngine;
 using Xunit;

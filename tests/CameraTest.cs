@@ -1,4 +1,4 @@
-// J18: the camera follows the balloon and stays in the rectangle of the level field.
+// the camera follows the balloon and stays in the rectangle of the level field.
 using UnityEngine;
 using Xunit;
 

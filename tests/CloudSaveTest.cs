@@ -1,4 +1,4 @@
-// J8: cloud save through Google Play Games: GPGSSaveLoad's load, merge and save on the stand-in's cloud slot.
+// cloud save through Google Play Games: GPGSSaveLoad's load, merge and save on the stand-in's cloud slot.
 using System;
 using System.IO;
 using GooglePlayGames;

@@ -1,4 +1,4 @@
-// J28: the anti-crack check freezes the game while PlayerPrefs "opt" is "true" and its alert's button opens the buy page; only this test's own call sets it.
+// the anti-crack check freezes the game while PlayerPrefs "opt" is "true" and its alert's button opens the buy page; only this test's own call sets it.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// J16: strokes make winds that push blowable bodies and fade, circles make twisters that lift, a hold on the balloon brakes.
+// strokes make winds that push blowable bodies and fade, circles make twisters that lift, a hold on the balloon brakes.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

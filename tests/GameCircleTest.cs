@@ -1,4 +1,4 @@
-// J9: cloud save through Amazon GameCircle Whispersync: GameCircleSaveLoad on the stand-in's developer strings.
+// cloud save through Amazon GameCircle Whispersync: GameCircleSaveLoad on the stand-in's developer strings.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J24: the goal pointer shows where the goal is, at the goal on screen and from the screen's rim when it is off screen; the compass.
+// the goal pointer shows where the goal is, at the goal on screen and from the screen's rim when it is off screen; the compass.
 using UnityEngine;
 using Xunit;
 

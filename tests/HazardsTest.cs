@@ -1,4 +1,4 @@
-// J20: a Mine triggered by the player damages it after the delay; bullets and the flying enemy.
+// a Mine triggered by the player damages it after the delay; bullets and the flying enemy.
 using UnityEngine;
 using Xunit;
 

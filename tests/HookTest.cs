@@ -1,4 +1,4 @@
-// J21: the magnet hook connects to an eyelet on its reaction and lets go on the next.
+// the magnet hook connects to an eyelet on its reaction and lets go on the next.
 using UnityEngine;
 using Xunit;
 

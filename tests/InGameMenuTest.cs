@@ -1,4 +1,4 @@
-// J13: in a level the launcher adds the in-game menu; a collected star shows in the HUD; pause, sound, resume, restart and the map.
+// in a level the launcher adds the in-game menu; a collected star shows in the HUD; pause, sound, resume, restart and the map.
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +6,7 @@ public class InGameMenuTest : GameTest
 {
 	public static ReactOnTrigger s_triggerStar;
 
-	// the map and the boot chain of J11; a level scene (any name of the level order) and the additive in-game menu
+	// the map and the boot chain of WorldMapTest; a level scene (any name of the level order) and the additive in-game menu
 	internal static void createScene(string _strScene)
 	{
 		WorldMapTest.createScene(_strScene);
@@ -19,7 +19,7 @@ public class InGameMenuTest : GameTest
 	private static void level()
 	{
 		Scenes.make<GlobalConstants>("GlobalConstants");
-		// what the level's input (SphericalMouseInputEx, J16) does in its Awake
+		// what the level's input (SphericalMouseInputEx) does in its Awake
 		InGameStats.reset();
 		InGameStats.m_strCurrentLevel = Application.loadedLevelName;
 		Scenes.make<InGameMenuLauncher>("InGameMenuLauncher", l => l.m_strInGameMenuLevelName = "InGameMenu");

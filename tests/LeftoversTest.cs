@@ -1,4 +1,4 @@
-// J30: the debug aids do what their few lines say.
+// the debug aids do what their few lines say.
 using UnityEngine;
 using Xunit;
 

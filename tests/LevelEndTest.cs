@@ -1,4 +1,4 @@
-// J14: docking ends the level; the result menu adds totals and stars, advances progress, unlocks skins, saves, and leads to the map, shop, level or credits.
+// docking ends the level; the result menu adds totals and stars, advances progress, unlocks skins, saves, and leads to the map, shop, level or credits.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -7,7 +7,7 @@ public class LevelEndTest : GameTest
 {
 	private static DockingStation s_dock;
 
-	// the scenes of J13, each level with the balloon and a docking station; the result menu; the credits
+	// the scenes of InGameMenuTest, each level with the balloon and a docking station; the result menu; the credits
 	private static void createScene(string _strScene)
 	{
 		InGameMenuTest.createScene(_strScene);

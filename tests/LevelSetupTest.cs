@@ -1,4 +1,4 @@
-// J12: level setup and timing: a level scene's GlobalConstants finds its LevelID through LevelOrder and its default time in the profile; the goal stops the time.
+// level setup and timing: a level scene's GlobalConstants finds its LevelID through LevelOrder and its default time in the profile; the goal stops the time.
 using UnityEngine;
 using Xunit;
 

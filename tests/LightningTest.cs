@@ -1,4 +1,4 @@
-// J19: a ReactionBolt makes LightningX strike between its points and fire the ReactOnBolt in its way.
+// a ReactionBolt makes LightningX strike between its points and fire the ReactOnBolt in its way.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J5: localisation: labels, help texts and the language button show the strings of the chosen language's column of "locdata".
+// localisation: labels, help texts and the language button show the strings of the chosen language's column of "locdata".
 using System;
 using System.IO;
 using System.Linq;

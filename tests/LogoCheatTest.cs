@@ -1,4 +1,4 @@
-// J4: the cheat codes of the Logo (OnGUI) and of the CheatMenu (NGUI), only while the shop material is red.
+// the cheat codes of the Logo (OnGUI) and of the CheatMenu (NGUI), only while the shop material is red.
 using System.Linq;
 using UnityEngine;
 using Xunit;

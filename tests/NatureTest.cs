@@ -1,4 +1,4 @@
-// J25: rain falling on a plant fires its ReactionPlant and the plant grows its branches; the rain's own animation.
+// rain falling on a plant fires its ReactionPlant and the plant grows its branches; the rain's own animation.
 using System.Linq;
 using UnityEngine;
 using Xunit;

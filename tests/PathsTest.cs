@@ -1,4 +1,4 @@
-// J23: objects moving on MiPaths, driven by AutoMove, reactions and the nearest time position.
+// objects moving on MiPaths, driven by AutoMove, reactions and the nearest time position.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

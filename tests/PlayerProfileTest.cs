@@ -1,11 +1,11 @@
-// J7: the player profile saved to PlayerProfile.sav and loaded back by LoadPlayerProfile at the next start.
+// the player profile saved to PlayerProfile.sav and loaded back by LoadPlayerProfile at the next start.
 using System.IO;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
-// the host side shared by the profile, cloud and achievement tests (J7 to J10)
+// the host side shared by the profile, cloud and achievement tests
 public static class ProfileHost
 {
 	// the app ends and starts again: the engine and the profile in memory are gone, the data folder stays

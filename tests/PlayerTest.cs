@@ -1,10 +1,10 @@
-// J15: the balloon takes damage from hits and hazards, god mode spares it, death reloads the level, skins come from the .daw files.
+// the balloon takes damage from hits and hazards, god mode spares it, death reloads the level, skins come from the .daw files.
 using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-// the host's part of a level (the flight jobs J15 to J18, J21 and the level tests after them): the camera looking down from y = 0, the balloon, the ground
+// the host's part of a level (the player, wind, camera and hook tests and the level tests after them): the camera looking down from y = 0, the balloon, the ground
 public static class Flight
 {
 	public static T prefab<T>(string _strName, Action<T> _setup = null, int _iLayer = 0) where T : Component

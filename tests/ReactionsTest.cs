@@ -1,8 +1,8 @@
-// J22: level scripting, triggers (ReactOn*) firing their reactions (Reaction*) as a level's objects join them.
+// level scripting, triggers (ReactOn*) firing their reactions (Reaction*) as a level's objects join them.
 using UnityEngine;
 using Xunit;
 
-// counts how often a trigger or a reaction passes on to it (the tests of other jobs use it too)
+// counts how often a trigger or a reaction passes on to it (other tests use it too)
 public class CountReaction : Reaction
 {
 	public int m_iCount;

@@ -1,4 +1,4 @@
-// J26: the NGUI shop: choose a skin, buy it with stars, colour the capsules of balloon and basket, save the baked textures, load them back, leave.
+// the NGUI shop: choose a skin, buy it with stars, colour the capsules of balloon and basket, save the baked textures, load them back, leave.
 using System;
 using System.IO;
 using System.Linq;

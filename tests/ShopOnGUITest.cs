@@ -1,4 +1,4 @@
-// J27: the OnGUI shop (GUIShop, GUIShopNew): the same choosing, buying, colouring and saving, clicked on the immediate-mode GUI.
+// the OnGUI shop (GUIShop, GUIShopNew): the same choosing, buying, colouring and saving, clicked on the immediate-mode GUI.
 using System.IO;
 using System.Reflection;
 using UnityEngine;

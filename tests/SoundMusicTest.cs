@@ -1,4 +1,4 @@
-// J6: sounds (ButtonClickSound, ButtonClickSoundS, ButtonSound, MiAudioSource) only while sound is on; the music (PreserveMusic).
+// sounds (ButtonClickSound, ButtonClickSoundS, ButtonSound, MiAudioSource) only while sound is on; the music (PreserveMusic).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J2: the NGUI start menu of the example (StartMenuManager, ToggleButton): sound, links, rating, internet updates, delete all.
+// the NGUI start menu of the example (StartMenuManager, ToggleButton): sound, links, rating, internet updates, delete all.
 using System.IO;
 using System.Linq;
 using UnityEngine;

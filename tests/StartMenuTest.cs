@@ -1,4 +1,4 @@
-// J3: the OnGUI start menu (StartMenu): its buttons load their scenes, toggle sound, open the website; the delete window deletes the saves.
+// the OnGUI start menu (StartMenu): its buttons load their scenes, toggle sound, open the website; the delete window deletes the saves.
 using System.IO;
 using System.Linq;
 using UnityEngine;

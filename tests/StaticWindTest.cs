@@ -1,4 +1,4 @@
-// J17: a fan, operated, starts the static wind that pushes bodies along its direction; stopped, it pushes no more.
+// a fan, operated, starts the static wind that pushes bodies along its direction; stopped, it pushes no more.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// J29: Tracking builds its GET request from the device id, language, play time and progress; the stand-in sends nothing.
+// Tracking builds its GET request from the device id, language, play time and progress; the stand-in sends nothing.
 using UnityEngine;
 using Xunit;
 

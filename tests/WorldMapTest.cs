@@ -1,4 +1,4 @@
-// J11: the world map shows stars and locks from the profile, a lock opens with enough stars, a click loads the level, the unlock path plays.
+// the world map shows stars and locks from the profile, a lock opens with enough stars, a click loads the level, the unlock path plays.
 using UnityEngine;
 using Xunit;
 
