@@ -168,7 +168,7 @@ public class LightningTest : GameTest
 		Assert.Equal(31, wall.gameObject.layer);
 		Engine.Frames(30);
 		Assert.Equal(15, wall.gameObject.layer);
-		Assert.Equal(24, wall.m_goCollFirst.layer);
+		Assert.Equal((int)GameLayer.Damage, wall.m_goCollFirst.layer);
 		Assert.True(pieces().All(r => r.enabled && r.transform.position.y == -100f && Mathf.Abs(r.transform.position.x) < 50f));
 
 		// switched off, it is gone from the triggers and from sight

@@ -51,7 +51,7 @@ public class NatureTest : GameTest
 		// the rain cloud drifts over the plant
 		colRain.transform.position = new Vector3(0f, 1f, 0f);
 		Engine.Frame();
-		Assert.Equal(12, plant.m_gobjBoxCollider.layer);
+		Assert.Equal((int)GameLayer.Plant, plant.m_gobjBoxCollider.layer);
 		Assert.True(Engine.RunUntil(() => plant.m_transColliders.GetComponent<ConfigurableJoint>() != null, 5000));
 		GrowPoint[] arBranches = Object.FindObjectsOfType(typeof(GrowPoint)).Cast<GrowPoint>().Where(g => g.name.StartsWith("Branch")).ToArray();
 		Assert.True(arBranches.Length >= 3);
