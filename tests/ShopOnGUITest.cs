@@ -81,7 +81,7 @@ public class ShopOnGUITest : GameTest
 		openShop();
 	}
 
-	private static Color mat(Transform _trans, int _iIndex)
+	private static Color materialColor(Transform _trans, int _iIndex)
 	{
 		return _trans.GetComponent<Renderer>().materials[_iIndex].color;
 	}
@@ -101,11 +101,11 @@ public class ShopOnGUITest : GameTest
 
 		tapCapsule(1);
 		tapPreset(4);	// blue
-		Assert.Equal(Color.blue, mat(m_guiShop.m_transBallon, 1));
+		Assert.Equal(Color.blue, materialColor(m_guiShop.m_transBallon, 1));
 		tap(732, 82);	// balloon / basket
 		tapCapsule(0);
 		tapPreset(3);	// yellow
-		Assert.Equal(Color.yellow, mat(m_guiShop.m_transBasket, 0));
+		Assert.Equal(Color.yellow, materialColor(m_guiShop.m_transBasket, 0));
 		tapSave();
 		Engine.Frames(2);
 		Assert.True(m_guiShop.m_bSaved);
@@ -117,8 +117,8 @@ public class ShopOnGUITest : GameTest
 		openShop();
 		Assert.Equal(1, m_guiShop.iSelectedPattern);
 		Assert.False(m_guiShop.m_bBuy);
-		Assert.Equal(Color.blue, mat(m_guiShop.m_transBallon, 1));
-		Assert.Equal(Color.yellow, mat(m_guiShop.m_transBasket, 0));
+		Assert.Equal(Color.blue, materialColor(m_guiShop.m_transBallon, 1));
+		Assert.Equal(Color.yellow, materialColor(m_guiShop.m_transBasket, 0));
 		ShopNGUITest.assertPlayerWears(arBalloon, Color.yellow, Color.blue);
 		Assert.Empty(Engine.Exceptions);
 	}
