@@ -84,9 +84,9 @@ public class DrawWindTest : GameTest
 	static WindBlowDraw[] activeWinds()
 	{
 		List<WindBlowDraw> list = new List<WindBlowDraw>();
-		foreach (Object obj in Object.FindObjectsOfType(typeof(WindBlowDraw)))
-			if (((WindBlowDraw)obj).enabled)
-				list.Add((WindBlowDraw)obj);
+		foreach (WindBlowDraw wind in Object.FindObjectsOfType(typeof(WindBlowDraw)))
+			if (wind.enabled)
+				list.Add(wind);
 		return list.ToArray();
 	}
 
