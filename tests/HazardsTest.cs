@@ -16,7 +16,7 @@ public class HazardsTest : GameTest
 			m.m_acSpeedCurve = AnimationCurve.Linear(0f, 20f, 1f, 20f);
 			m.m_transShockwave = new GameObject("Shockwave").transform;
 			m.m_goDamage = new GameObject("Damage");
-			m.m_goDamage.layer = 31;
+			m.m_goDamage.layer = (int)enumLayer.IgnoreAll;
 			m.m_goDamage.AddComponent<BoxCollider>().size = Vector3.one * 30f;
 			m.m_goDamage.transform.parent = m.transform;
 			m.m_goDamage.transform.localPosition = Vector3.zero;
@@ -26,7 +26,7 @@ public class HazardsTest : GameTest
 		LightningTest.physics();
 
 		// the mine rises to the enemies' depth, hidden from triggers until it is there
-		Assert.Equal(31, mine.gameObject.layer);
+		Assert.Equal((int)enumLayer.IgnoreAll, mine.gameObject.layer);
 		Engine.Frames(50);
 		Assert.Equal((int)GameLayer.Enemy, mine.gameObject.layer);
 		Assert.InRange(mine.transform.position.y, -103f, -97f);
@@ -42,7 +42,7 @@ public class HazardsTest : GameTest
 		Assert.Equal(470f, balloon.m_fHealth);
 		Assert.Equal(1, probeExplosion.m_iCount);
 		Assert.False(mine.enabled);
-		Assert.Equal(31, mine.m_goDamage.layer);
+		Assert.Equal((int)enumLayer.IgnoreAll, mine.m_goDamage.layer);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -22,7 +22,7 @@ public class TriggerHost : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		Collider[] arCols = FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy && c.gameObject.layer != 31).ToArray();
+		Collider[] arCols = FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy && c.gameObject.layer != (int)enumLayer.IgnoreAll).ToArray();
 		HashSet<KeyValuePair<Collider, Collider>> setNow = new HashSet<KeyValuePair<Collider, Collider>>();
 		for (int i = 0; i < arCols.Length; i++)
 			for (int j = i + 1; j < arCols.Length; j++)
@@ -99,7 +99,7 @@ public class LightningTest : GameTest
 		Engine.Frames(10);
 		Assert.Equal(1, probeHit.m_iCount);
 		Assert.Equal(0, probeMiss.m_iCount);
-		Assert.Equal(31, lightningX.gameObject.layer);
+		Assert.Equal((int)enumLayer.IgnoreAll, lightningX.gameObject.layer);
 		List<Transform> listPieces = Object.FindObjectsOfType(typeof(MeshRenderer)).Select(r => ((MeshRenderer)r).transform).ToList();
 		Assert.True(listPieces.Count > 30);
 		Assert.Contains(listPieces, t => t.position.y < -170f);
@@ -157,7 +157,7 @@ public class LightningTest : GameTest
 		ReactionScriptEnable switchOn = Scenes.make<ReactionScriptEnable>("On", r => { r.m_MonoScript = wall; r.m_bValue = true; });
 		System.Func<MeshRenderer[]> pieces = () => Object.FindObjectsOfType(typeof(MeshRenderer)).Cast<MeshRenderer>().Where(r => r.name.StartsWith("XPlane")).ToArray();
 		Engine.Frame();
-		Assert.Equal(31, wall.m_goCollFirst.layer);
+		Assert.Equal((int)enumLayer.IgnoreAll, wall.m_goCollFirst.layer);
 		Assert.Equal(10, pieces().Count(r => !r.enabled));
 		Assert.Equal(80f, wall.m_capCollSecond.size.z);
 
@@ -165,7 +165,7 @@ public class LightningTest : GameTest
 		switchOn.react();
 		Engine.Frame();
 		Assert.True(wall.m_psStartPos.isPlaying);
-		Assert.Equal(31, wall.gameObject.layer);
+		Assert.Equal((int)enumLayer.IgnoreAll, wall.gameObject.layer);
 		Engine.Frames(30);
 		Assert.Equal(15, wall.gameObject.layer);
 		Assert.Equal((int)GameLayer.Damage, wall.m_goCollFirst.layer);
@@ -174,7 +174,7 @@ public class LightningTest : GameTest
 		// switched off, it is gone from the triggers and from sight
 		switchOn.m_bValue = false;
 		switchOn.react();
-		Assert.Equal(31, wall.m_goCollSecond.layer);
+		Assert.Equal((int)enumLayer.IgnoreAll, wall.m_goCollSecond.layer);
 		Assert.True(pieces().All(r => !r.enabled));
 		Assert.Empty(Engine.Exceptions);
 	}
