@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class LeftoversTest : GameTest
+public class DebugAidsTest : GameTest
 {
 	[Fact]
 	public void debugAidsToggleWindBlowHideTheCursorAndKeepTraces()
